@@ -1,0 +1,17 @@
+namespace FMB.Configurator.IO
+{
+    /// <summary>
+    /// Represents main IO view.
+    /// </summary>
+    public partial class IoView
+    {
+        #region Public Methods
+   
+        public IoView()
+        {
+            InitializeComponent();
+        }
+   
+        #endregion
+    }
+}

@@ -1,0 +1,12 @@
+namespace FMB.Configurator.Geofencing
+{
+    using System.Windows.Controls;
+
+    public partial class GeofencingView : UserControl
+    {
+        public GeofencingView()
+        {
+            InitializeComponent();
+        }
+    }
+}

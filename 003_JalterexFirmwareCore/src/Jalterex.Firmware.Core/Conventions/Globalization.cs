@@ -1,0 +1,7 @@
+namespace Jalterex.Firmware.Conventions
+{
+    internal class Globalization
+    {
+        public static readonly System.IFormatProvider FormatProvider = System.Globalization.CultureInfo.InvariantCulture;
+    }
+}

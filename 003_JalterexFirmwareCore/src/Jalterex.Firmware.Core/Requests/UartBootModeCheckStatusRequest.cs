@@ -1,0 +1,14 @@
+using Jalterex.Firmware.Conventions;
+using Jalterex.Firmware.Connections.Interfaces;
+
+namespace Jalterex.Firmware.Connections.Requests
+{
+
+    internal class UartBootModeCheckStatusRequest : IRequestPacket
+    {
+        public string Request
+        {
+            get { return string.Format(Globalization.FormatProvider, ".run_uart_boot_mode?{0}", Constants.RequestPacketEndToken); }
+        }
+    }
+}

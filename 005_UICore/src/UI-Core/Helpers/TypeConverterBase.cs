@@ -1,0 +1,9 @@
+using System;
+
+namespace UI.Core.Helpers
+{
+    public abstract class TypeConverterBase
+    {
+        public abstract object Convert(object value);
+    }
+}

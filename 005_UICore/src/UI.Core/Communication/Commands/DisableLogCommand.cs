@@ -1,0 +1,11 @@
+using SerialPortWrapper.Commands;
+
+namespace UI.Core.Communication.Commands
+{
+    public class DisableLogCommand : CommandBase
+    {
+        public DisableLogCommand() : base(".log:0")
+        {
+        }
+    }
+}

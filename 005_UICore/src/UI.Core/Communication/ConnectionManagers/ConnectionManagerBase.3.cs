@@ -1,0 +1,135 @@
+using System;
+using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
+using Microsoft.Win32;
+using SerialPortWrapper.Response;
+using Jalterex.Firmware;
+using Jalterex.Firmware.Conventions;
+using Jalterex.Firmware.Events;
+using Jalterex.Firmware.Exceptions;
+using Jalterex.Functional;
+using UI.Core.Communication.Commands;
+using UI.Core.Communication.Commands.AdvancedCommands;
+using UI.Core.Communication.Conventions;
+using UI.Core.Communication.Exceptions;
+using UI.Core.Communication.Interfaces;
+using UI.Core.Communication.Responses.AdvancedResponses;
+using UI.Core.Helpers;
+using Timeout = UI.Core.Communication.Exceptions.Timeout;
+
+namespace UI.Core.Communication.ConnectionManagers
+{
+    public abstract partial class ConnectionManagerBase : IConnectionManager
+    {
+        public virtual async Task<Result> ReadRecords(string imei, string imeiCode, FileInfo fileInfo, CancellationToken token)
+        {
+            await _semaphore.WaitAsync();
+
+            try
+            {
+                OnTransmissionStateChanged?.Invoke(this, new TransmissionEventArgs(TransmissionState.Processing, TransmissionType.Receive, 0));
+
+                var totalRecordsCommand = CommandFactory
+                    .CreateCommand(ProtocolId.FMBX, CommandId.GetTotalRecordsCount)
+                    .ToResult("Invalid command", Log);
+
+                var readRecordsCountResult = await Link.WriteAsync(totalRecordsCommand.Value, token).OnSuccess(() => AdvancedReadInternal(totalRecordsCommand.Value.ProtocolId, totalRecordsCommand.Value.RequestId, token)).Ensure(r => r.IsValid && r.CommandId == CommandId.Ack, "Invalid response. Expected Ack.");
+
+                if (readRecordsCountResult.IsFailure)
+                {
+                    Log.ErrorFormat("Failed to read records. Error: {0}", readRecordsCountResult.Error);
+                    OnTransmissionStateChanged?.Invoke(this, new TransmissionEventArgs(TransmissionState.Failed, TransmissionType.Receive, 0));
+                    return Result.Fail(readRecordsCountResult.Error);
+                }
+
+                var recordsCount = 0L;
+                var readRecordsCounTResult = await AdvancedReadInternal(totalRecordsCommand.Value.ProtocolId, totalRecordsCommand.Value.RequestId, token)
+                    .Ensure(r => r.IsValid && r.CommandId == CommandId.TotalRecordsCount, "Invalid response. Expected total records count.")
+                    .OnSuccess(r => recordsCount = r.PayloadLength);
+
+                if (readRecordsCounTResult.IsFailure)
+                {
+                    Log.ErrorFormat("Failed to read records. Error: {0}", readRecordsCounTResult.Error);
+                    OnTransmissionStateChanged?.Invoke(this, new TransmissionEventArgs(TransmissionState.Failed, TransmissionType.Receive, 0));
+                    return Result.Fail(readRecordsCounTResult.Error);
+                }
+
+                Log.DebugFormat("--> Total records received {0}", readRecordsCounTResult.Value);
+
+                var writer = new RecordsFileWriter(fileInfo, recordsCount);
+                try
+                {
+                    writer.OnTransmissionStateChanged += OnTransmissionStateChanged;
+                    do
+                    {
+                        var advancedCommand = CommandFactory.CreateCommand(ProtocolId.FMBX, CommandId.GetRecords).ToResult("Invalid command");
+
+                        var readRecordsResult = await Link.WriteAsync(advancedCommand.Value, token)
+                        .OnSuccess(() => AdvancedReadInternal(advancedCommand.Value.ProtocolId, advancedCommand.Value.RequestId, token))
+                        .Ensure(resp => resp.IsValid && resp.CommandId == CommandId.Ack, "Invalid response. Expected Ack.");
+
+                        if (readRecordsResult.IsFailure)
+                        {
+                            Log.ErrorFormat("Failed to read records. Error: {0}", readRecordsResult.Error);
+                            writer.Save();
+                            return Result.Fail(readRecordsResult.Error);
+                        }
+
+                        if (readRecordsResult.Value.PayloadLength == 0)
+                        {
+                            writer.Save();
+                            return Result.Ok();
+                        }
+
+                        var removeCommand = CommandFactory
+                            .CreateCommand(ProtocolId.FMBX, CommandId.RemoveReadRecords)
+                            .ToResult("Invalid command");
+
+                        var removeRecordsResult = await AdvancedReadInternal(advancedCommand.Value.ProtocolId, advancedCommand.Value.RequestId, token)
+                            .Ensure(resp => resp.CommandId == CommandId.RecordsData, "Invalid response. Expected Records data.")
+                            .OnSuccess(resp => writer.Write(resp))
+                            .OnSuccess(_ => Link.WriteAsync(removeCommand.Value, token))
+                            .OnSuccess(() => AdvancedReadInternal(removeCommand.Value.ProtocolId, removeCommand.Value.RequestId, token))
+                            .Ensure(resp => resp.IsValid && resp.CommandId == CommandId.Ack, "Failed to remove read records");
+
+                        if (removeRecordsResult.IsFailure)
+                        {
+                            Log.ErrorFormat("Failed to read records. Error: {0}", removeRecordsResult.Error);
+                            writer.Save();
+                            return Result.Fail(removeRecordsResult.Error);
+                        }
+
+                    } while (true);
+                }
+                finally
+                {
+                    writer.OnTransmissionStateChanged -= OnTransmissionStateChanged;
+                }
+            }
+            finally
+            {
+                _semaphore.Release();
+            }
+        }
+
+        public virtual async Task<Result> UpdateFirmware(string imei, string imeiCode, string version, FileInfo fileInfo, CancellationToken cancellationToken)
+        {
+            await _semaphore.WaitAsync();
+
+            var updater = new FirmwareUpdater(imei, version, fileInfo, Link.Stream, DeviceType.FMB);
+
+            try
+            {
+                updater.OnTransmissionStateChanged += OnTransmissionStateChanged;
+
+                return await updater.Update(cancellationToken);
+            }
+            finally
+            {
+                updater.OnTransmissionStateChanged -= OnTransmissionStateChanged;
+                _semaphore.Release();
+            }
+        }
+    }
+}

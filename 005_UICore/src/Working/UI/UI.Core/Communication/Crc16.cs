@@ -1,0 +1,43 @@
+namespace UI.Core.Communication
+{
+    public static class Crc16
+    {
+        private const ushort polynomial = 0xA001;
+        private static readonly ushort[] table = new ushort[256];
+
+        public static ushort ComputeChecksum(byte[] bytes)
+        {
+            ushort crc = 0;
+            for (var i = 0; i < bytes.Length; ++i)
+            {
+                var index = (byte)(crc ^ bytes[i]);
+                crc = (ushort)((crc >> 8) ^ table[index]);
+            }
+            return crc;
+        }
+
+        static Crc16()
+        {
+            ushort value;
+            ushort temp;
+            for (ushort i = 0; i < table.Length; ++i)
+            {
+                value = 0;
+                temp = i;
+                for (byte j = 0; j < 8; ++j)
+                {
+                    if (((value ^ temp) & 0x0001) != 0)
+                    {
+                        value = (ushort)((value >> 1) ^ polynomial);
+                    }
+                    else
+                    {
+                        value >>= 1;
+                    }
+                    temp >>= 1;
+                }
+                table[i] = value;
+            }
+        }
+    }
+}
