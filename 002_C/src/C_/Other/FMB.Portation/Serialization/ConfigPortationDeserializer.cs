@@ -24,11 +24,11 @@ namespace FMB.Portation.Serialization
 
             var split = configPortationStr.Split(';');
             var portation = new ConfigurationPortation();
-            portation.Version = split[0].Split(Separator)[1].Replace("_", ":");
-            portation.HwVersion = split[1].Split(Separator)[1].Replace("_", ":");
-            portation.Title = split[2].Split(Separator)[1].Replace("_", ":");
-            portation.MinConfiguratorVersion = split[3].Split(Separator)[1].Replace("_", ":");
-            portation.FmType = split[4].Split(Separator)[1].Replace("_", ":");
+            portation.Version = split[0].Split(Separator)[1];
+            portation.HwVersion = split[1].Split(Separator)[1];
+            portation.Title = split[2].Split(Separator)[1];
+            portation.MinConfiguratorVersion = split[3].Split(Separator)[1];
+            portation.FmType = split[4].Split(Separator)[1];
 
             for (int i = 5; i < split.Length -1; i++)
             {
@@ -41,7 +41,7 @@ namespace FMB.Portation.Serialization
                 {
                     if (parameters.Length > 1)
                     {
-                        value = parameters[1];
+                        value = split[i].Substring(parameters[0].Length + 1);
                     }
                 }
                 else

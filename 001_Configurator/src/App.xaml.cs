@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace FMB.Configurator
+{
+    public partial class App : Application
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace FMB.Configurator
+{
+    public class MainWindowViewModel
+    {
+    }
+}
