@@ -1,0 +1,46 @@
+namespace Jalterex.Firmware.Conventions
+{
+    public enum DeviceType
+    {
+        NoDevice,
+        FMB
+    }
+
+    /// <summary>The device's answer to an update query.</summary>
+    public enum Transmission
+    {
+        Ok
+    }
+
+    public enum TransmissionType
+    {
+        Firmware,
+        Receive,
+        Upload,
+        RecordsReading
+    }
+
+    public enum TransmissionState
+    {
+        Initializing,
+        TransmissionValidated,
+        TransmissionAccepted,
+        TransmissionUartCkecked,
+        UARTBootModeEntered,
+        PacketsBuilded,
+        TransmissionStarted,
+        TransmissionProgressChanged,
+        TransmissionDataTransmited,
+        TransmissionEnded,
+        FileTransmitted,
+        UartMode,
+        TransmissionStart,
+        Processing,
+        TransmissionEnd,
+        Rebooting,
+        Started,
+        Running,
+        Finished,
+        Failed
+    }
+}

@@ -1,0 +1,4 @@
+namespace Jalterex.Firmware.Events
+{
+    public delegate void TransmissionEventHandler(object sender, TransmissionEventArgs e);
+}
