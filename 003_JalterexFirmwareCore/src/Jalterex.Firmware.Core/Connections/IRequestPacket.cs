@@ -1,0 +1,7 @@
+namespace Jalterex.Firmware.Connections.Interfaces
+{
+    internal interface IRequestPacket
+    {
+        string Request { get; }
+    }
+}
