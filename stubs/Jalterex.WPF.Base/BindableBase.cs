@@ -46,7 +46,16 @@ namespace Jalterex.WPF.Base
     {
     }
 
-    public abstract class ViewModel : BindableBase
+    public abstract class ViewModel : Model
     {
+        /// <summary>Called when the view model becomes the current one.</summary>
+        public virtual void OnChangedInit()
+        {
+        }
+
+        /// <summary>Called when the view model stops being the current one.</summary>
+        public virtual void OnChangeCleanup()
+        {
+        }
     }
 }

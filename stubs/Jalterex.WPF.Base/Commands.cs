@@ -1,5 +1,6 @@
 // Stand-in for the maker's Jalterex.WPF.Base library: the command classes the views bind to.
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 
@@ -12,11 +13,11 @@ namespace Jalterex.WPF.Base
 
     public class AsyncCommand<T> : IAsyncCommand
     {
-        private readonly Func<T, Task> _execute;
+        private readonly Func<T, CancellationToken, Task> _execute;
         private readonly Func<bool> _canExecute;
-        private bool _isExecuting;
+        private CancellationTokenSource _cancellation;
 
-        public AsyncCommand(Func<T, Task> execute, Func<bool> canExecute = null)
+        public AsyncCommand(Func<T, CancellationToken, Task> execute, Func<bool> canExecute = null)
         {
             _execute = execute;
             _canExecute = canExecute;
@@ -24,21 +25,21 @@ namespace Jalterex.WPF.Base
 
         public event EventHandler CanExecuteChanged;
 
-        public bool CanExecute(object parameter) => !_isExecuting && (_canExecute == null || _canExecute());
+        public bool CanExecute(object parameter) => _cancellation == null && (_canExecute == null || _canExecute());
 
         public async void Execute(object parameter) => await ExecuteAsync(parameter);
 
         public async Task ExecuteAsync(object parameter)
         {
-            _isExecuting = true;
+            _cancellation = new CancellationTokenSource();
             RaiseCanExecuteChanged();
             try
             {
-                await _execute(parameter is T value ? value : default(T));
+                await _execute(parameter is T value ? value : default(T), _cancellation.Token);
             }
             finally
             {
-                _isExecuting = false;
+                _cancellation = null;
                 RaiseCanExecuteChanged();
             }
         }
@@ -48,7 +49,7 @@ namespace Jalterex.WPF.Base
 
     public class AsyncCommand : AsyncCommand<object>
     {
-        public AsyncCommand(Func<Task> execute, Func<bool> canExecute = null) : base(_ => execute(), canExecute)
+        public AsyncCommand(Func<CancellationToken, Task> execute, Func<bool> canExecute = null) : base((_, token) => execute(token), canExecute)
         {
         }
     }
