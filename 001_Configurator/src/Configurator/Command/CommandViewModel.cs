@@ -70,7 +70,7 @@ namespace FMB.Configurator.Command
 
     private void OnConfigurationDisconnected(ConfigurationDisconnectedEventArgs obj)
     {
-      UpdateControlsVisibility(ConfigurationType.None);
+      UpdateControlsVisibility(ConfigurationType.NotSet);
     }
 
     public void UpdateControlsVisibility(ConfigurationType configurationType, ConnectedDevice connectedDevice)
@@ -83,11 +83,11 @@ namespace FMB.Configurator.Command
     {
       switch (configurationType)
       {
-        case ConfigurationType.OnlyFileType:
+        case ConfigurationType.Offline:
           CommandModel.ShowDeviceCommands = false;
           CommandModel.ShowFileCommands = true;
           break;
-        case ConfigurationType.DeviceType:
+        case ConfigurationType.Online:
           //device + file configurator
           CommandModel.ShowDeviceCommands = true;
           CommandModel.ShowFileCommands = true;
@@ -165,7 +165,7 @@ namespace FMB.Configurator.Command
     }
     async Task OnReadConfigurationFromFileAsyncCommand(CancellationToken arg)
     {
-      var lastDir = Settings.Default.SavedConfigLastUsedDir;
+      var lastDir = Properties.Settings.Default.SavedConfigLastUsedDir;
       
       if (string.IsNullOrEmpty(lastDir) || !Directory.Exists(lastDir))
       {
@@ -198,8 +198,8 @@ namespace FMB.Configurator.Command
       
       if (!string.IsNullOrEmpty(directoryName))
       {
-        Settings.Default.SavedConfigLastUsedDir = directoryName;
-        Settings.Default.Save();        
+        Properties.Settings.Default.SavedConfigLastUsedDir = directoryName;
+        Properties.Settings.Default.Save();        
       }
 
       var fileExtension = dialog.FileName.Substring(dialog.FileName.LastIndexOf(".") + 1);
@@ -285,7 +285,7 @@ namespace FMB.Configurator.Command
 
     async Task OnStoreConfigurationToFileAsyncCommand(CancellationToken arg)
     {
-      var lastDir = Settings.Default.SavedConfigLastUsedDir;
+      var lastDir = Properties.Settings.Default.SavedConfigLastUsedDir;
 
       if (string.IsNullOrEmpty(lastDir) || !Directory.Exists(lastDir))
       {
@@ -316,8 +316,8 @@ namespace FMB.Configurator.Command
 
       if (!string.IsNullOrEmpty(directoryName))
       {
-        Settings.Default.SavedConfigLastUsedDir = directoryName;
-        Settings.Default.Save();
+        Properties.Settings.Default.SavedConfigLastUsedDir = directoryName;
+        Properties.Settings.Default.Save();
       }
 
       await TaskEx.Delay(1, arg);
@@ -363,7 +363,7 @@ namespace FMB.Configurator.Command
 
     async Task OnUpdateFirmwareAsyncCommand(CancellationToken token)
     {
-      var lastDir = Settings.Default.FirmwareLastUsedDir;
+      var lastDir = Properties.Settings.Default.FirmwareLastUsedDir;
 
       if (string.IsNullOrEmpty(lastDir) || !Directory.Exists(lastDir))
       {
@@ -387,8 +387,8 @@ namespace FMB.Configurator.Command
       
       if (!string.IsNullOrEmpty(directoryName))
       {
-        Settings.Default.FirmwareLastUsedDir = directoryName;
-        Settings.Default.Save();
+        Properties.Settings.Default.FirmwareLastUsedDir = directoryName;
+        Properties.Settings.Default.Save();
       }
       
       Messenger.Instance.Send(

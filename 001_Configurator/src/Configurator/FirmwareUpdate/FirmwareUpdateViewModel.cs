@@ -43,7 +43,7 @@ namespace FMB.Configurator.FirmwareUpdate
             FirmwareUpdateModel.PortName = firmwareUpdateState.PortName;
             switch (firmwareUpdateState.FirmwareUpdateState)
             {
-                case FirmwareUpdateState.Ready:
+                case FirmwareUpdateState.Initializing:
                     _completed = false;
                     FirmwareUpdateModel.ShowPercentege = false;
                     FirmwareUpdateModel.ShowWait = false;
@@ -51,7 +51,7 @@ namespace FMB.Configurator.FirmwareUpdate
                     FirmwareUpdateModel.IsError = false;
                     FirmwareUpdateModel.Message = "Initallizing transmittion";
                     break;
-                case FirmwareUpdateState.StartBootMode:
+                case FirmwareUpdateState.UartMode:
                     _completed = false;
                     FirmwareUpdateModel.ShowPercentege = false;
                     FirmwareUpdateModel.ShowWait = false;
@@ -59,7 +59,7 @@ namespace FMB.Configurator.FirmwareUpdate
                     FirmwareUpdateModel.IsError = false;
                     FirmwareUpdateModel.Message = "Booting in UART mode";
                     break;
-                case FirmwareUpdateState.StartTransmission:
+                case FirmwareUpdateState.TransmittionStart:
                     _completed = false;
                     FirmwareUpdateModel.ShowPercentege = true;
                     FirmwareUpdateModel.ShowWait = false;
@@ -67,7 +67,7 @@ namespace FMB.Configurator.FirmwareUpdate
                     FirmwareUpdateModel.IsError = false;
                     FirmwareUpdateModel.Message = "Transmittion started";
                     break;
-                case FirmwareUpdateState.Transmitting:
+                case FirmwareUpdateState.Transmiting:
                     _completed = false;
                     FirmwareUpdateModel.Message = "Transmitting.";
                     FirmwareUpdateModel.ShowPercentege = true;
@@ -76,7 +76,7 @@ namespace FMB.Configurator.FirmwareUpdate
                     FirmwareUpdateModel.IsError = false;
                     FirmwareUpdateModel.Percentage = firmwareUpdateState.Transmited;
                     break;
-                case FirmwareUpdateState.FinishTransmission:
+                case FirmwareUpdateState.TransmittionEnd:
                     _completed = false;
                     FirmwareUpdateModel.ShowPercentege = false;
                     FirmwareUpdateModel.ShowWait = false;
@@ -84,7 +84,7 @@ namespace FMB.Configurator.FirmwareUpdate
                     FirmwareUpdateModel.IsError = false;
                     FirmwareUpdateModel.Message = "Transmittion completed.";
                     break;
-                case FirmwareUpdateState.WaitForReboot:
+                case FirmwareUpdateState.Rebooting:
                     _completed = false;
                     FirmwareUpdateModel.ShowPercentege = false;
                     FirmwareUpdateModel.ShowWait = true;
@@ -93,7 +93,7 @@ namespace FMB.Configurator.FirmwareUpdate
                     FirmwareUpdateModel.Message = string.Empty;
                     TimeOut();
                     break;
-                case FirmwareUpdateState.FinishedSuccessfully:
+                case FirmwareUpdateState.End:
                     _completed = true;
                     FirmwareUpdateModel.ShowPercentege = false;
                     FirmwareUpdateModel.ShowWait = false;

@@ -135,13 +135,13 @@ namespace FMB.Configurator
         {
             ReadRecordsViewModel.UpdateStatus(args.ReadRecordsState, args.Percentage, args.Error);
 
-            if (args.ReadRecordsState == ReadRecordsState.Started)
+            if (args.ReadRecordsState == ReadRecordsState.Initializing)
             {
                 CurrentViewModel = ReadRecordsViewModel;
             }
 
             //fmb file saved, select first visible menu item
-            if (args.ReadRecordsState == ReadRecordsState.FmbFileSaved)
+            if (args.ReadRecordsState == ReadRecordsState.TransmittionEnd)
             {
                 MenuViewModel.SelectFirstVisibleItem();
             }

@@ -45,14 +45,14 @@ namespace FMB.Configurator.ReadRecords
                     ReadRecordsModel.Message = error;
                     break;
 
-                case ReadRecordsState.Prepare:
+                case ReadRecordsState.Initializing:
                     _completed = false;
                     ReadRecordsModel.ShowPercentege = false;
                     ReadRecordsModel.IsError = false;
                     ReadRecordsModel.Message = "Initallizing transmittion";
                     break;
 
-                case ReadRecordsState.Receive:
+                case ReadRecordsState.Transmiting:
                     _completed = false;
                     ReadRecordsModel.Message = "Transmitting.";
                     ReadRecordsModel.ShowPercentege = true;
@@ -60,7 +60,7 @@ namespace FMB.Configurator.ReadRecords
                     ReadRecordsModel.Percentage = percentage;
                     break;
 
-                case ReadRecordsState.Complete:
+                case ReadRecordsState.TransmittionEnd:
                     _completed = false;
                     ReadRecordsModel.ShowPercentege = false;
                     ReadRecordsModel.IsError = false;

@@ -57,20 +57,20 @@ namespace FMB.Configurator.Notification
                 case NotificationType.Info:
                     NotificationModel.InfoMessage = args.Message;
                     break;
-                case NotificationType.Error:
+                case NotificationType.Failure:
                     NotificationModel.ErrorMessage = args.Message;
                     NotificationModel.PositiveCallback = args.PositiveCallback;
                     break;
                 case NotificationType.YesNo:
-                case NotificationType.Keyword:
-                case NotificationType.Custom:
-                case NotificationType.UnlockFWC:
+                case NotificationType.KeywordInput:
+                case NotificationType.Disconnect:
+                case NotificationType.Unlock:
                     NotificationModel.Header = args.Header;
                     NotificationModel.CustomMessage = args.Message;
                     NotificationModel.PositiveCallback = args.PositiveCallback;
                     NotificationModel.NegativeCallback = args.NegativeCallback;
                     break;
-                case NotificationType.Location:
+                case NotificationType.Coordinates:
                     var pp = new MapPushpin();
                     var gp = GeoPoint.Parse(args.Message);
                     pp.Location = gp;
@@ -170,33 +170,7 @@ namespace FMB.Configurator.Notification
 
         public void Notify(object sender, NotificationEventArgs args)
         {
-            NotificationModel.Reset();
-            NotificationModel.Visible = true;
-
-            NotificationModel.NotificationType = args.NotificationType;
-
-            switch (args.NotificationType)
-            {
-                case NotificationType.Success:
-                    NotificationModel.SuccessMessage = args.Message;
-                    break;
-                case NotificationType.Info:
-                    NotificationModel.InfoMessage = args.Message;
-                    break;
-                case NotificationType.Error:
-                    NotificationModel.ErrorMessage = args.Message;
-                    NotificationModel.PositiveCallback = args.PositiveCallback;
-                    break;
-                case NotificationType.YesNo:
-                case NotificationType.Keyword:
-                case NotificationType.Custom:
-                case NotificationType.UnlockFWC:
-                    NotificationModel.Header = args.Header;
-                    NotificationModel.CustomMessage = args.Message;
-                    NotificationModel.PositiveCallback = args.PositiveCallback;
-                    NotificationModel.NegativeCallback = args.NegativeCallback;
-                    break;
-            }
+            OnNotification(args);
         }
 
         private void OnOkButtonCommand()

@@ -1,0 +1,4 @@
+namespace FMB.Configurator.Events
+{
+    public delegate void SelectedMenuEventHandler(object sender, SelectedMenuEventArgs args);
+}
