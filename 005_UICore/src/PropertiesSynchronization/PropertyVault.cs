@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading.Tasks;
 using FMB.Portation;
 using Jalterex.Functional;
 using SerialPortWrapper.Response;
@@ -29,7 +30,7 @@ namespace UI.Core.PropertiesSynchronization
         /// <summary>
         /// Values read from the device: both the tracked value and the page take them.
         /// </summary>
-        public void UpdatePropertyVaultWithNewValues(List<ResponseValue> values)
+        public Task<Result> UpdatePropertyVaultWithNewValues(List<ResponseValue> values)
         {
             var valuesById = new Dictionary<string, object>();
             foreach (var value in values)
@@ -44,6 +45,8 @@ namespace UI.Core.PropertiesSynchronization
                     trackItem.Update(value);
                 }
             }
+
+            return Task.FromResult(Result.Ok());
         }
 
         /// <summary>

@@ -5,12 +5,9 @@ using Jalterex.WPF.Base;
 using UI.Core.Communication;
 using UI.Core.Communication.Events;
 using UI.Core.Conventions;
-using UI.Core.Language;
-using UI.Core.ModalWindow;
 using FMB.Portation;
 using UI.Core.Config;
 using UI.Core.EventMessenger;
-using UI.Core.SerialPort;
 using Microsoft.Win32;
 
 namespace FMB.Configurator.ConnectedDeviceStatus
