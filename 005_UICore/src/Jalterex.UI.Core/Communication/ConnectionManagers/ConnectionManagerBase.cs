@@ -9,7 +9,6 @@ using UI.Core.Communication.Commands;
 using UI.Core.Communication.Interfaces;
 using Jalterex.Firmware;
 using log4net;
-using SerialPortWrapper.Response.Values;
 
 namespace UI.Core.Communication.ConnectionManagers
 {
@@ -76,7 +75,7 @@ namespace UI.Core.Communication.ConnectionManagers
             }
         }
 
-        public async Task<Result> Disconnect(CancellationToken cancellationToken)
+        public async Task<Result> Disconnect(string target, CancellationToken cancellationToken)
         {
             await _semaphore.WaitAsync();
             try
@@ -113,7 +112,7 @@ namespace UI.Core.Communication.ConnectionManagers
 
         public async Task<Result<DeviceInfo>> GetDeviceInfoInternal(CancellationToken cancellationToken)
         {
-            return await TaskResultExtensions.OnSuccess<ResponseBase, DeviceInfo>(TaskResultExtensions.OnSuccess(Link.WriteAsync(new InfoCommand(), cancellationToken), () => TaskMaybeExtensions.ToResult(ResultTimeoutExtension.ExecuteWithTimeout(token => Link.ReadAsync(token), Timeout, "Info command timeout", cancellationToken), "Not connected", Log)), ToDeviceInfo);
+            return await TaskResultExtensions.OnSuccess<ResponseBase, DeviceInfo>(TaskResultExtensions.OnSuccess(Link.WriteAsync(new InfoCommand(), cancellationToken), () => TaskMaybeExtensions.ToResult(ResultTimeoutExtension.ExecuteWithTimeout(token => Link.ReadAsync(token), Timeout, "Info command timeout", cancellationToken), "Not connected", Log)), response => GetInfoValues(response).ToResult("Invalid device info", Log));
         }
     }
 }

@@ -5,30 +5,19 @@ using System.Threading;
 using System.Threading.Tasks;
 
 using Jalterex.WPF.Base;
-using Jalterex.WPF.Base.Security;
 using Jalterex.Functional;
-using Jalterex.Firmware.Protocol.V3;
 
 using InTheHand.Net.Sockets;
 using InTheHand.Net.Bluetooth;
 using InTheHand.Net;
 using log4net;
 using SerialPortWrapper;
-using SerialPortWrapper.CommandPool;
-using SerialPortWrapper.Command;
-using SerialPortWrapper.Command.Base;
 using SerialPortWrapper.Interfaces;
 using SerialPortWrapper.Response;
-using SerialPortWrapper.Processing;
-using UI.Core.Communication.Transports;
 using UI.Core.Communication.Interfaces;
-using UI.Core.Communication.Transports.Events;
 using UI.Core.Communication.Commands;
 using UI.Core.Communication.Commands.StoreConfiguration;
-using UI.Core.Communication.Exceptions;
 using UI.Core.Communication.Commands.KeywordCommands;
-using UI.Core.Communication.Processing;
-using UI.Core.Communication.Transports.Ports.Bluetooth;
 using UI.Core.Factory.DynamicProperties;
 
 
@@ -50,7 +39,7 @@ namespace UI.Core.Communication.ConnectionManagers
                             "Failed to get response",
                             cancellationToken)
                         .ToResult("Failed to get response"))
-                    .OnSuccess(ConvertBaseResponseToConfigurationValues);
+                    .OnSuccess(response => GetParameters(response).ToResult("Invalid configuration", Log));
             }
             finally
             {
@@ -64,7 +53,7 @@ namespace UI.Core.Communication.ConnectionManagers
 
             try
             {
-                var commands = SetParametersCommand.Create(propertyEntries.Select(c => c.ToSetCommand()));
+                var commands = SetParametersCommand.Create(propertyEntries.Select(c => new SetParameter(c.Id, c.GetModelValue())));
 
                 foreach (var command in commands)
                 {
@@ -76,7 +65,7 @@ namespace UI.Core.Communication.ConnectionManagers
                                 "Failed to get response",
                                 cancellationToken)
                             .ToResult("Failed to get response"))
-                        .OnSuccess(response => ToInt(response.RawBytes))
+                        .OnSuccess(GetSetParametersValue)
                         .Ensure(paramCount => paramCount == command.ParameterCount, "SETPARAM_RESULT does not match");
 
                     if (result.IsFailure)
@@ -93,7 +82,7 @@ namespace UI.Core.Communication.ConnectionManagers
                             "Timeout",
                             cancellationToken)
                         .ToResult("Failed get responce"))
-                    .OnSuccess(response => ToInt(response.RawBytes))
+                    .OnSuccess(GetStoreConfigurationValue)
                     .Ensure(result => result == 0, "Save command failed");
             }
             finally
@@ -121,7 +110,7 @@ namespace UI.Core.Communication.ConnectionManagers
                             "Timeout",
                             cancellationToken)
                         .ToResult("Failed set simpin"))
-                    .OnSuccess(ConvertBaseResponseToSimOperationInfo)
+                    .OnSuccess(GetSimOperationInfoValues)
                     .ToResult("Failed to get response");
             }
             finally
@@ -148,7 +137,7 @@ namespace UI.Core.Communication.ConnectionManagers
                             "Timeout",
                             cancellationToken)
                         .ToResult("Failed to set keyword"))
-                    .OnSuccess(ConvertBaseResponseToKeywordInfo)
+                    .OnSuccess(EvaluateResponse)
                     .ToResult("Failed to get response");
             }
             finally
@@ -157,30 +146,5 @@ namespace UI.Core.Communication.ConnectionManagers
             }
         }
 
-        public async Task<Result<KeywordInfo>> EnterKeywordAsync(
-            string keyword,
-            CancellationToken cancellationToken)
-        {
-            await _semaphore.WaitAsync();
-
-            try
-            {
-                var commandToWrite = new EnterKeywordCommand(keyword);
-
-                return await Link.WriteAsync(commandToWrite, cancellationToken)
-                    .OnSuccess(() => ResultTimeoutExtension.ExecuteWithTimeout(
-                            token => Link.ReadAsync(token, (byte[])null),
-                            Timeout,
-                            "Timeout",
-                            cancellationToken)
-                        .ToResult("Failed enter keyword"))
-                    .OnSuccess(ConvertBaseResponseToKeywordInfo)
-                    .ToResult("Failed to get response");
-            }
-            finally
-            {
-                _semaphore.Release();
-            }
-        }
     }
 }

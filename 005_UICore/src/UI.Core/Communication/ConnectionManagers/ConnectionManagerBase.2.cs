@@ -16,26 +16,6 @@ namespace UI.Core.Communication.ConnectionManagers
     /// </summary>
     public abstract partial class ConnectionManagerBase : IConnectionManager
     {
-        public async Task<Result<KeywordInfo>> ChangeKeyword(string oldKeyword, string newKeyword, CancellationToken cancellationToken)
-        {
-            await this._semaphore.WaitAsync();
-            try
-            {
-                var command = new ChangeKeywordCommand(oldKeyword, newKeyword);
-
-                var responseResult = await this.Link.WriteAsync(command, cancellationToken)
-                    .OnSuccess(() => this.Link.ReadAsync(cancellationToken: cancellationToken))
-                    .OnSuccess(response => response.ToMaybe(ConvertResponse))
-                    .ToResult("Failed to get response");
-
-                return responseResult;
-            }
-            finally
-            {
-                this._semaphore.Release();
-            }
-        }
-
         public async Task<Result<string>> GetUnlockCode(string target, CancellationToken cancellationToken)
         {
             await this._semaphore.WaitAsync();
@@ -88,7 +68,7 @@ namespace UI.Core.Communication.ConnectionManagers
                 var responseResult = await this.Link.WriteAsync(command, cancellationToken)
                     .OnSuccess(() => ResultTimeoutExtension.ExecuteWithTimeout(token => this.Link.ReadAsync(token), this.Timeout, "Timeout", cancellationToken)
                         .ToResult("Failed enter keyword"))
-                    .OnSuccess(response => response.ToMaybe(ConvertResponse))
+                    .OnSuccess(EvaluateResponse)
                     .ToResult("Failed to get response");
                 
                 return responseResult;
@@ -114,8 +94,8 @@ namespace UI.Core.Communication.ConnectionManagers
                     .OnSuccess(response => this.Link.WriteAsync(storeConfigurationCommand, cancellationToken))
                     .OnSuccess(() => this.Link.ReadAsync(cancellationToken, new byte[] { 13 })
                         .ToResult("Failed get responce"))
-                    .OnSuccess(this.GetNumberOfParameters)
-                    .Ensure(numberOfParameters => numberOfParameters > 0, "Save command failed");
+                    .OnSuccess(this.GetStoreConfigurationValue)
+                    .Ensure(numberOfParameters => numberOfParameters == 0, "Save command failed");
 
                 return responseResult;
             }

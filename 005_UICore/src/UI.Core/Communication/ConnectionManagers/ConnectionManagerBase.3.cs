@@ -7,16 +7,12 @@ using SerialPortWrapper.Response;
 using Jalterex.Firmware;
 using Jalterex.Firmware.Conventions;
 using Jalterex.Firmware.Events;
-using Jalterex.Firmware.Exceptions;
 using Jalterex.Functional;
 using UI.Core.Communication.Commands;
 using UI.Core.Communication.Commands.AdvancedCommands;
-using UI.Core.Communication.Conventions;
-using UI.Core.Communication.Exceptions;
 using UI.Core.Communication.Interfaces;
 using UI.Core.Communication.Responses.AdvancedResponses;
 using UI.Core.Helpers;
-using Timeout = UI.Core.Communication.Exceptions.Timeout;
 
 namespace UI.Core.Communication.ConnectionManagers
 {
@@ -31,7 +27,7 @@ namespace UI.Core.Communication.ConnectionManagers
                 OnTransmissionStateChanged?.Invoke(this, new TransmissionEventArgs(TransmissionState.Processing, TransmissionType.Receive, 0));
 
                 var totalRecordsCommand = CommandFactory
-                    .CreateCommand(ProtocolId.FMBX, CommandId.GetTotalRecordsCount)
+                    .CreateCommand(ProtocolId.FMBX, CommandId.GetTotalRecordsCount, new byte[0])
                     .ToResult("Invalid command", Log);
 
                 var readRecordsCountResult = await Link.WriteAsync(totalRecordsCommand.Value, token).OnSuccess(() => AdvancedReadInternal(totalRecordsCommand.Value.ProtocolId, totalRecordsCommand.Value.RequestId, token)).Ensure(r => r.IsValid && r.CommandId == CommandId.Ack, "Invalid response. Expected Ack.");
@@ -63,7 +59,7 @@ namespace UI.Core.Communication.ConnectionManagers
                     writer.OnTransmissionStateChanged += OnTransmissionStateChanged;
                     do
                     {
-                        var advancedCommand = CommandFactory.CreateCommand(ProtocolId.FMBX, CommandId.GetRecords).ToResult("Invalid command");
+                        var advancedCommand = CommandFactory.CreateCommand(ProtocolId.FMBX, CommandId.GetRecords, new byte[0]).ToResult("Invalid command");
 
                         var readRecordsResult = await Link.WriteAsync(advancedCommand.Value, token)
                         .OnSuccess(() => AdvancedReadInternal(advancedCommand.Value.ProtocolId, advancedCommand.Value.RequestId, token))
@@ -83,12 +79,12 @@ namespace UI.Core.Communication.ConnectionManagers
                         }
 
                         var removeCommand = CommandFactory
-                            .CreateCommand(ProtocolId.FMBX, CommandId.RemoveReadRecords)
+                            .CreateCommand(ProtocolId.FMBX, CommandId.RemoveReadRecords, new byte[0])
                             .ToResult("Invalid command");
 
                         var removeRecordsResult = await AdvancedReadInternal(advancedCommand.Value.ProtocolId, advancedCommand.Value.RequestId, token)
                             .Ensure(resp => resp.CommandId == CommandId.RecordsData, "Invalid response. Expected Records data.")
-                            .OnSuccess(resp => writer.Write(resp))
+                            .OnSuccess(resp => writer.Write(resp.Payload))
                             .OnSuccess(_ => Link.WriteAsync(removeCommand.Value, token))
                             .OnSuccess(() => AdvancedReadInternal(removeCommand.Value.ProtocolId, removeCommand.Value.RequestId, token))
                             .Ensure(resp => resp.IsValid && resp.CommandId == CommandId.Ack, "Failed to remove read records");

@@ -18,29 +18,18 @@ using UI.Core.Communication.Interfaces;
 using UI.Core.Communication.Responses;
 using UI.Core.Communication.Responses.AdvancedResponses;
 using UI.Core.Factory.DynamicProperties;
-using UI.Core.Utilities;
-using UI.Core.Utilities.Firmware;
 
 using static Jalterex.Functional.Functional;
 
 namespace UI.Core.Communication.ConnectionManagers
 {
-    using static LinkOperations;
-
-    public abstract class ConnectionManagerBase : IConnectionManager
+    public abstract partial class ConnectionManagerBase : IConnectionManager
     {
         #region - TransmissionEvents -
 
-        private TransmissionEventHandler _onTransmissionStateChanged;
-        public event TransmissionEventHandler OnTransmissionStateChanged
-        {
-            add => _onTransmissionStateChanged += value;
-            remove => _onTransmissionStateChanged -= value;
-        }
+        public event TransmissionEventHandler OnTransmissionStateChanged;
 
         #endregion
-
-        public abstract ILink Link { get; }
 
         public abstract int Timeout { get; }
 
@@ -50,33 +39,27 @@ namespace UI.Core.Communication.ConnectionManagers
 
         private async Task<Result> InternalConnect(CancellationToken cancellationToken)
         {
-            // 1. Connect to port
-            var linkConnectResult = await Link.Connect(cancellationToken);
-
-            if (!linkConnectResult)
+            // 1. Connect to port: the port is opened by Connect(target)
+            if (!Link.Connected)
             {
                 LogManager.GetLogger(typeof(ConnectionManagerBase)).Info("Failed to connect to link");
 
-                return Result.Failure();
+                return Result.Fail("Failed to connect to link");
             }
 
             // 2. Lock device
-            var commandResult = await LockDeviceAsync(Link, Timeout, cancellationToken);
+            var commandResult = await Connect(cancellationToken);
 
-            return commandResult.Map(x => Result.Success()).AsyncReturn(Result.Failure());
+            return commandResult;
         }
 
         // 1. Disconnects from port.
         // 2. Unlock device
         private async Task<Result> InternalDisconnect(CancellationToken cancellationToken)
         {
-            Link.CloseResponseMonitoring();
+            var commandResult = await Disconnect(cancellationToken);
 
-            var commandResult = await UnlockDeviceAsync(Link, Timeout, cancellationToken);
-
-            var disconnectResult = await Link.Disconnect(cancellationToken);
-
-            return commandResult.Map(x => Result.Success()).AsyncReturn(Result.Failure());
+            return commandResult;
         }
 
         #endregion
@@ -87,9 +70,9 @@ namespace UI.Core.Communication.ConnectionManagers
         {
             var connectResult = await InternalConnect(cancellationToken).ConfigureAwait(false);
 
-            if (!connectResult)
+            if (connectResult.IsFailure)
             {
-                return Result.Failure<DeviceInfo>();
+                return Result.Fail<DeviceInfo>(connectResult.Error);
             }
 
             var deviceInfoResult = await GetDeviceInfoInternal(cancellationToken).ConfigureAwait(false);
@@ -97,15 +80,6 @@ namespace UI.Core.Communication.ConnectionManagers
             var disconnectResult = await InternalDisconnect(cancellationToken).ConfigureAwait(false);
 
             return deviceInfoResult;
-        }
-
-        private async Task<Result<DeviceInfo>> GetDeviceInfoInternal(CancellationToken cancellationToken)
-        {
-            var insertConfigurationCommand = new InfoCommand();
-
-            var commandResult = await LockUnlockExecutionModeAsync(Link, insertConfigurationCommand, OperationType.Configuration, Timeout, cancellationToken);
-
-            return commandResult.SelectMany(x => x.Select(MapToDeviceInfo));
         }
 
         public virtual async Task<Result<DeviceInfo>> GetDeviceInfoFromPort(string target, CancellationToken cancellationToken)
@@ -117,7 +91,7 @@ namespace UI.Core.Communication.ConnectionManagers
 
             var connectResult = await Connect(target, cancellationToken);
 
-            if(!connectResult)
+            if(connectResult.IsFailure)
             {
                 return connectResult;
             }
@@ -131,33 +105,12 @@ namespace UI.Core.Communication.ConnectionManagers
 
         private async Task<Result<DeviceInfo>> GetDeviceInfoFromPortInternal(string target, CancellationToken cancellationToken)
         {
-            var insertConfigurationCommand = new InfoCommand();
-
-            var commandResult = await LockUnlockExecutionModeAsync(Link, insertConfigurationCommand, OperationType.Configuration, Timeout, cancellationToken);
-
-            return commandResult.SelectMany(x => x.Select(MapToDeviceInfo));
+            return await GetDeviceInfoInternal(cancellationToken);
         }
 
         #endregion
 
         #region - ConnectDisconnect -
-
-        #region - Classic -
-
-        public async Task<Result<DeviceInfo>> Connect(string target, CancellationToken cancellationToken)
-        {
-            var connectResult = await Link.Connect(cancellationToken);
-            var deviceInfoResult = await GetDeviceInfo(cancellationToken);
-
-            return connectResult && deviceInfoResult;
-        }
-
-        public virtual async Task<Result> Disconnect(string target, CancellationToken cancellationToken)
-        {
-            return await Link.Disconnect(cancellationToken);
-        }
-
-        #endregion
 
         #endregion
 
@@ -172,20 +125,12 @@ namespace UI.Core.Communication.ConnectionManagers
         {
             var connectResult = await InternalConnect(cancellationToken).ConfigureAwait(false);
 
-            if (!connectResult)
+            if (connectResult.IsFailure)
             {
-                return Result.Failure<List<ResponseValue>>();
+                return Result.Fail<List<ResponseValue>>(connectResult.Error);
             }
 
-            var readConfigurationCommand = new ReadConfigurationCommand();
-
-            var commandResult = await LockUnlockExecutionModeAsync(Link, readConfigurationCommand, OperationType.Configuration, Timeout, cancellationToken);
-
-            var readCfgResult = commandResult.SelectMany(
-                response => response
-                    .Select(x => x as ResponseDefault)
-                    .Select(x => x.As<ResponseDefault, ReadConfigurationResponse>())
-                    .SelectMany(x => from list in x.ResponseValues select list));
+            var readCfgResult = await GetDeviceConfigurationAsync(cancellationToken);
 
             var disconnectResult = await InternalDisconnect(cancellationToken).ConfigureAwait(false);
 
@@ -203,55 +148,16 @@ namespace UI.Core.Communication.ConnectionManagers
         {
             var connectResult = await InternalConnect(cancellationToken).ConfigureAwait(false);
 
-            if (!connectResult)
+            if (connectResult.IsFailure)
             {
-                return Result.Failure();
+                return connectResult;
             }
 
-            var setParameters = propertyEntries
-                .Select(property => new SetParameter { Index = property.ParameterId, Value = property.Value })
-                .ToList();
-
-            var storeConfigCmd = new StoreConfigurationCommand
-            {
-                SetParameters = setParameters
-            };
-
-            var result = await LockUnlockExecutionModeAsync(Link, storeConfigCmd, OperationType.Configuration, Timeout, cancellationToken);
-
-            var storeConfigResult = result
-                .SelectMany(responseBase => responseBase.Select(x => x.As<ResponseBase, StoreConfigurationResponse>()))
-                .SelectMany(storeConfigurationResponse => storeConfigurationResponse.Select(
-                    response =>
-                    {
-                        var setParametersResponse = response.SetParametersResponse;
-
-                        while (!Equals(setParametersResponse.IsWrittenTo, "1"))
-                        {
-                            cancellationToken.ThrowIfCancellationRequested();
-
-                            var sendGetStatusCommandResult = SendCommandAndWaitForResponseAsync(
-                                Link, new GetStatusCommand(), OperationType.Configuration, Timeout, cancellationToken);
-
-                            var getStatusResponse = sendGetStatusCommandResult.SelectMany(x => x.As<ResponseBase, GetStatusResponse>());
-
-                            if (!getStatusResponse.IsSuccess)
-                            {
-                                break;
-                            }
-
-                            setParametersResponse = getStatusResponse.Value.SetParametersResponse;
-                        }
-#if !DEBUG
-                        var sendApplyParamCommandResult = SendCommandAndWaitForResponseAsync(
-                          Link, new ApplyParametersCommand(), OperationType.Configuration, 30000, cancellationToken);
-#endif
-                        return setParameters;
-                    }));
+            var storeConfigResult = await SetDeviceConfigurationAsync(propertyEntries, cancellationToken);
 
             var disconnectResult = await InternalDisconnect(cancellationToken).ConfigureAwait(false);
 
-            return storeConfigResult.IsSuccess ? Result.Success() : Result.Failure();
+            return storeConfigResult.IsSuccess ? Result.Ok() : Result.Fail(storeConfigResult.Error);
         }
 
         #endregion
@@ -264,27 +170,12 @@ namespace UI.Core.Communication.ConnectionManagers
         {
             var connectResult = await InternalConnect(cancellationToken).ConfigureAwait(false);
 
-            if (!connectResult)
+            if (connectResult.IsFailure)
             {
-                return Result.Failure<SimOperationInfo>();
+                return Result.Fail<SimOperationInfo>(connectResult.Error);
             }
 
-            var simOperationCommand = new SimOperationCommand
-            {
-                OpMode = operationCode,
-                OpCode = currentPin,
-                NewOpCode = newPin
-            };
-
-            var commandResult = await LockUnlockExecutionModeAsync(Link, simOperationCommand, OperationType.Configuration, Timeout, cancellationToken);
-
-            var simPinOperationResult = commandResult
-                .SelectMany(responseBase => responseBase.Select(x => x.As<ResponseBase, SimOperationResponse>()))
-                .Select(
-                    x => x.SelectMany(
-                        response => x.Success(
-                            response.SelectMany(y => y.SimOperationInfo.To<SimOperationInfo>())
-                        ).Unpack(z => z)));
+            var simPinOperationResult = await SimOperationAsync(operationCode, currentPin, newPin, cancellationToken);
 
             var disconnectResult = await InternalDisconnect(cancellationToken).ConfigureAwait(false);
 
@@ -303,26 +194,12 @@ namespace UI.Core.Communication.ConnectionManagers
         {
             var connectResult = await InternalConnect(cancellationToken).ConfigureAwait(false);
 
-            if (!connectResult)
+            if (connectResult.IsFailure)
             {
-                return Result.Failure<KeywordInfo>();
+                return Result.Fail<KeywordInfo>(connectResult.Error);
             }
 
-            var keywordCommand = new KeywordCommand
-            {
-                Password = keyword,
-                PasswordRepeat = keywordRepeat
-            };
-
-            var commandResult = await LockUnlockExecutionModeAsync(Link, keywordCommand, OperationType.Configuration, Timeout, cancellationToken);
-
-            var keywordResult = commandResult
-                .SelectMany(responseBase => responseBase.Select(x => x.As<ResponseBase, KeywordResponse>()))
-                .Select(
-                     x => x.SelectMany(
-                        response => x.Success(
-                            response.SelectMany(y => y.KeywordInfo.To<KeywordInfo>())
-                        ).Unpack(z => z)));
+            var keywordResult = await SetKeywordAsync(keyword, keywordRepeat, cancellationToken);
 
             var disconnectResult = await InternalDisconnect(cancellationToken).ConfigureAwait(false);
             
@@ -331,26 +208,15 @@ namespace UI.Core.Communication.ConnectionManagers
 
         public async Task<Result<KeywordInfo>> EnterKeyword(string keyword, CancellationToken cancellationToken)
         {
-            var connectResult = await Link.Connect(cancellationToken);
-
-            if (!connectResult)
+            if (!Link.Connected)
             {
                 LogManager.GetLogger(typeof(ConnectionManagerBase)).Info("Failed to connect to link");
 
-                return Result.Failure<KeywordInfo>();
+                return Result.Fail<KeywordInfo>("Failed to connect to link");
             }
 
-            var commandResult = await EnterPasswordAsync(Link, keyword, Timeout, cancellationToken);
+            var keywordResult = await EnterKeywordAsync(keyword, cancellationToken);
 
-            var keywordResult = commandResult
-                 .SelectMany(x => x.Select(y => y.As<ResponseBase, KeywordResponse>()))
-                 .Select(
-                     responseMaybe => responseMaybe.SelectMany(
-                        response => response.Success(
-                            response.SelectMany(y => y.KeywordInfo.To<KeywordInfo>())
-                        ).Unpack(x => x)));
-
-            var disconnectResut = await Link.Disconnect(cancellationToken);
             return keywordResult;
         }
 
@@ -358,22 +224,12 @@ namespace UI.Core.Communication.ConnectionManagers
         {
             var connectResult = await InternalConnect(cancellationToken).ConfigureAwait(false);
 
-            if (!connectResult)
+            if (connectResult.IsFailure)
             {
-                return Result.Failure<KeywordInfo>();
+                return Result.Fail<KeywordInfo>(connectResult.Error);
             }
 
-            var keywordCommand = new KeywordCommand();
-
-            var commandResult = await LockUnlockExecutionModeAsync(Link, keywordCommand, OperationType.Configuration, Timeout, cancellationToken);
-
-            var keywordResult = commandResult
-                .SelectMany(x => x.Select(y => y.As<ResponseBase, KeywordResponse>()))
-                .Select(
-                    responseMaybe => responseMaybe.SelectMany(
-                        response => response.Success(
-                            response.SelectMany(y => y.KeywordInfo.To<KeywordInfo>())
-                        ).Unpack(x => x)));
+            var keywordResult = await GetKeywordStatusInternal(cancellationToken);
 
             var disconnectResult = await InternalDisconnect(cancellationToken).ConfigureAwait(false);
 
@@ -382,35 +238,18 @@ namespace UI.Core.Communication.ConnectionManagers
 
         public async Task<Result<KeywordInfo>> GetKeywordStatus(string target, bool disableLog, CancellationToken cancellationToken)
         {
-            var connectResult = await Link.Connect(cancellationToken);
+            var connectResult = await Link.OpenConnection(target, cancellationToken);
 
-            if (!connectResult)
+            if (connectResult.IsFailure)
             {
                 LogManager.GetLogger(typeof(ConnectionManagerBase)).Info("Failed to connect to link");
 
-                return Result.Failure<KeywordInfo>();
+                return Result.Fail<KeywordInfo>(connectResult.Error);
             }
 
             var keywordResult = await GetKeywordStatusInternal(cancellationToken);
 
             var disconnectResult = await Disconnect(target, cancellationToken);
-
-            return keywordResult;
-        }
-
-        private async Task<Result<KeywordInfo>> GetKeywordStatusInternal(CancellationToken cancellationToken)
-        {
-            var keywordCommand = new KeywordCommand();
-
-            var commandResult = await LockUnlockExecutionModeAsync(Link, keywordCommand, OperationType.Configuration, Timeout, cancellationToken);
-
-            var keywordResult = commandResult
-                .SelectMany(x => x.Select(y => y.As<ResponseBase, KeywordResponse>()))
-                .Select(
-                    responseMaybe => responseMaybe.SelectMany(
-                        response => response.Success(
-                            response.SelectMany(y => y.KeywordInfo.To<KeywordInfo>())
-                        ).Unpack(x => x)));
 
             return keywordResult;
         }
@@ -423,22 +262,12 @@ namespace UI.Core.Communication.ConnectionManagers
         {
             var connectResult = await InternalConnect(cancellationToken).ConfigureAwait(false);
 
-            if (!connectResult)
+            if (connectResult.IsFailure)
             {
-                return Result.Failure<KeywordInfo>();
+                return Result.Fail<KeywordInfo>(connectResult.Error);
             }
 
-            var keywordCommand = new KeywordCommand();
-
-            var commandResult = await LockUnlockExecutionModeAsync(Link, keywordCommand, OperationType.Configuration, Timeout, cancellationToken);
-
-            var keywordResult = commandResult
-                .SelectMany(x => x.Select(y => y.As<ResponseBase, KeywordResponse>()))
-                .Select(
-                    response => response.SelectMany(
-                        y => y.Success(
-                            response.SelectMany(z => z.KeywordInfo.To<KeywordInfo>())
-                        ).Unpack(x => x)));
+            var keywordResult = await RemoveKeywordAsync(cancellationToken);
 
             var disconnectResult = await InternalDisconnect(cancellationToken).ConfigureAwait(false);
 
@@ -449,28 +278,12 @@ namespace UI.Core.Communication.ConnectionManagers
         {
             var connectResult = await InternalConnect(cancellationToken).ConfigureAwait(false);
 
-            if (!connectResult)
+            if (connectResult.IsFailure)
             {
-                return Result.Failure<KeywordInfo>();
+                return Result.Fail<KeywordInfo>(connectResult.Error);
             }
 
-            var keywordCommand = new KeywordCommand
-            {
-                Password = oldKeyword,
-                PasswordRepeat = oldKeyword,
-                NewPassword = newKeyword,
-                NewPasswordRepeat = newKeyword
-            };
-
-            var commandResult = await LockUnlockExecutionModeAsync(Link, keywordCommand, OperationType.Configuration, Timeout, cancellationToken);
-
-            var keywordResult = commandResult
-                .SelectMany(x => x.Select(y => y.As<ResponseBase, KeywordResponse>()))
-                .Select(
-                    x => x.SelectMany(
-                        response => x.Success(
-                            response.SelectMany(y => y.KeywordInfo.To<KeywordInfo>())
-                        ).Unpack(z => z)));
+            var keywordResult = await ChangeKeywordAsync(oldKeyword, newKeyword, cancellationToken);
 
             var disconnectResult = await InternalDisconnect(cancellationToken).ConfigureAwait(false);
 
@@ -481,49 +294,16 @@ namespace UI.Core.Communication.ConnectionManagers
 
         #region - UnlockDevice -
 
-        public async Task<Result<string>> GetUnlockCode(string target, CancellationToken cancellationToken)
-        {
-            var connectResult = await Connect(target, cancellationToken);
-
-            if (!connectResult)
-            {
-                return connectResult;
-            }
-
-            var unlockCodeResult = await LockDeviceOperationFactory
-                .UnlockCodeProcessor()
-                .UnlockCodeProcess(this, cancellationToken);
-
-            var disconnectResult = await Disconnect(target, cancellationToken).ConfigureAwait(false);
-
-            return unlockCodeResult;
-        }
-
         public async Task<Result<KeywordInfo>> UnlockDevice(string code, CancellationToken cancellationToken)
         {
             var connectResult = await InternalConnect(cancellationToken).ConfigureAwait(false);
 
-            if (!connectResult)
+            if (connectResult.IsFailure)
             {
-                return Result.Failure<KeywordInfo>();
+                return Result.Fail<KeywordInfo>(connectResult.Error);
             }
 
-            var keywordCommand = new KeywordCommand
-            {
-                Password = "unlock",
-                PasswordRepeat = "unlock",
-                ResetCode = code
-            };
-
-            var commandResult = await LockUnlockExecutionModeAsync(Link, keywordCommand, OperationType.Configuration, Timeout, cancellationToken);
-
-            var unlockResult = commandResult
-               .SelectMany(x => x.Select(y => y.As<ResponseBase, KeywordResponse>()))
-               .Select(
-                   x => x.SelectMany(
-                        response => x.Success(
-                            response.SelectMany(y => y.KeywordInfo.To<KeywordInfo>())
-                        ).Unpack(z => z)));
+            var unlockResult = await TryEnterKeyword(code, cancellationToken);
 
             var disconnectResult = await InternalDisconnect(cancellationToken).ConfigureAwait(false);
 
@@ -540,50 +320,18 @@ namespace UI.Core.Communication.ConnectionManagers
 
         public virtual async Task<Result> ResetToDefault(CancellationToken cancellationToken)
         {
-            LogManager.GetLogger(typeof(ConnectionManagerBase)).Debug("DefaultValuesParameter: " + ReadOperations.DefaultValuesParameter);
-
             var result = await InternalConnect(cancellationToken).ConfigureAwait(false);
 
-            if (!result)
-            {
-                return Result.Failure();
-            }
-
-            var setDefaultParam = new SetParameter
-            {
-                Index = ReadOperations.DefaultValuesParameter,
-                Value = "1"
-            };
-
-            var writeCommand = new StoreConfigurationCommand
-            {
-                SetParameters = new List<SetParameter> { setDefaultParam }
-            };
-
-            var defResult = await SendCommandAsync(Link, writeCommand, OperationType.Configuration, Timeout, cancellationToken);
-
-            if (!defResult)
+            if (result.IsFailure)
             {
                 return result;
             }
 
-            var getStatsCommandResult = SendCommandAndWaitForResponseAsync(
-                Link, new GetStatusCommand(), OperationType.Configuration, Timeout, cancellationToken);
-
-            var getStatsResponse = getStatsCommandResult.Select(x => x.As<ResponseBase, GetStatusResponse>());
-
-            var getStatusResult = getStatsResponse.Select(
-                getStatus => getStatus
-                    .SelectMany(
-                        x => from setParameter in x.SetParametersResponse.SetParameters
-                             where setParameter.Index == ReadOperations.DefaultValuesParameter
-                             where setParameter.Status.Equals("1")
-                             select setParameter)
-                    .ToList());
+            var defResult = await ResetToFactory(cancellationToken);
 
             var disconnectResult = await InternalDisconnect(cancellationToken).ConfigureAwait(false);
             
-            return result;
+            return defResult;
         }
 
         #endregion
@@ -600,21 +348,11 @@ namespace UI.Core.Communication.ConnectionManagers
         {
             await InternalConnect(token).ConfigureAwait(false);
 
-            var cmd = new GetInfoDataCommand();
-
-            var result = await LockUnlockExecutionModeAsync(Link, cmd, OperationType.Operation, 0, token);
-
-            using (var reader = new Reader())
-            {
-                reader.SerialPortManager = Link;
-                reader.Timeout = Timeout;
-                reader.FileInfo = fileInfo;
-                await reader.StartRead();
-            }
+            var result = await ReadRecords(port, null, fileInfo, token);
 
             var disconnectResult = await InternalDisconnect(token).ConfigureAwait(false);
 
-            return disconnectResult;
+            return result;
         }
 
         #endregion
@@ -630,31 +368,7 @@ namespace UI.Core.Communication.ConnectionManagers
         /// <param name="cancellationToken">Cancellation token</param>
         public async Task<Result> UpdateFirmware(string imei, string version, FileInfo fileInfo, CancellationToken cancellationToken)
         {
-            var getInfoDataResult = await GetDeviceInfo(cancellationToken);
-
-            var getInfoData = getInfoDataResult
-                .Select(x => new { IsBootLoader = x.bootLoaderVersion.Equals("BL"), x.imei });
-
-            var basePacketData = new BasePacketData();
-
-            getInfoData.If(
-                x => x.IsBootLoader == false,
-                x => basePacketData.SetCurrentIMEI(x.imei));
-
-            using (var worker = new FirmwareUpdater(fileInfo.FullName, basePacketData))
-            {
-                var updateFirmwareResult = await worker.UpdateFirmware(
-                   Link, null, basePacketData, cancellationToken,
-                   evt =>
-                   {
-                       var transmission = _onTransmissionStateChanged;
-                       transmission?.Invoke(evt);
-                   });
-
-                cancellationToken.ThrowIfCancellationRequested();
-
-                return updateFirmwareResult.ReThrowFatal();
-            }
+            return await UpdateFirmware(imei, null, version, fileInfo, cancellationToken);
         }
 
         #endregion
@@ -665,22 +379,12 @@ namespace UI.Core.Communication.ConnectionManagers
         {
             var connectResult = await InternalConnect(cancellationToken).ConfigureAwait(false);
 
-            if (!connectResult)
+            if (connectResult.IsFailure)
             {
-                return Result.Failure<List<ResponseValue>>();
+                return Result.Fail<List<ResponseValue>>(connectResult.Error);
             }
 
-            var readInternalDeviceStatusResult = await LockUnlockExecutionModeAsync(
-                Link,
-                new ReadInternalDeviceStatusCommand(),
-                OperationType.Configuration,
-                Timeout,
-                cancellationToken);
-
-            var propertiesResult = readInternalDeviceStatusResult
-                .SelectMany(x => x)
-                .Select(x => x.As<ResponseBase, ReadConfigurationResponse>())
-                .Select(x => x.Success<List<ResponseValue>, ReadConfigurationResponse>(y => y.ResponseValues));
+            var propertiesResult = await GetStatusDataAsync(cancellationToken);
 
             var disconnectResult = await InternalDisconnect(cancellationToken).ConfigureAwait(false);
             
@@ -695,20 +399,16 @@ namespace UI.Core.Communication.ConnectionManagers
         {
             var connectResult = await InternalConnect(cancellationToken).ConfigureAwait(false);
 
-            if (!connectResult)
+            if (connectResult.IsFailure)
             {
-                return Result.Failure();
+                return Result.Fail(connectResult.Error);
             }
 
-            var sendCommandResult = SendCommandAndWaitForResponseAsync(
-                Link, new MicroSdFormatCommand(), OperationType.Configuration, 40000, cancellationToken: cancellationToken);
-
-            var formatMicroSd = sendCommandResult
-                .SelectMany(x => x.As<ResponseBase, MicroSdFormatResponse>());
+            var formatMicroSd = await FormatSdCardAsync(cancellationToken);
 
             var disconnectResult = await InternalDisconnect(cancellationToken).ConfigureAwait(false);
             
-            return formatMicroSd.IsSuccess ? Result.Success() : Result.Failure();
+            return formatMicroSd.IsSuccess ? Result.Ok() : Result.Fail(formatMicroSd.Error);
         }
 
         #endregion

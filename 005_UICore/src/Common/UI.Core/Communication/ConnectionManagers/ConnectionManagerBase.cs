@@ -23,7 +23,7 @@ namespace UI.Core.Communication.ConnectionManagers
             await _semaphore.WaitAsync();
             try
             {
-                var command = CommandFactory.CreateCommand(ProtocolId.FMBX, CommandId.GetStatusData)
+                var command = CommandFactory.CreateCommand(ProtocolId.FMBX, CommandId.GetStatusData, new byte[0])
                                             .ToResult("Invalid command");
 
                 var reponse = await Link.WriteAsync(command.Value, cancellationToken)
@@ -52,7 +52,7 @@ namespace UI.Core.Communication.ConnectionManagers
                 {
                     await AdvancedReadInternal(command.Value.ProtocolId, command.Value.RequestId, cancellationToken)
                         .Ensure(response => response.IsValid, "Invalid response. expected Status data")
-                        .OnSuccess(JsonHelper.ToResponseValuesList)
+                        .OnSuccess(GetStatusData)
                         .OnSuccess(values => responseValues = responseValues.Concat(values).ToList());
                 }
 
@@ -71,7 +71,7 @@ namespace UI.Core.Communication.ConnectionManagers
             try
             {
                 var formatCommand
-                    = CommandFactory.CreateCommand(ProtocolId.FMBX, CommandId.FormatSdCard).ToResult("Invalid command");
+                    = CommandFactory.CreateCommand(ProtocolId.FMBX, CommandId.FormatSdCard, new byte[0]).ToResult("Invalid command");
 
                 return await Link.WriteAsync(formatCommand.Value, cancellationToken)
                                  .OnSuccess(async () =>
@@ -86,12 +86,12 @@ namespace UI.Core.Communication.ConnectionManagers
             }
         }
 
-        public async Task<Result<byte[]>> ReadLlsDataAsync(CancellationToken cancellationToken)
+        public async Task<Result<byte[]>> GetActualLlsIds(CancellationToken cancellationToken)
         {
             await _semaphore.WaitAsync();
             try
             {
-                var request = CommandFactory.CreateCommand(ProtocolId.FMBX, CommandId.RequestLlsIds)
+                var request = CommandFactory.CreateCommand(ProtocolId.FMBX, CommandId.RequestLlsIds, new byte[0])
                                             .ToResult("Invalid command");
 
                 var response = await Link.WriteAsync(request.Value, cancellationToken)
@@ -117,12 +117,12 @@ namespace UI.Core.Communication.ConnectionManagers
             }
         }
 
-        public async Task<Result> ResetSentLlsDataAsync(CancellationToken cancellationToken)
+        public async Task<Result> ResetSentData(CancellationToken cancellationToken)
         {
             await _semaphore.WaitAsync();
             try
             {
-                var request = CommandFactory.CreateCommand(ProtocolId.FMBX, CommandId.ResetSentData)
+                var request = CommandFactory.CreateCommand(ProtocolId.FMBX, CommandId.ResetSentData, new byte[0])
                                             .ToResult("Invalid command");
 
                 return await Link.WriteAsync(request.Value, cancellationToken)

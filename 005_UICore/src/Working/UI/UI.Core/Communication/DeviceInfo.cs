@@ -1,7 +1,6 @@
 namespace UI.Core.Communication
 {
     using System.Collections.Generic;
-    using SerialPortWrapper.CommandResults;
     using SerialPortWrapper.Response;
 
     public class DeviceInfo

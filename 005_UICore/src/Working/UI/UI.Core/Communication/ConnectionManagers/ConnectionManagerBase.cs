@@ -5,9 +5,6 @@ namespace UI.Core.Communication.ConnectionManagers
     using System.Threading.Tasks;
 
     using SerialPortWrapper.Commands;
-    using SerialPortWrapper.Commands.Creators;
-    using SerialPortWrapper.Commands.Writers;
-    using SerialPortWrapper.Helpers;
     using SerialPortWrapper.Interfaces;
     using SerialPortWrapper.Response;
 
@@ -23,7 +20,7 @@ namespace UI.Core.Communication.ConnectionManagers
         /// <summary>
         /// reset received data
         /// </summary>
-        public async Task<Result> ResetReceivedDataAsync(CancellationToken cancellationToken)
+        public async Task<Result> ResetReceivedData(CancellationToken cancellationToken)
         {
             await _semaphore.WaitAsync();
             try
@@ -42,7 +39,7 @@ namespace UI.Core.Communication.ConnectionManagers
         /// <summary>
         /// reset sent sms
         /// </summary>
-        public async Task<Result> ResetSentSmsAsync(CancellationToken token)
+        public async Task<Result> ResetSentSms(CancellationToken token)
         {
             await _semaphore.WaitAsync();
             try
@@ -60,7 +57,7 @@ namespace UI.Core.Communication.ConnectionManagers
         /// <summary>
         /// reset received sms
         /// </summary>
-        public async Task<Result> ResetReceivedSmsAsync(CancellationToken token)
+        public async Task<Result> ResetReceivedSms(CancellationToken token)
         {
             await _semaphore.WaitAsync();
             try
@@ -85,7 +82,7 @@ namespace UI.Core.Communication.ConnectionManagers
         {
             return await ResultTimeoutExtension.ExecuteWithTimeout(token => Link.ReadAsync(protocolId, requestId, token), Timeout, "Read timeout", cancellationToken)
                 .ToResult("Failed to get statuses")
-                .OnSuccess<ResponseBase, AdvancedResponse>(Parse)
+                .OnSuccess<ResponseBase, AdvancedResponse>(GetAdvancedResponse)
                 .ToResult("Invalid response");
         }
         #endregion

@@ -1,14 +1,11 @@
 using SerialPortWrapper;
 using SerialPortWrapper.Commands;
-using SerialPortWrapper.Commands.Creators;
-using SerialPortWrapper.Helpers;
 using SerialPortWrapper.Interfaces;
 using SerialPortWrapper.Links.SerialPortLink;
 using SerialPortWrapper.Response;
 using System.Threading;
 using Jalterex.Functional;
 using UI.Core.Communication.Commands.AdvancedCommands;
-using UI.Core.Communication.Commands.Enums;
 using UI.Core.Communication.Events;
 using UI.Core.Communication.Interfaces;
 using UI.Core.Communication.Responses.AdvancedResponses;
