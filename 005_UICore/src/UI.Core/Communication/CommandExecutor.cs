@@ -68,7 +68,7 @@ namespace UI.Core
         {
             switch (connectionType)
             {
-                case ConnectionType.SerialPort:
+                case ConnectionType.Serial:
                     {
                         return Result.Ok<IConnectionManager>(_serialPortManager);
                     }
