@@ -276,7 +276,7 @@ namespace UI.Core.Config
         {
             get
             {
-                if (this.ControlType != UI.Core.Conventions.ControlType.DefaultState)
+                if (this.ControlType != UI.Core.Conventions.ControlType.Automatic)
                     return this.ControlType;
                 else
                 {

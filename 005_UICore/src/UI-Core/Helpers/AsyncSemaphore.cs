@@ -5,7 +5,7 @@ namespace UI.Core.Helpers
 {
     public class AsyncSemaphore
     {
-        private static readonly Task s_completed = TaskEx.FromResult(true);
+        private static readonly Task s_completed = Task.FromResult(true);
         private readonly Queue<TaskCompletionSource<bool>> m_waiters = new Queue<TaskCompletionSource<bool>>();
         private int m_currentCount;
 

@@ -1,4 +1,5 @@
 using System;
+using Jalterex.Functional;
 using System.Collections.Specialized;
 using UI.Core.Config;
 using UI.Core.Conventions;
