@@ -25,7 +25,7 @@ namespace UI.Core.Helpers
         /// If <paramref name="checkMajor"/> or <paramref name="checkMinor"/> or <paramref name="checkRevision"/> fail then this value will be overrided to false!
         /// </param>
         /// <returns>True if version number is lower or equal, false otherwise</returns>
-        public static bool IsLowerOrEqualThan(string currentVersion, string checkVersion, bool checkMajor = true, bool checkMinor = true, bool checkRevision = false, bool checkBuild = false)
+        public static bool IsLowerOrEqualThan(this string currentVersion, string checkVersion, bool checkMajor = true, bool checkMinor = true, bool checkRevision = false, bool checkBuild = false)
         {
             Version parsedCurrentVersion = null;
             Version parsedCheckVersion = null;
