@@ -4,5 +4,9 @@ namespace FMB.Configurator
 {
     public partial class App : Application
     {
+        public App()
+        {
+            ConfigurationLoader.Load();
+        }
     }
 }

@@ -85,9 +85,10 @@ namespace UI.Core.Config
                 var seriesProperties = new ObservableCollection<int>();
                 for (int i = 0; i < Repeat; i++)
                 {
+                    int column = 0;
                     foreach (SeriesValue seriesValue in SeriesValues)
                     {
-                        seriesProperties.Add(PropertyIdCalulator.CalculatePropertyId(0, i, StartId, Offset));
+                        seriesProperties.Add(PropertyIdCalulator.CalculatePropertyId(column++, i, StartId, Offset));
                     }
                 }
                 return seriesProperties;

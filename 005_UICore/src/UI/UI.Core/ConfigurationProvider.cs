@@ -188,14 +188,14 @@ namespace UI.Core
                     continue;
                 }
 
-                if (version.Minor == lowestConfigurationVersionInfo.Minor)
+                if (version.Major == lowestConfigurationVersionInfo.Major && version.Minor == lowestConfigurationVersionInfo.Minor)
                 {
                     supportedVersion = version;
                     selectedConfiguration = configuration;
                     continue;
                 }
 
-                if (version.Minor >= lowestConfigurationVersionInfo.Minor)
+                if (version.Major == lowestConfigurationVersionInfo.Major && version.Minor >= lowestConfigurationVersionInfo.Minor)
                 {
                     continue;
                 }

@@ -128,16 +128,16 @@ namespace UI.Core.Factory.Controls
 
                     if (uiControl.MinId != 0)
                     {
-                        Messenger.Instance.Subscribe<Int16DynamicProperty, ushort>(i16Property, x => x.MinValue, uiControl.MinId);
+                        Messenger.Instance.Subscribe<Int16DynamicProperty, short>(i16Property, x => x.MinValue, uiControl.MinId);
                     }
 
                     if (uiControl.MaxId != 0)
                     {
-                        Messenger.Instance.Subscribe<Int16DynamicProperty, ushort>(i16Property, x => x.MaxValue, uiControl.MaxId);
+                        Messenger.Instance.Subscribe<Int16DynamicProperty, short>(i16Property, x => x.MaxValue, uiControl.MaxId);
                     }
 
                     /* When property value is changed, pass it to it's label */
-                    Messenger.Instance.Register<Int16DynamicProperty, ushort>(i16Property, x => x.Value, uiControl.ParameterId, null);
+                    Messenger.Instance.Register<Int16DynamicProperty, short>(i16Property, x => x.Value, uiControl.ParameterId, null);
                     return i16Property;
 
                 case "uint16":

@@ -2,11 +2,11 @@ using System;
 
 namespace UI.Core.Factory.DynamicProperties
 {
-    public class Int16DynamicProperty : NumericDynamicPropertyBase<UInt16>
+    public class Int16DynamicProperty : NumericDynamicPropertyBase<Int16>
     {
         public Int16DynamicProperty(object value, object increament, object minValue, object maxValue) : base(value, increament, minValue, maxValue) { }
 
-        public Int16DynamicProperty(UInt16 value, UInt16 increament = 1, UInt16 minValue = UInt16.MinValue, UInt16 maxValue = UInt16.MaxValue)
+        public Int16DynamicProperty(Int16 value, Int16 increament = 1, Int16 minValue = Int16.MinValue, Int16 maxValue = Int16.MaxValue)
             : base(value, increament, minValue, maxValue) { }
     }
 }
