@@ -1,8 +1,12 @@
+using System;
 using System.Collections.ObjectModel;
+using System.Globalization;
+using System.IO;
 using UI.Core;
 using UI.Core.Config;
 using UI.Core.Factory.DynamicProperties;
 using UI.Core.Helpers;
+using UI.Core.Localization;
 using UI.Core.MvvmBuilder.Models;
 using Xunit;
 
@@ -82,6 +86,23 @@ namespace FMB.Configurator.Tests
             Assert.Equal((byte)2, priority.Value);
             priority.UpdateValue("3");
             Assert.Equal((byte)1, priority.Value);
+        }
+
+        [Fact]
+        public void ShippedLocalizationAnswersTheKeysTheViewsAsk()
+        {
+            var folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Localization", "en-US");
+            var dictionary = new LocalizationDictionary(new CultureInfo("en-US"), folder);
+
+            Assert.Equal("Sleep mode", dictionary.GetLocalizedObject("102"));
+            Assert.Equal("How the device saves power", dictionary.GetLocalizedObject("102.Tooltip"));
+            Assert.StartsWith("The device sleeps", (string)dictionary.GetLocalizedObject("102.Description"));
+            Assert.Equal("System", dictionary.GetLocalizedObject("menu.systemviewmodel"));
+            Assert.Equal("Sleep", dictionary.GetLocalizedObject("Group.Sleep"));
+            Assert.Equal("Deep Sleep", dictionary.GetLocalizedObject("102.2.SleepMode"));
+            Assert.Equal("GNSS and GSM are off while sleeping", dictionary.GetLocalizedObject("102.2.SleepMode.Tooltip"));
+            Assert.Null(dictionary.GetLocalizedObject("99999"));
+            Assert.Null(dictionary.GetLocalizedObject(""));
         }
     }
 }
