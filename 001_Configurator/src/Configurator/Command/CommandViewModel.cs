@@ -70,7 +70,7 @@ namespace FMB.Configurator.Command
 
     private void OnConfigurationDisconnected(ConfigurationDisconnectedEventArgs obj)
     {
-      UpdateControlsVisibility(ConfigurationType.None);
+      UpdateControlsVisibility(ConfigurationType.NotSet);
     }
 
     public void UpdateControlsVisibility(ConfigurationType configurationType, ConnectedDevice connectedDevice)
@@ -83,11 +83,11 @@ namespace FMB.Configurator.Command
     {
       switch (configurationType)
       {
-        case ConfigurationType.OnlyFileType:
+        case ConfigurationType.Offline:
           CommandModel.ShowDeviceCommands = false;
           CommandModel.ShowFileCommands = true;
           break;
-        case ConfigurationType.DeviceType:
+        case ConfigurationType.Online:
           //device + file configurator
           CommandModel.ShowDeviceCommands = true;
           CommandModel.ShowFileCommands = true;
