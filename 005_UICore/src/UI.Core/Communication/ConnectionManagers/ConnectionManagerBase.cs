@@ -53,7 +53,7 @@ namespace UI.Core.Communication.ConnectionManagers
             return commandResult;
         }
 
-        // 1. Disconnects from port.
+        // 1. Disconnects from port: the port is closed by Disconnect(target)
         // 2. Unlock device
         private async Task<Result> InternalDisconnect(CancellationToken cancellationToken)
         {
