@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using DeviceStandIn;
+using FMB.Configurator.ReadRecords;
+using FMB.Portation;
+using SerialPortWrapper;
+using SerialPortWrapper.Links.SerialPortLink;
+using UI.Core;
+using UI.Core.Communication;
+using UI.Core.Communication.Events;
+using UI.Core.Factory.DynamicProperties;
+using UI.Core.Interfaces;
+using UI.Core.PropertiesSynchronization;
+using Xunit;
+
+namespace FMB.Configurator.Tests
+{
+    public class ShellTests
+    {
+        private readonly FmbDevice _device = new FmbDevice();
+        private readonly string _port = "COM-" + Guid.NewGuid().ToString("N");
+        private readonly CommandExecutor _executor = new CommandExecutor();
+        private readonly Page _page = new Page();
+
+        public ShellTests() => SerialPortLink.Attach(_port, _device.Stream);
+
+        // CommandViewModel cannot be built under Mono (its Messenger needs PresentationFramework): the tests take the
+        // steps of its handlers, CommandExecutor against the device stand-in and PropertyVault.
+        [Fact]
+        public async Task ValuesReadFromTheDeviceLandInThePagesAndOnlyTheChangedOneIsWritten()
+        {
+            var probe = await _executor.OnGetDeviceInfoFromPort(_port, ConnectionType.Serial, CancellationToken.None);
+            _executor.ConnectedDevice = ConnectedDevice.Create(_port, ConnectionType.Serial, probe.Value, null);
+            Assert.True((await _executor.OnConnectAsyncCommand(CancellationToken.None)).IsSuccess);
+            var vault = new PropertyVault();
+            vault.RegisterTrackItems(_page.CollectTrackItems());
+
+            await vault.UpdatePropertyVaultWithNewValues((await _executor.OnReadConfigurationAsyncCommand(CancellationToken.None)).Value);
+
+            Assert.Equal(new object[] { (ushort)60, "internet" }, new object[] { _page.Interval.Value, _page.Apn.Value });
+            Assert.Empty(vault.ResolveChanges().Value);
+            _page.Apn.Value = "apn.changed";
+            _device.Parameters[1000] = "90";
+            var changes = vault.ResolveChanges().Value;
+            Assert.Equal(new[] { 2001 }, changes.Select(x => x.Id));
+            Assert.True((await _executor.OnStoreConfigurationAsyncCommand(changes, CancellationToken.None)).IsSuccess);
+            vault.UpdateVault(changes);
+            Assert.Empty(vault.ResolveChanges().Value);
+
+            await vault.UpdatePropertyVaultWithNewValues((await _executor.OnReadConfigurationAsyncCommand(CancellationToken.None)).Value);
+            Assert.Equal(new object[] { (ushort)90, "apn.changed" }, new object[] { _page.Interval.Value, _page.Apn.Value });
+        }
+
+        [Fact]
+        public void ValuesSavedToACfgFileAreSetFromItAgainAsChangesToWrite()
+        {
+            var vault = new PropertyVault();
+            vault.RegisterTrackItems(_page.CollectTrackItems());
+            _page.Interval.Value = 300;
+            _page.Apn.Value = "apn.file";
+            var portation = new ConfigurationPortation { Version = "1.0.0", HwVersion = "FMB920", Title = "FMB920", MinConfiguratorVersion = "1.0", FmType = "FMB" };
+            foreach (var item in vault.GetTrackItems().Value.OrderBy(x => x.Id))
+            {
+                portation.ConfigurationPortationItems.Add(new ConfigurationPortationItem { Id = item.Id, Value = Convert.ToString(item.GetModelValue(), CultureInfo.InvariantCulture) });
+            }
+            var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".cfg");
+            Assert.True(FileStore.Instance.SemiColonSeparated(portation, file, true).IsSuccess);
+            _page.Interval.Value = 5;
+            _page.Apn.Value = "apn.other";
+
+            vault.SetProperties(FileStore.Instance.SemiColonSeparatedDeserialize(file, true).Value);
+            File.Delete(file);
+
+            Assert.Equal(new object[] { (ushort)300, "apn.file" }, new object[] { _page.Interval.Value, _page.Apn.Value });
+            Assert.Equal(new[] { 1000, 2001 }, vault.ResolveChanges().Value.Select(x => x.Id));
+        }
+
+        [Fact]
+        public void ReadRecordsPageTakesEveryStateTheDeviceLinkSends()
+        {
+            var page = new ReadRecordsViewModel();
+            foreach (ReadRecordsState state in Enum.GetValues(typeof(ReadRecordsState)))
+            {
+                page.UpdateStatus(state, 40, "broken");
+                Assert.Equal(state == ReadRecordsState.Error, page.ReadRecordsModel.IsError);
+            }
+        }
+
+        /// <summary>A page keeping two parameters the way the configuration pages keep theirs: as dynamic properties.</summary>
+        private sealed class Page : IViewModel, IModel
+        {
+            public readonly UInt16DynamicProperty Interval = new UInt16DynamicProperty(10) { Id = 1000 };
+            public readonly StringDynamicProperty Apn = new StringDynamicProperty("") { Id = 2001 };
+
+            private DynamicPropertyBase Find(ITrackItem trackItem) => trackItem.Id == Interval.Id ? (DynamicPropertyBase)Interval : Apn;
+
+            public ObservableCollection<ITrackItem> CollectTrackItems() =>
+                new ObservableCollection<ITrackItem> { Interval.GetTrackItem(this), Apn.GetTrackItem(this) };
+
+            public void UpdateProperty(ITrackItem trackItem) => Find(trackItem).Update(trackItem);
+
+            public bool PropertyUpdated(ITrackItem trackItem) => Find(trackItem).PropertyUpdated(trackItem);
+
+            public object GetModelValue(ITrackItem trackItem) => Find(trackItem).GetModelValue();
+        }
+    }
+}
