@@ -158,7 +158,7 @@ namespace FMB.Configurator
 
                 // Update visibility before requerying all the information since configuration status command interferes with reading of wizard device information
                 CommandViewModel.UpdateControlsVisibility(ConfigurationType.Online, args.ConnectedDevice);
-                CommandViewModel.OnReadConfigurationAsyncCommand();
+                CommandViewModel.OnReadConfigurationAsyncCommand(System.Threading.CancellationToken.None);
             }
             else
             {

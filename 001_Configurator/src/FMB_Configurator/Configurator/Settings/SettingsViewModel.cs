@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -63,14 +64,19 @@ namespace FMB.Configurator.Settings
 
             if (foundCulture != null)
             {
-                Thread.CurrentThread.CurrentCulture = foundCulture;
-                Thread.CurrentThread.CurrentUICulture = foundCulture;
-                LocalizeDictionary.Instance.Culture = foundCulture;
-
-                Configurator.Properties.Settings.Default.Locale = foundCulture.Name;
-                Configurator.Properties.Settings.Default.Save();
-                SettingsModel.SelectedCulture = SettingsModel.CultureInfos.IndexOf(foundCulture);
+                ApplyCulture(foundCulture);
             }
+        }
+
+        private void ApplyCulture(CultureInfo culture)
+        {
+            Thread.CurrentThread.CurrentCulture = culture;
+            Thread.CurrentThread.CurrentUICulture = culture;
+            LocalizeDictionary.Instance.Culture = culture;
+
+            Configurator.Properties.Settings.Default.Locale = culture.Name;
+            Configurator.Properties.Settings.Default.Save();
+            SettingsModel.SelectedCulture = SettingsModel.CultureInfos.IndexOf(culture);
         }
 
         public SettingsModel SettingsModel
@@ -83,7 +89,12 @@ namespace FMB.Configurator.Settings
 
         private void OnSaveSettings()
         {
+            var selectedCulture = SettingsModel.CultureInfos.ElementAtOrDefault(SettingsModel.SelectedCulture);
 
+            if (selectedCulture != null)
+            {
+                ApplyCulture(selectedCulture);
+            }
         }
     }
 }
