@@ -130,7 +130,7 @@ namespace UI.Core.EventMessenger
                 return false;
             }
 
-            return SetBinding(message, subscription.Target, subscription.PropertyInfo, subscription.ValueConverter, subscription.ValueConverterParameter);
+            return SetBinding(message, subscription.Target, subscription.PropertyInfo, (IValueConverter)subscription.ValueConverter, subscription.ValueConverterParameter);
         }
 
         private bool SetBinding(BindingMessage message, object targetProperty, PropertyInfo propertyInfo, IValueConverter valueConverter = null, object valueConverterParameter = null)
@@ -235,7 +235,7 @@ namespace UI.Core.EventMessenger
         public PropertyInfo PropertyInfo { get; set; }
         public int LookupKey { get; set; }
         public bool Subsribed { get; set; }
-        public IValueConverter ValueConverter { get; set; }
+        public object ValueConverter { get; set; }
         public object ValueConverterParameter { get; set; }
     }
 }
