@@ -24,12 +24,15 @@ namespace FMB.Configurator.Tests
 
         private static CancellationToken Short() => new CancellationTokenSource(300).Token;
 
-        private async Task ConnectAsync()
+        private Task ConnectAsync() => ConnectAsync(_executor, _port);
+
+        /// <summary>Connects the executor to the device on the port as the wizard does: probe, then connect.</summary>
+        internal static async Task ConnectAsync(CommandExecutor executor, string port)
         {
-            var probe = await _executor.OnGetDeviceInfoFromPort(_port, ConnectionType.Serial, CancellationToken.None);
+            var probe = await executor.OnGetDeviceInfoFromPort(port, ConnectionType.Serial, CancellationToken.None);
             Assert.True(probe.IsSuccess, probe.Error);
-            _executor.ConnectedDevice = ConnectedDevice.Create(_port, ConnectionType.Serial, probe.Value, null);
-            var connect = await _executor.OnConnectAsyncCommand(CancellationToken.None);
+            executor.ConnectedDevice = ConnectedDevice.Create(port, ConnectionType.Serial, probe.Value, null);
+            var connect = await executor.OnConnectAsyncCommand(CancellationToken.None);
             Assert.True(connect.IsSuccess, connect.Error);
         }
 

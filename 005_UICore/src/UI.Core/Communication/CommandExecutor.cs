@@ -285,15 +285,15 @@ namespace UI.Core
                     {
                         case TransmissionState.Initializing:
                             Messenger.Instance.Send(new FirmwareUpdatedEventArgs(port, FirmwareUpdateState.Initializing)); break;
-                        case TransmissionState.UartMode:
+                        case TransmissionState.UARTBootModeEntered:
                             Messenger.Instance.Send(new FirmwareUpdatedEventArgs(port, FirmwareUpdateState.UartMode)); break;
-                        case TransmissionState.TransmissionStart:
+                        case TransmissionState.TransmissionStarted:
                             Messenger.Instance.Send(new FirmwareUpdatedEventArgs(port, FirmwareUpdateState.TransmittionStart)); break;
-                        case TransmissionState.Processing:
+                        case TransmissionState.TransmissionProgressChanged:
                             Messenger.Instance.Send(new FirmwareUpdatedEventArgs(port, args.Progress)); break;
-                        case TransmissionState.TransmissionEnd:
+                        case TransmissionState.TransmissionEnded:
                             Messenger.Instance.Send(new FirmwareUpdatedEventArgs(port, FirmwareUpdateState.TransmittionEnd)); break;
-                        case TransmissionState.Rebooting:
+                        case TransmissionState.FileTransmitted:
                             Messenger.Instance.Send(new FirmwareUpdatedEventArgs(port, FirmwareUpdateState.Rebooting)); break;
                     }
                     break;

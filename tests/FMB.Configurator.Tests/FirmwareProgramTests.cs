@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using DeviceStandIn;
+using SerialPortWrapper.Links.SerialPortLink;
+using UI.Core;
+using UI.Core.Communication.Events;
+using UI.Core.EventMessenger;
+using Xunit;
+
+namespace FMB.Configurator.Tests
+{
+    public class FirmwareProgramTests : IDisposable
+    {
+        private readonly FmbDevice _device = new FmbDevice();
+        private readonly string _port = "COM-" + Guid.NewGuid().ToString("N");
+        private readonly CommandExecutor _executor = new CommandExecutor();
+        private readonly FileInfo _file = new FileInfo(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".e.XIM"));
+        private readonly byte[] _image = Enumerable.Range(0, 2500).Select(i => (byte)(i * 3)).ToArray();
+        private readonly List<string> _messages = new List<string>();
+
+        public FirmwareProgramTests()
+        {
+            SerialPortLink.Attach(_port, _device.Stream);
+            File.WriteAllBytes(_file.FullName, Encoding.ASCII.GetBytes("XIM 03.28.01\n").Concat(_image).ToArray());
+            Messenger.Instance.Subscribe<FirmwareUpdatedEventArgs>(GetType(), OnFirmwareUpdated);
+        }
+
+        public void Dispose()
+        {
+            Messenger.Instance.UnSubscribe<FirmwareUpdatedEventArgs>(GetType());
+            _file.Delete();
+        }
+
+        private void OnFirmwareUpdated(FirmwareUpdatedEventArgs args)
+        {
+            if (args.PortName == _port)
+            {
+                _messages.Add(args.FirmwareUpdateState + (args.Transmited > 0 ? " " + args.Transmited : ""));
+            }
+        }
+
+        [Fact]
+        public async Task UpdateSendsTheFirmwareToTheDeviceWithProgressUpToTheEnd()
+        {
+            await DeviceLinkTests.ConnectAsync(_executor, _port);
+
+            var result = await _executor.OnUpdateFirmwareAsyncCommand(_file, CancellationToken.None);
+
+            Assert.True(result.IsSuccess, result.Error);
+            Assert.Equal(_image, _device.FirmwareImage);
+            Assert.Equal(new[]
+            {
+                "Initializing", "UartMode", "TransmittionStart", "Transmiting 25", "Transmiting 50", "Transmiting 75",
+                "TransmittionEnd", "Rebooting"
+            }, _messages);
+        }
+
+        [Fact]
+        public async Task RefusedUpdateFailsWithTheDevicesAnswer()
+        {
+            await DeviceLinkTests.ConnectAsync(_executor, _port);
+            _device.UpdateQueryCode = 3;
+
+            var result = await _executor.OnUpdateFirmwareAsyncCommand(_file, CancellationToken.None);
+
+            Assert.Equal("Error: 3", result.Error);
+            Assert.Equal(new[] { "Initializing" }, _messages);
+            Assert.Null(_device.FirmwareImage);
+        }
+    }
+}
