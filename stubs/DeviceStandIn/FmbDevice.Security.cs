@@ -38,6 +38,13 @@ namespace DeviceStandIn
         /// <summary>A new session (connection) has not entered the keyword yet.</summary>
         public void StartSession() => _loggedIn = false;
 
+        /// <summary>The host opens the port: a new connection is a new session. Returns the host's end of the link.</summary>
+        public HostStream Open()
+        {
+            StartSession();
+            return Stream;
+        }
+
         partial void RegisterSecurity()
         {
             OnText(":sec_status", _ => SecurityStatus(true));

@@ -204,16 +204,19 @@ namespace SerialPortWrapper.Links.SerialPortLink
     /// <summary>A link over a serial port opened by name; a stream attached under a port name stands for that port.</summary>
     public class SerialPortLink : LinkBase
     {
-        private static readonly ConcurrentDictionary<string, Stream> Attached = new ConcurrentDictionary<string, Stream>();
+        private static readonly ConcurrentDictionary<string, Func<Stream>> Attached = new ConcurrentDictionary<string, Func<Stream>>();
 
         /// <summary>Makes the link use <paramref name="stream"/> when the port <paramref name="portName"/> is opened.</summary>
-        public static void Attach(string portName, Stream stream) => Attached[portName] = stream;
+        public static void Attach(string portName, Stream stream) => Attached[portName] = () => stream;
+
+        /// <summary>Makes the link call <paramref name="open"/> each time the port <paramref name="portName"/> is opened.</summary>
+        public static void Attach(string portName, Func<Stream> open) => Attached[portName] = open;
 
         protected override Stream Open(string target)
         {
-            if (Attached.TryGetValue(target, out var stream))
+            if (Attached.TryGetValue(target, out var open))
             {
-                return new AttachedStream(stream);
+                return new AttachedStream(open());
             }
 
             var port = new SerialPort(target, 115200);

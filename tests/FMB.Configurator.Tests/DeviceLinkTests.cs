@@ -14,24 +14,9 @@ using Xunit;
 
 namespace FMB.Configurator.Tests
 {
-    public class DeviceLinkTests
+    public class DeviceLinkTests : DeviceTestBase
     {
-        private readonly FmbDevice _device = new FmbDevice();
-        private readonly string _port = "COM-" + Guid.NewGuid().ToString("N");
-        private readonly CommandExecutor _executor = new CommandExecutor();
-
-        public DeviceLinkTests() => SerialPortLink.Attach(_port, _device.Stream);
-
         private static CancellationToken Short() => new CancellationTokenSource(300).Token;
-
-        private async Task ConnectAsync()
-        {
-            var probe = await _executor.OnGetDeviceInfoFromPort(_port, ConnectionType.Serial, CancellationToken.None);
-            Assert.True(probe.IsSuccess, probe.Error);
-            _executor.ConnectedDevice = ConnectedDevice.Create(_port, ConnectionType.Serial, probe.Value, null);
-            var connect = await _executor.OnConnectAsyncCommand(CancellationToken.None);
-            Assert.True(connect.IsSuccess, connect.Error);
-        }
 
         private async Task<Dictionary<int, string>> ReadAsync()
         {

@@ -403,7 +403,7 @@ namespace UI.Core
 
             return await GetConnectionManagerResult(ConnectedDevice.ConnectionType)
                 .OnSuccess(connectionManager => connectionManager.SetKeyword(keyword, keywordRepeat, cancellationToken))
-                .OnSuccess(x => ConnectedDevice.Keyword = keyword);
+                .OnSuccess(x => ConnectedDevice.Keyword = x.ResultSuccess ? keyword : ConnectedDevice.Keyword);
         }
 
 
@@ -415,7 +415,8 @@ namespace UI.Core
             }
 
             return await GetConnectionManagerResult(ConnectedDevice.ConnectionType)
-                .OnSuccess(connectionManager => connectionManager.EnterKeyword(keyword, cancellationToken));
+                .OnSuccess(connectionManager => connectionManager.EnterKeyword(keyword, cancellationToken))
+                .OnSuccess(x => ConnectedDevice.Keyword = x.ResultSuccess ? keyword : ConnectedDevice.Keyword);
         }
 
         public async Task<Result<KeywordInfo>> GetKeywordStatus(CancellationToken cancellationToken)
@@ -447,7 +448,7 @@ namespace UI.Core
 
             return await GetConnectionManagerResult(ConnectedDevice.ConnectionType)
                 .OnSuccess(connectionManager => connectionManager.RemoveKeyword(cancellationToken))
-                .OnSuccess(x => ConnectedDevice.Keyword = null);
+                .OnSuccess(x => ConnectedDevice.Keyword = x.ResultSuccess ? null : ConnectedDevice.Keyword);
         }
 
         public async Task<Result<KeywordInfo>> ChangeKeyword(string oldKeyword, string newKeyword, CancellationToken cancellationToken)
@@ -460,7 +461,7 @@ namespace UI.Core
             return await GetConnectionManagerResult(ConnectedDevice.ConnectionType)
                 .OnSuccess(connectionManager => connectionManager.ChangeKeyword(oldKeyword, newKeyword,
                     cancellationToken))
-                .OnSuccess(x => ConnectedDevice.Keyword = newKeyword);
+                .OnSuccess(x => ConnectedDevice.Keyword = x.ResultSuccess ? newKeyword : ConnectedDevice.Keyword);
         }
 
         public async Task<Result<string>> 
