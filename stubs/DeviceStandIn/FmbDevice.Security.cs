@@ -2,7 +2,8 @@
 // this session entered it, the retries left before wrong keywords lock the device and the code that lifts the lock,
 // and per SIM card its state, PIN, PIN protection and PIN retries. It answers :sec_* with <SECSTAT>result,secured,
 // authorized,locked,retries, :sec_getunlock with <UNLCKCODE>:code and :cfg_pin_op (on the active SIM) with
-// <SIMPIN_OP_RESULT>:op,result (0 ok, 1 bad arguments, 2 modem not ready, 3 operation error).
+// <SIMPIN_OP_RESULT>:op,result (0 ok, 1 bad arguments, 2 modem not ready, 3 operation error). A new session (keyword not
+// entered) starts each time the host opens the port (Open, for SerialPortLink.Attach), as a real device does on a new connection.
 using System;
 
 namespace DeviceStandIn
@@ -37,6 +38,13 @@ namespace DeviceStandIn
 
         /// <summary>A new session (connection) has not entered the keyword yet.</summary>
         public void StartSession() => _loggedIn = false;
+
+        /// <summary>The host opens the port: a new connection is a new session. Returns the host's end of the link.</summary>
+        public HostStream Open()
+        {
+            StartSession();
+            return Stream;
+        }
 
         partial void RegisterSecurity()
         {
