@@ -1,18 +1,12 @@
 using System;
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using DeviceStandIn;
 using FMB.Configurator.ReadRecords;
 using FMB.Portation;
-using SerialPortWrapper;
-using SerialPortWrapper.Links.SerialPortLink;
-using UI.Core;
-using UI.Core.Communication;
 using UI.Core.Communication.Events;
 using UI.Core.Factory.DynamicProperties;
 using UI.Core.Interfaces;
@@ -21,23 +15,16 @@ using Xunit;
 
 namespace FMB.Configurator.Tests
 {
-    public class ShellTests
+    public class ShellTests : DeviceTestBase
     {
-        private readonly FmbDevice _device = new FmbDevice();
-        private readonly string _port = "COM-" + Guid.NewGuid().ToString("N");
-        private readonly CommandExecutor _executor = new CommandExecutor();
         private readonly Page _page = new Page();
-
-        public ShellTests() => SerialPortLink.Attach(_port, _device.Stream);
 
         // CommandViewModel cannot be built under Mono (its Messenger needs PresentationFramework): the tests take the
         // steps of its handlers, CommandExecutor against the device stand-in and PropertyVault.
         [Fact]
         public async Task ValuesReadFromTheDeviceLandInThePagesAndOnlyTheChangedOneIsWritten()
         {
-            var probe = await _executor.OnGetDeviceInfoFromPort(_port, ConnectionType.Serial, CancellationToken.None);
-            _executor.ConnectedDevice = ConnectedDevice.Create(_port, ConnectionType.Serial, probe.Value, null);
-            Assert.True((await _executor.OnConnectAsyncCommand(CancellationToken.None)).IsSuccess);
+            await ConnectAsync();
             var vault = new PropertyVault();
             vault.RegisterTrackItems(_page.CollectTrackItems());
 
