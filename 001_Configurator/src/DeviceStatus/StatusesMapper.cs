@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Windows.Data;
 using FMB.Configurator.Converters.DeviceStatusConverters;
 using FMB.Configurator.DeviceInternalStatuses.Sockets.Model;
-using FMB.Configurator.Enumerations;
 using log4net;
 using Jalterex.Functional;
 
@@ -127,7 +126,8 @@ namespace FMB.Configurator.DeviceInternalStatuses
                 {
                     if (socket.TypeVisibility == System.Windows.Visibility.Visible)
                     {
-                        socketsInfo.Add("Type", socket.Type);
+                        socketsInfo.Add($"{socket.SocketLabel} ({socket.Type})", socket.Socket);
+                        continue;
                     }
 
                     socketsInfo.Add(socket.SocketLabel, socket.Socket);

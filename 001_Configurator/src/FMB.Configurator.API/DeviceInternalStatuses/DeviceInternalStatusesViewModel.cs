@@ -149,7 +149,7 @@ namespace FMB.Configurator.DeviceInternalStatuses
             {
                 var internalStatus = DeviceInternalStatusesModel.InternalStatuses[547];
                 DeviceInternalStatusesModel.InternalStatuses[547] =
-                    new InternalStatus(internalStatus.Name, 0, InternalStatusGroup.GprsTraffic);
+                    new InternalStatus(internalStatus.Name, 0, InternalStatusGroup.SmsCount);
             }
         }
 
@@ -165,7 +165,7 @@ namespace FMB.Configurator.DeviceInternalStatuses
             {
                 var internalStatus = DeviceInternalStatusesModel.InternalStatuses[546];
                 DeviceInternalStatusesModel.InternalStatuses[546] =
-                    new InternalStatus(internalStatus.Name, 0, InternalStatusGroup.GprsTraffic);
+                    new InternalStatus(internalStatus.Name, 0, InternalStatusGroup.SmsCount);
             }
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Data;
 using log4net;
-using DeviceParameterStatuses;
 using FMB.Configurator.DeviceInternalStatuses;
 using System.Globalization;
 using System.Linq;

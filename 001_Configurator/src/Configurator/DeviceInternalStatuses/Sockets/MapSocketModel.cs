@@ -146,7 +146,7 @@ namespace FMB.Configurator.DeviceInternalStatuses.Sockets
 
             if (!IsStatusClosed(status))
             {
-                return sock1Usage == null ? MapSocket(status, type, ip, port, SocketNumber.Zero) : MapSocket(status, type, ip, port, sock1Usage);
+                return sock1Usage == null ? MapSocket(status, type, ip, port, SocketNumber.One) : MapSocket(status, type, ip, port, sock1Usage);
             }
 
             return null;
