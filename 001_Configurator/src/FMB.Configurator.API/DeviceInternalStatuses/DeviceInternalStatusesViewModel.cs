@@ -303,7 +303,7 @@ namespace FMB.Configurator.DeviceInternalStatuses
                                 return;
                             }
 
-                            var response = responseValues.Value.FirstOrDefault(x => ioItem.PriorityUiControl.ParameterId == x.Key);
+                            var response = responseValues.Value.FirstOrDefault(x => ioItem.PriorityUiControl.ParameterId == Convert.ToInt32(x.Key));
 
                             if (response != null)
                             {
