@@ -1,0 +1,52 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using FMB.Configurator.DeviceInternalStatuses;
+using FMB.Portation;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace FMB.Configurator.Tests
+{
+    // Under Mono the status page's own types (InternalStatus, the status converters, the socket models) and every
+    // page model (ModelAbstract holds ControlBase) need PresentationCore/PresentationFramework and do not load:
+    // what runs is the export of the statuses the mapper produces into the shipped HTML template.
+    public class PagesTests : IDisposable
+    {
+        private readonly string _file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".html");
+
+        public void Dispose() => File.Delete(_file);
+
+        [Fact]
+        public void StatusesExportIsTheShippedTemplateHoldingTheStatuses()
+        {
+            var statuses = new Statuses
+            {
+                DeviceInfo = new Dictionary<string, object> { { "Device Name", "FMB920" }, { "SD card", "1.43 MB free of 3.72 MB" } },
+                GnssInfo = new List<Dictionary<string, Dictionary<string, object>>>
+                {
+                    new Dictionary<string, Dictionary<string, object>> { { "Location", new Dictionary<string, object> { { "Latitude", "54.6872000° N" } } } }
+                },
+                GsmInfo = new List<Dictionary<string, Dictionary<string, object>>>
+                {
+                    new Dictionary<string, Dictionary<string, object>> { { "Sockets", new Dictionary<string, object> { { "Socket (Main server)", "192.168.1.1 : 5027 (TCP)" } } } }
+                },
+                IoInfo = new Dictionary<string, object> { { "Ignition", "1" } },
+            };
+
+            Assert.True(FileStore.Instance.HtmlSerialize(statuses, _file).IsSuccess);
+
+            var html = File.ReadAllText(_file);
+            Assert.StartsWith("<!DOCTYPE html>", html);
+            Assert.DoesNotContain("__#JsonReplacement", html);
+            var script = html.Substring(html.IndexOf("var statuses = ", StringComparison.Ordinal) + "var statuses = ".Length);
+            var json = JObject.Load(new JsonTextReader(new StringReader(script)));
+            Assert.Equal("FMB920", (string)json["Device info"]["Device Name"]);
+            Assert.Equal("54.6872000° N", (string)json["GNSS Info"][0]["Location"]["Latitude"]);
+            Assert.Equal("192.168.1.1 : 5027 (TCP)", (string)json["GSM Info"][0]["Sockets"]["Socket (Main server)"]);
+            Assert.Equal("1", (string)json["I/O Info"]["Ignition"]);
+            Assert.Null(json["External I/O Info"]);
+        }
+    }
+}
