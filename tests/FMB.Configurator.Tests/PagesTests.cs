@@ -2,16 +2,19 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using FMB.Configurator.DeviceInternalStatuses;
+using FMB.Configurator.Security;
 using FMB.Portation;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using UI.Core.Helpers;
 using Xunit;
 
 namespace FMB.Configurator.Tests
 {
     // Under Mono the status page's own types (InternalStatus, the status converters, the socket models) and every
     // page model (ModelAbstract holds ControlBase) need PresentationCore/PresentationFramework and do not load:
-    // what runs is the export of the statuses the mapper produces into the shipped HTML template.
+    // what runs is the export of the statuses the mapper produces into the shipped HTML template, and the rules the
+    // security page's inputs are checked by (the view binds them with ValidatesOnDataErrors; the commands wait on them).
     public class PagesTests : IDisposable
     {
         private readonly string _file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".html");
@@ -47,6 +50,50 @@ namespace FMB.Configurator.Tests
             Assert.Equal("192.168.1.1 : 5027 (TCP)", (string)json["GSM Info"][0]["Sockets"]["Socket (Main server)"]);
             Assert.Equal("1", (string)json["I/O Info"]["Ignition"]);
             Assert.Null(json["External I/O Info"]);
+        }
+
+        [Fact]
+        public void KeywordIsAcceptedOnlyAsLettersAndDigitsOfFourOrMoreEnteredTwice()
+        {
+            var keyword = new KeywordModel { SetKeywordText = "abc1", SetKeywordTextRepeat = "abc2" };
+            Assert.Equal("Entered keywords do not match", keyword["SetKeywordText"]);
+            Assert.False(keyword.SetKeywordValid);
+            keyword.SetKeywordTextRepeat = "abc1";
+            Assert.Null(keyword["SetKeywordTextRepeat"]);
+            Assert.True(keyword.SetKeywordValid);
+
+            keyword.SetKeywordText = keyword.SetKeywordTextRepeat = "ab!1";
+            Assert.Equal("Keyword can be letters and digits only", keyword["SetKeywordText"]);
+            keyword.SetKeywordText = keyword.SetKeywordTextRepeat = "ab1";
+            Assert.Equal("Keyword too short", keyword["SetKeywordTextRepeat"]);
+            Assert.False(keyword.SetKeywordValid);
+
+            keyword.ChangeOldKeyword = "abcd";
+            Assert.Equal("New keyword is missing", keyword["ChangeOldKeyword"]);
+            keyword.ChangeNewKeyword = "efgh";
+            Assert.Null(keyword["ChangeNewKeyword"]);
+            Assert.Null(keyword["ChangeOldKeyword"]);
+            Assert.True(keyword.ChangeOldKeywordValid && keyword.ChangeNewKeywordValid);
+        }
+
+        [Fact]
+        public void SimPinIsCheckedAgainstTheActiveSimItsRetriesAndState()
+        {
+            var sim = new SimPinModel(1) { EnterPin = "1234", EnablePin = "1234" };
+            Assert.Equal("SIM is not active", sim["EnterPin"]);
+            sim.Active = true;
+            sim.RetryLeft = 1;
+            Assert.Equal("1 attempt left", sim["EnterPin"]);
+            sim.RetryLeft = 3;
+            sim.SimStatus = SimStatus.PinNeed;
+            Assert.Null(sim["EnterPin"]);
+            Assert.Equal("SIM not ready", sim["EnablePin"]);
+            sim.SimStatus = SimStatus.Working;
+            Assert.Null(sim["EnablePin"]);
+            sim.ChangePin1 = "12a4";
+            sim.ChangePin2 = "123";
+            Assert.Equal("Only numbers are allowed", sim["ChangePin1"]);
+            Assert.Equal("PIN too short", sim["ChangePin2"]);
         }
     }
 }
