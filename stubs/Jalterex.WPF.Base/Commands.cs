@@ -23,7 +23,22 @@ namespace Jalterex.WPF.Base
             _canExecute = canExecute;
         }
 
-        public event EventHandler CanExecuteChanged;
+        private EventHandler _canExecuteChanged;
+
+        /// <summary>Raised when a run starts or ends, and whenever WPF suggests re-querying (so a canExecute that reads the view model's state is asked again).</summary>
+        public event EventHandler CanExecuteChanged
+        {
+            add
+            {
+                _canExecuteChanged += value;
+                CommandManager.RequerySuggested += value;
+            }
+            remove
+            {
+                _canExecuteChanged -= value;
+                CommandManager.RequerySuggested -= value;
+            }
+        }
 
         public bool CanExecute(object parameter) => _cancellation == null && (_canExecute == null || _canExecute());
 
@@ -44,7 +59,7 @@ namespace Jalterex.WPF.Base
             }
         }
 
-        public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+        public void RaiseCanExecuteChanged() => _canExecuteChanged?.Invoke(this, EventArgs.Empty);
     }
 
     public class AsyncCommand : AsyncCommand<object>
