@@ -72,7 +72,7 @@ namespace InTheHand.Net.Sockets
     public class BluetoothClient : IDisposable
     {
         internal const AddressFamily AddressFamilyBluetooth = (AddressFamily)32;
-        private const ProtocolType ProtocolRfcomm = (ProtocolType)3;
+        internal const ProtocolType ProtocolRfcomm = (ProtocolType)3;
 
         private Socket _socket;
 

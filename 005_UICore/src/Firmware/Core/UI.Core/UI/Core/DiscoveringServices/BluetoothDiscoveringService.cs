@@ -20,6 +20,7 @@ namespace UI.Core.DiscoveringServices
         private readonly ObservableCollection<string> _discoveredAddresses;
         private bool _discovering;
         private bool _running;
+        private Task _discoveringTask;
         private int _retry;
         private static readonly ILog Log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
@@ -53,7 +54,10 @@ namespace UI.Core.DiscoveringServices
             if (args.State == DiscoveringServiceState.Run)
             {
                 _running = true;
-                InfiniteDiscovering();
+                if (_discoveringTask == null || _discoveringTask.IsCompleted)
+                {
+                    _discoveringTask = InfiniteDiscovering();
+                }
                 return;
             }
             if (args.State == DiscoveringServiceState.Stop)

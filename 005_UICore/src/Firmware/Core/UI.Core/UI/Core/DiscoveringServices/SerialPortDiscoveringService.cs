@@ -19,6 +19,7 @@ namespace UI.Core.DiscoveringServices
         private readonly ObservableCollection<string> _discoveredAddresses;
         private bool _discovering;
         private bool _running;
+        private Task _discoveringTask;
         private static readonly ILog Log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
         public SerialPortDiscoveringService()
@@ -45,7 +46,10 @@ namespace UI.Core.DiscoveringServices
             if (args.State == DiscoveringServiceState.Run)
             {
                 _running = true;
-                InfiniteDiscovering();
+                if (_discoveringTask == null || _discoveringTask.IsCompleted)
+                {
+                    _discoveringTask = InfiniteDiscovering();
+                }
                 return;
             }
             if (args.State == DiscoveringServiceState.Stop)

@@ -1,0 +1,101 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using DeviceStandIn;
+using FMB.Configurator.ConfiguratorWizard;
+using FMB.Configurator.Events;
+using SerialPortWrapper;
+using SerialPortWrapper.Links.SerialPortLink;
+using UI.Core;
+using UI.Core.Communication;
+using UI.Core.Communication.Events;
+using UI.Core.Config;
+using UI.Core.Conventions;
+using UI.Core.DiscoveringServices;
+using Xunit;
+
+namespace FMB.Configurator.Tests
+{
+    // The discovering services reach the wizard through the Messenger, which needs PresentationFramework (absent under Mono):
+    // the tests hand the wizard their port changes.
+    public class WizardTests
+    {
+        private readonly FmbDevice _device = new FmbDevice();
+        private readonly string _port = "COM-" + Guid.NewGuid().ToString("N");
+        private readonly ConfiguratorWizardViewModel _wizard = new ConfiguratorWizardViewModel(new CommandExecutor());
+
+        public WizardTests()
+        {
+            SerialPortLink.Attach(_port, _device.Stream);
+            _wizard.OnNotification += (s, a) => Assert.True(a.NotificationType == NotificationType.Disconnect, a.Message);
+            lock (ConfigurationProvider.Instance)
+            {
+                if (!ConfigurationProvider.Instance.Configurations.Any(c => c.HwVersion == "FMB920"))
+                {
+                    // the shipped description (its controls load PresentationCore, absent under Mono) by its header
+                    ConfigurationProvider.Instance.Configurations.Add(new Configuration { Version = "1.0.0", HwVersion = "FMB920", Title = "FMB920" });
+                }
+            }
+        }
+
+        private async Task<ConnectedDevice> OnlineAsync()
+        {
+            await _wizard.OnPortChanged(new PortChangedEventArgs(_port, PortState.Arrived, ConnectionType.Serial));
+            var device = _wizard.ConfiguratorWizardModel.ConnectedDevices.Single(d => d.Port == _port);
+            OnlineConfigurationSelectorEventArgs online = null;
+            _wizard.OnOnlineConfigurationSelected += (s, a) => online = a;
+
+            await _wizard.SelectDeviceAsyncCommand.ExecuteAsync(device);
+
+            Assert.Same(device, online.ConnectedDevice);
+            return device;
+        }
+
+        [Fact]
+        public async Task ArrivedPortBecomesTheDevicesEntryAndPickingItGoesOnline()
+        {
+            var device = await OnlineAsync();
+
+            Assert.Equal(new object[] { "352093081234567", "FMB920", true }, new object[] { device.Imei, device.HwVersion, device.Connected });
+            Assert.Equal("FMB920", ConfigurationProvider.Instance.Provide().Value.HwVersion);
+        }
+
+        [Fact]
+        public async Task RemovedPortDropsItsEntryAndTheDeviceInUseCanGoOffline()
+        {
+            var device = await OnlineAsync();
+            NotificationEventArgs notification = null;
+            OnlineToOfflineConfigurationSelectorEventArgs offline = null;
+            _wizard.OnNotification += (s, a) => notification = a;
+            _wizard.OnOnlineToOfflineConfigurationSelected += (s, a) => offline = a;
+
+            await _wizard.OnPortChanged(new PortChangedEventArgs(_port, PortState.Removed, ConnectionType.Serial));
+
+            Assert.DoesNotContain(device, _wizard.ConfiguratorWizardModel.ConnectedDevices);
+            Assert.False(device.Connected);
+            Assert.Equal(NotificationType.Disconnect, notification.NotificationType);
+            notification.PositiveCallback(string.Empty);
+            Assert.Same(ConfigurationProvider.Instance.Provide().Value, offline.Configuration);
+        }
+
+        [Fact]
+        public async Task PickingADeviceModelsConfigurationGoesOffline()
+        {
+            OfflineConfigurationSelectorEventArgs offline = null;
+            _wizard.OnOfflineConfigurationSelected += (s, a) => offline = a;
+
+            await _wizard.SelectDeviceAsyncCommand.ExecuteAsync(_wizard.ConfiguratorWizardModel.ConnectedDevices.Single(d => d.Imei == "offline"));
+            Assert.Equal(ConfiguratorWizardViewEnum.Offline, _wizard.CurrentView);
+            _wizard.SelectOfflineGroupCommand.Execute(_wizard.ConfiguratorWizardModel.OfflineConfigurations.Single(g => g.Type == "FMB920"));
+            Assert.Equal(ConfiguratorWizardViewEnum.OfflineGroup, _wizard.CurrentView);
+            var back = _wizard.ConfiguratorWizardModel.SelectedOfflineConfigurations.Single(c => c.HwVersion == "home");
+            var configuration = _wizard.ConfiguratorWizardModel.SelectedOfflineConfigurations.Single(c => c.HwVersion == "FMB920");
+            _wizard.SelectOfflineConfigurationCommand.Execute(configuration);
+
+            Assert.Same(configuration, offline.Configuration);
+            Assert.True(configuration.Selected);
+            _wizard.SelectOfflineConfigurationCommand.Execute(back);
+            Assert.Equal(ConfiguratorWizardViewEnum.Offline, _wizard.CurrentView);
+        }
+    }
+}
