@@ -14,6 +14,7 @@ using Xunit;
 
 namespace FMB.Configurator.Tests
 {
+    [Collection("Messenger")]
     public class FirmwareProgramTests : IDisposable
     {
         private readonly FmbDevice _device = new FmbDevice();

@@ -12,13 +12,14 @@ using UI.Core.Communication.Events;
 using UI.Core.Config;
 using UI.Core.Conventions;
 using UI.Core.DiscoveringServices;
+using UI.Core.EventMessenger;
 using Xunit;
 
 namespace FMB.Configurator.Tests
 {
-    // The discovering services reach the wizard through the Messenger, which needs PresentationFramework (absent under Mono):
-    // the tests hand the wizard their port changes.
-    public class WizardTests
+    // The discovering services reach the wizard through the one Messenger: tests that use it run one after another.
+    [Collection("Messenger")]
+    public class WizardTests : IDisposable
     {
         private readonly FmbDevice _device = new FmbDevice();
         private readonly string _port = "COM-" + Guid.NewGuid().ToString("N");
@@ -28,19 +29,33 @@ namespace FMB.Configurator.Tests
         {
             SerialPortLink.Attach(_port, _device.Stream);
             _wizard.OnNotification += (s, a) => Assert.True(a.NotificationType == NotificationType.Disconnect, a.Message);
-            lock (ConfigurationProvider.Instance)
+            if (!ConfigurationProvider.Instance.Configurations.Any(c => c.HwVersion == "FMB920"))
             {
-                if (!ConfigurationProvider.Instance.Configurations.Any(c => c.HwVersion == "FMB920"))
-                {
-                    // the shipped description (its controls load PresentationCore, absent under Mono) by its header
-                    ConfigurationProvider.Instance.Configurations.Add(new Configuration { Version = "1.0.0", HwVersion = "FMB920", Title = "FMB920" });
-                }
+                // the shipped description by its header (its controls load PresentationCore, absent under Mono)
+                ConfigurationProvider.Instance.Configurations.Add(new Configuration { Version = "1.0.0", HwVersion = "FMB920", Title = "FMB920" });
             }
+        }
+
+        public void Dispose()
+        {
+            Messenger.Instance.UnSubscribe<PortChangedEventArgs>(typeof(ConfiguratorWizardViewModel));
+            Messenger.Instance.UnSubscribe<DiscoveringEventArgs>(typeof(ConfiguratorWizardViewModel));
+            Messenger.Instance.UnSubscribe<ConfigurationDisconnectedEventArgs>(typeof(ConfiguratorWizardViewModel));
+        }
+
+        private static async Task Until(Func<bool> condition)
+        {
+            for (var i = 0; i < 100 && !condition(); i++)
+            {
+                await Task.Delay(20);
+            }
+            Assert.True(condition());
         }
 
         private async Task<ConnectedDevice> OnlineAsync()
         {
-            await _wizard.OnPortChanged(new PortChangedEventArgs(_port, PortState.Arrived, ConnectionType.Serial));
+            Messenger.Instance.Send(new PortChangedEventArgs(_port, PortState.Arrived, ConnectionType.Serial));
+            await Until(() => _wizard.ConfiguratorWizardModel.ConnectedDevices.Any(d => d.Port == _port));
             var device = _wizard.ConfiguratorWizardModel.ConnectedDevices.Single(d => d.Port == _port);
             OnlineConfigurationSelectorEventArgs online = null;
             _wizard.OnOnlineConfigurationSelected += (s, a) => online = a;
@@ -52,12 +67,19 @@ namespace FMB.Configurator.Tests
         }
 
         [Fact]
-        public async Task ArrivedPortBecomesTheDevicesEntryAndPickingItGoesOnline()
+        public async Task ArrivedPortBecomesTheDevicesEntryPickingItGoesOnlineAndDisconnectingReturns()
         {
             var device = await OnlineAsync();
 
             Assert.Equal(new object[] { "352093081234567", "FMB920", true }, new object[] { device.Imei, device.HwVersion, device.Connected });
             Assert.Equal("FMB920", ConfigurationProvider.Instance.Provide().Value.HwVersion);
+
+            OnlineConfigurationSelectorEventArgs back = null;
+            _wizard.OnOnlineConfigurationSelected += (s, a) => back = a;
+            Messenger.Instance.Send(new ConfigurationDisconnectedEventArgs(ConfigurationType.Online));
+            await Until(() => back != null);
+            Assert.Null(back.ConnectedDevice);
+            Assert.False(device.Connected);
         }
 
         [Fact]
@@ -69,8 +91,9 @@ namespace FMB.Configurator.Tests
             _wizard.OnNotification += (s, a) => notification = a;
             _wizard.OnOnlineToOfflineConfigurationSelected += (s, a) => offline = a;
 
-            await _wizard.OnPortChanged(new PortChangedEventArgs(_port, PortState.Removed, ConnectionType.Serial));
+            Messenger.Instance.Send(new PortChangedEventArgs(_port, PortState.Removed, ConnectionType.Serial));
 
+            await Until(() => notification != null);
             Assert.DoesNotContain(device, _wizard.ConfiguratorWizardModel.ConnectedDevices);
             Assert.False(device.Connected);
             Assert.Equal(NotificationType.Disconnect, notification.NotificationType);
@@ -96,6 +119,27 @@ namespace FMB.Configurator.Tests
             Assert.True(configuration.Selected);
             _wizard.SelectOfflineConfigurationCommand.Execute(back);
             Assert.Equal(ConfiguratorWizardViewEnum.Offline, _wizard.CurrentView);
+        }
+    }
+
+    [Collection("Messenger")]
+    public class DiscoveringTests
+    {
+        [Fact]
+        public async Task RunStartsOneDiscoveringLoopHoweverOftenItIsSent()
+        {
+            var rounds = 0;
+            Messenger.Instance.Subscribe<DiscoveringEventArgs>(GetType(),
+                args => rounds += args.ConnectionType == ConnectionType.Serial && args.DiscoveringState == DiscoveringState.Running ? 1 : 0);
+            new SerialPortDiscoveringService();
+
+            Messenger.Instance.Send(new DiscoveringServiceStateEventArgs(DiscoveringServiceState.Run));
+            Messenger.Instance.Send(new DiscoveringServiceStateEventArgs(DiscoveringServiceState.Run));
+            await Task.Delay(300);
+            Messenger.Instance.Send(new DiscoveringServiceStateEventArgs(DiscoveringServiceState.Stop));
+            Messenger.Instance.UnSubscribe<DiscoveringEventArgs>(GetType());
+
+            Assert.Equal(1, rounds);
         }
     }
 }

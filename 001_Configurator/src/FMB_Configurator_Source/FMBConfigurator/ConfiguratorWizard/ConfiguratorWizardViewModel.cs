@@ -28,7 +28,6 @@ namespace FMB.Configurator.ConfiguratorWizard
         private readonly CommandExecutor _commandExecutor;
         private ConfiguratorWizardModel _configuratorWizardModel;
         private ConfiguratorWizardViewEnum _currentView;
-        private bool _subscribed;
 
         public event EventHandler<OnlineConfigurationSelectorEventArgs> OnOnlineConfigurationSelected = (s, a) => { };
         public event EventHandler<OfflineConfigurationSelectorEventArgs> OnOfflineConfigurationSelected = (s, a) => { };
@@ -64,23 +63,20 @@ namespace FMB.Configurator.ConfiguratorWizard
             SelectDeviceAsyncCommand = new AsyncCommand<ConnectedDevice>(OnSelectDeviceAsyncCommand);
             SelectOfflineGroupCommand = new RelayCommand<OfflineConfigurationGroup>(OnSelectOfflineGroupCommand);
             SelectOfflineConfigurationCommand = new RelayCommand<Configuration>(OnSelectOfflineConfigurationCommand);
+
+            Messenger.Instance.Subscribe<PortChangedEventArgs>(GetType(), OnPortChanged);
+            Messenger.Instance.Subscribe<DiscoveringEventArgs>(GetType(), args => ConfiguratorWizardModel.ShowRefreshProgress = args.DiscoveringState == DiscoveringState.Running);
+            Messenger.Instance.Subscribe<ConfigurationDisconnectedEventArgs>(GetType(), OnConfigurationDisconnected);
         }
 
         /// <summary>The wizard is shown: the discovering services look for devices (and keep looking, so a device unplugged while online is noticed).</summary>
         public override void OnChangedInit()
         {
-            if (!_subscribed)
-            {
-                _subscribed = true;
-                Messenger.Instance.Subscribe<PortChangedEventArgs>(GetType(), args => OnPortChanged(args));
-                Messenger.Instance.Subscribe<DiscoveringEventArgs>(GetType(), args => ConfiguratorWizardModel.ShowRefreshProgress = args.DiscoveringState == DiscoveringState.Running);
-                Messenger.Instance.Subscribe<ConfigurationDisconnectedEventArgs>(GetType(), OnConfigurationDisconnected);
-            }
             Messenger.Instance.Send(new DiscoveringServiceStateEventArgs(DiscoveringServiceState.Run));
         }
 
         /// <summary>A discovering service found a port (the device on it becomes an entry) or lost one (its entry goes).</summary>
-        public async Task OnPortChanged(PortChangedEventArgs args)
+        private async void OnPortChanged(PortChangedEventArgs args)
         {
             if (args.State == PortState.Removed)
             {
