@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using DeviceStandIn;
 using Jalterex.Functional;
 using SerialPortWrapper;
-using SerialPortWrapper.Links.SerialPortLink;
 using UI.Core;
 using UI.Core.Communication;
 using UI.Core.Factory.DynamicProperties;
@@ -14,24 +12,9 @@ using Xunit;
 
 namespace FMB.Configurator.Tests
 {
-    public class DeviceLinkTests
+    public class DeviceLinkTests : ConnectedStandIn
     {
-        private readonly FmbDevice _device = new FmbDevice();
-        private readonly string _port = "COM-" + Guid.NewGuid().ToString("N");
-        private readonly CommandExecutor _executor = new CommandExecutor();
-
-        public DeviceLinkTests() => SerialPortLink.Attach(_port, _device.Stream);
-
         private static CancellationToken Short() => new CancellationTokenSource(300).Token;
-
-        private async Task ConnectAsync()
-        {
-            var probe = await _executor.OnGetDeviceInfoFromPort(_port, ConnectionType.Serial, CancellationToken.None);
-            Assert.True(probe.IsSuccess, probe.Error);
-            _executor.ConnectedDevice = ConnectedDevice.Create(_port, ConnectionType.Serial, probe.Value, null);
-            var connect = await _executor.OnConnectAsyncCommand(CancellationToken.None);
-            Assert.True(connect.IsSuccess, connect.Error);
-        }
 
         private async Task<Dictionary<int, string>> ReadAsync()
         {

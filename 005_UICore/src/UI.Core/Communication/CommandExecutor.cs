@@ -298,16 +298,24 @@ namespace UI.Core
                     }
                     break;
                 case TransmissionType.RecordsReading:
+                case TransmissionType.Receive:
+                case TransmissionType.Upload:
                     switch (args.TransmissionState)
                     {
                         case TransmissionState.Initializing:
+                        case TransmissionState.Processing when args.TransmissionType == TransmissionType.Receive:
                             OnReadRecords(this, new ReadRecordsEventArgs(ReadRecordsState.Initializing)); break;
                         case TransmissionState.TransmissionStart:
+                        case TransmissionState.Started:
                             OnReadRecords(this, new ReadRecordsEventArgs(ReadRecordsState.Transmiting)); break;
                         case TransmissionState.Processing:
+                        case TransmissionState.Running:
                             OnReadRecords(this, new ReadRecordsEventArgs(args.Progress)); break;
                         case TransmissionState.TransmissionEnd:
+                        case TransmissionState.Finished:
                             OnReadRecords(this, new ReadRecordsEventArgs(ReadRecordsState.TransmittionEnd)); break;
+                        case TransmissionState.Failed:
+                            OnReadRecords(this, new ReadRecordsEventArgs(ReadRecordsState.Error)); break;
                     }
                     break;
             }

@@ -42,7 +42,7 @@ namespace UI.Core.Communication.ConnectionManagers
                 var recordsCount = 0L;
                 var readRecordsCounTResult = await AdvancedReadInternal(totalRecordsCommand.Value.ProtocolId, totalRecordsCommand.Value.RequestId, token)
                     .Ensure(r => r.IsValid && r.CommandId == CommandId.TotalRecordsCount, "Invalid response. Expected total records count.")
-                    .OnSuccess(r => recordsCount = r.PayloadLength);
+                    .OnSuccess(r => recordsCount = SerialPortWrapper.EndianBitConverter.ToUInt32(r.Payload));
 
                 if (readRecordsCounTResult.IsFailure)
                 {
