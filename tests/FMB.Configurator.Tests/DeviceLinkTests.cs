@@ -14,27 +14,9 @@ using Xunit;
 
 namespace FMB.Configurator.Tests
 {
-    public class DeviceLinkTests
+    public class DeviceLinkTests : DeviceTestBase
     {
-        private readonly FmbDevice _device = new FmbDevice();
-        private readonly string _port = "COM-" + Guid.NewGuid().ToString("N");
-        private readonly CommandExecutor _executor = new CommandExecutor();
-
-        public DeviceLinkTests() => SerialPortLink.Attach(_port, _device.Stream);
-
         private static CancellationToken Short() => new CancellationTokenSource(300).Token;
-
-        private Task ConnectAsync() => ConnectAsync(_executor, _port);
-
-        /// <summary>Connects the executor to the device on the port as the wizard does: probe, then connect.</summary>
-        internal static async Task ConnectAsync(CommandExecutor executor, string port)
-        {
-            var probe = await executor.OnGetDeviceInfoFromPort(port, ConnectionType.Serial, CancellationToken.None);
-            Assert.True(probe.IsSuccess, probe.Error);
-            executor.ConnectedDevice = ConnectedDevice.Create(port, ConnectionType.Serial, probe.Value, null);
-            var connect = await executor.OnConnectAsyncCommand(CancellationToken.None);
-            Assert.True(connect.IsSuccess, connect.Error);
-        }
 
         private async Task<Dictionary<int, string>> ReadAsync()
         {
