@@ -5,27 +5,16 @@ using System.Linq;
 using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
-using DeviceStandIn;
 using Jalterex.Functional;
 using SerialPortWrapper;
-using SerialPortWrapper.Links.SerialPortLink;
-using UI.Core;
 using UI.Core.Communication;
 using UI.Core.Communication.Events;
 using Xunit;
 
 namespace FMB.Configurator.Tests
 {
-    public class StatusAndRecordsTests
+    public class StatusAndRecordsTests : DeviceTestBase
     {
-        private readonly FmbDevice _device = new FmbDevice();
-        private readonly string _port = "COM-" + Guid.NewGuid().ToString("N");
-        private readonly CommandExecutor _executor = new CommandExecutor();
-
-        public StatusAndRecordsTests() => SerialPortLink.Attach(_port, _device.Stream);
-
-        private Task ConnectAsync() => DeviceLinkTests.ConnectAsync(_executor, _port);
-
         private async Task<Dictionary<int, object>> ReadStatusAsync()
         {
             var status = await _executor.OnGetInternalStatus(CancellationToken.None);
