@@ -7,7 +7,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Jalterex.Functional;
 using SerialPortWrapper;
-using UI.Core.Communication;
 using UI.Core.Communication.Events;
 using Xunit;
 
