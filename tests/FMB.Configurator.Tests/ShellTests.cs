@@ -5,9 +5,11 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using FMB.Configurator.Command;
 using FMB.Configurator.ReadRecords;
 using FMB.Portation;
 using UI.Core.Communication.Events;
+using UI.Core.EventMessenger;
 using UI.Core.Factory.DynamicProperties;
 using UI.Core.Interfaces;
 using UI.Core.PropertiesSynchronization;
@@ -15,33 +17,34 @@ using Xunit;
 
 namespace FMB.Configurator.Tests
 {
-    public class ShellTests : DeviceTestBase
+    // CommandViewModel listens on the one Messenger: it runs after the other tests that use it.
+    [Collection("Messenger")]
+    public class ShellTests : DeviceTestBase, IDisposable
     {
         private readonly Page _page = new Page();
 
-        // CommandViewModel cannot be built under Mono (its Messenger needs PresentationFramework): the tests take the
-        // steps of its handlers, CommandExecutor against the device stand-in and PropertyVault.
+        public void Dispose() => Messenger.Instance.UnSubscribe<ConfigurationDisconnectedEventArgs>(typeof(CommandViewModel));
+
         [Fact]
-        public async Task ValuesReadFromTheDeviceLandInThePagesAndOnlyTheChangedOneIsWritten()
+        public async Task CommandPanelReadsTheDeviceIntoThePagesAndWritesOnlyTheChangedValue()
         {
             await ConnectAsync();
-            var vault = new PropertyVault();
-            vault.RegisterTrackItems(_page.CollectTrackItems());
+            var commands = new CommandViewModel(_executor);
+            commands.Register(_page);
 
-            await vault.UpdatePropertyVaultWithNewValues((await _executor.OnReadConfigurationAsyncCommand(CancellationToken.None)).Value);
+            await commands.OnReadConfigurationAsyncCommand(CancellationToken.None);
 
             Assert.Equal(new object[] { (ushort)60, "internet" }, new object[] { _page.Interval.Value, _page.Apn.Value });
-            Assert.Empty(vault.ResolveChanges().Value);
             _page.Apn.Value = "apn.changed";
             _device.Parameters[1000] = "90";
-            var changes = vault.ResolveChanges().Value;
-            Assert.Equal(new[] { 2001 }, changes.Select(x => x.Id));
-            Assert.True((await _executor.OnStoreConfigurationAsyncCommand(changes, CancellationToken.None)).IsSuccess);
-            vault.UpdateVault(changes);
-            Assert.Empty(vault.ResolveChanges().Value);
+            await commands.OnStoreConfigurationAsyncCommand(CancellationToken.None);
+            Assert.Equal(new[] { "90", "apn.changed" }, new[] { _device.Parameters[1000], _device.Parameters[2001] });
 
-            await vault.UpdatePropertyVaultWithNewValues((await _executor.OnReadConfigurationAsyncCommand(CancellationToken.None)).Value);
-            Assert.Equal(new object[] { (ushort)90, "apn.changed" }, new object[] { _page.Interval.Value, _page.Apn.Value });
+            _device.Parameters[2001] = "apn.device";
+            await commands.OnStoreConfigurationAsyncCommand(CancellationToken.None);
+            Assert.Equal("apn.device", _device.Parameters[2001]);
+            await commands.OnReadConfigurationAsyncCommand(CancellationToken.None);
+            Assert.Equal(new object[] { (ushort)90, "apn.device" }, new object[] { _page.Interval.Value, _page.Apn.Value });
         }
 
         [Fact]

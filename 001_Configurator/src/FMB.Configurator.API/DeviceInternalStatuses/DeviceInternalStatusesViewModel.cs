@@ -149,7 +149,7 @@ namespace FMB.Configurator.DeviceInternalStatuses
             {
                 var internalStatus = DeviceInternalStatusesModel.InternalStatuses[547];
                 DeviceInternalStatusesModel.InternalStatuses[547] =
-                    new InternalStatus(internalStatus.Name, 0, InternalStatusGroup.GprsTraffic);
+                    new InternalStatus(internalStatus.Name, 0, InternalStatusGroup.SmsCount);
             }
         }
 
@@ -165,7 +165,7 @@ namespace FMB.Configurator.DeviceInternalStatuses
             {
                 var internalStatus = DeviceInternalStatusesModel.InternalStatuses[546];
                 DeviceInternalStatusesModel.InternalStatuses[546] =
-                    new InternalStatus(internalStatus.Name, 0, InternalStatusGroup.GprsTraffic);
+                    new InternalStatus(internalStatus.Name, 0, InternalStatusGroup.SmsCount);
             }
         }
 
@@ -303,7 +303,7 @@ namespace FMB.Configurator.DeviceInternalStatuses
                                 return;
                             }
 
-                            var response = responseValues.Value.FirstOrDefault(x => ioItem.PriorityUiControl.ParameterId == x.Key);
+                            var response = responseValues.Value.FirstOrDefault(x => ioItem.PriorityUiControl.ParameterId == Convert.ToInt32(x.Key));
 
                             if (response != null)
                             {
