@@ -82,15 +82,6 @@ namespace FMB.Configurator
             {
                 if (a.MenuItem != null)
                 {
-                    var generatedModel = a.MenuItem.ViewModel as GeneratedViewModel;
-                    if (generatedModel != null)
-                    {
-                        if (generatedModel.Model.Controls.OfType<GroupBoxControl>().SelectMany(v => v.Controls).OfType<LlsControl>().Any()
-                            && ConnectedDeviceStatusViewModel.ConnectedDeviceStatusModel.ConfigurationType == ConfigurationType.Online)
-                        {
-                            generatedModel.OnChangedInit();
-                        }
-                    }
                     var currentGeneratedViewModel = CurrentViewModel as GeneratedViewModel;
                     if (currentGeneratedViewModel != null)
                     {
@@ -98,6 +89,15 @@ namespace FMB.Configurator
                             && ConnectedDeviceStatusViewModel.ConnectedDeviceStatusModel.ConfigurationType == ConfigurationType.Online)
                         {
                             currentGeneratedViewModel.OnChangeCleanup();
+                        }
+                    }
+                    var generatedModel = a.MenuItem.ViewModel as GeneratedViewModel;
+                    if (generatedModel != null)
+                    {
+                        if (generatedModel.Model.Controls.OfType<GroupBoxControl>().SelectMany(v => v.Controls).OfType<LlsControl>().Any()
+                            && ConnectedDeviceStatusViewModel.ConnectedDeviceStatusModel.ConfigurationType == ConfigurationType.Online)
+                        {
+                            generatedModel.OnChangedInit();
                         }
                     }
 
