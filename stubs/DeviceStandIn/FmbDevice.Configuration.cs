@@ -1,7 +1,9 @@
 // Part of the device stand-in: the configuration side of the text protocol. It keeps the device's info (IMEI and
 // versions; :cfg_info also reports the SIM and keyword states that the security part keeps) and a parameter table
 // with default values: :cfg_setparam stages values of known parameters, :cfg_save stores them, :cfg_default stages
-// the defaults. It can be set silent: then it takes every byte and answers nothing.
+// the defaults. While its keyword is set and not entered in the session it refuses them, as a protected device does:
+// :cfg_getcfg and :cfg_default answer <CFG_DENIED>:0, :cfg_setparam takes nothing. It can be set silent: then it takes
+// every byte and answers nothing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,6 +12,8 @@ namespace DeviceStandIn
 {
     public partial class FmbDevice
     {
+        private const string Denied = "<CFG_DENIED>:0\r";
+
         private readonly Dictionary<int, string> _staged = new Dictionary<int, string>();
         private bool _silent;
 
@@ -66,8 +70,8 @@ namespace DeviceStandIn
                 return null;
             });
             OnText(":cfg_info:?", _ => Info());
-            OnText(":cfg_getcfg", _ => "<CFG_GETCFG>\r" + string.Concat(Parameters.Select(p => $"{p.Key}:{p.Value}\r")) + $"<CFG_END>:{Parameters.Count}\r");
-            OnText(":cfg_setparam:", SetParameters);
+            OnText(":cfg_getcfg", _ => !Authorized ? Denied : "<CFG_GETCFG>\r" + string.Concat(Parameters.Select(p => $"{p.Key}:{p.Value}\r")) + $"<CFG_END>:{Parameters.Count}\r");
+            OnText(":cfg_setparam:", pairs => SetParameters(Authorized ? pairs : string.Empty));
             OnText(":cfg_save", _ =>
             {
                 foreach (var parameter in _staged)
@@ -80,6 +84,11 @@ namespace DeviceStandIn
             });
             OnText(":cfg_default", _ =>
             {
+                if (!Authorized)
+                {
+                    return Denied;
+                }
+
                 foreach (var parameter in DefaultParameters)
                 {
                     _staged[parameter.Key] = parameter.Value;

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Concurrent;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using DeviceStandIn;
 using FMB.Configurator.ConfiguratorWizard;
@@ -23,12 +25,17 @@ namespace FMB.Configurator.Tests
     {
         private readonly FmbDevice _device = new FmbDevice();
         private readonly string _port = "COM-" + Guid.NewGuid().ToString("N");
-        private readonly ConfiguratorWizardViewModel _wizard = new ConfiguratorWizardViewModel(new CommandExecutor());
+        private readonly CommandExecutor _executor = new CommandExecutor();
+        private readonly ConfiguratorWizardViewModel _wizard;
+        private readonly ConcurrentQueue<NotificationEventArgs> _prompts = new ConcurrentQueue<NotificationEventArgs>();
+        private OnlineConfigurationSelectorEventArgs _online;
 
         public WizardTests()
         {
-            SerialPortLink.Attach(_port, _device.Stream);
-            _wizard.OnNotification += (s, a) => Assert.True(a.NotificationType == NotificationType.Disconnect, a.Message);
+            SerialPortLink.Attach(_port, _device.Open);
+            _wizard = new ConfiguratorWizardViewModel(_executor);
+            _wizard.OnNotification += (s, a) => _prompts.Enqueue(a);
+            _wizard.OnOnlineConfigurationSelected += (s, a) => _online = a;
             if (!ConfigurationProvider.Instance.Configurations.Any(c => c.HwVersion == "FMB920"))
             {
                 // the shipped description by its header (its controls load PresentationCore, absent under Mono)
@@ -52,17 +59,28 @@ namespace FMB.Configurator.Tests
             Assert.True(condition());
         }
 
-        private async Task<ConnectedDevice> OnlineAsync()
+        private async Task<NotificationEventArgs> PromptAsync(NotificationType type)
+        {
+            NotificationEventArgs prompt = null;
+            await Until(() => prompt != null || _prompts.TryDequeue(out prompt));
+            Assert.Equal(type, prompt.NotificationType);
+            return prompt;
+        }
+
+        private async Task<ConnectedDevice> ArrivedAsync()
         {
             Messenger.Instance.Send(new PortChangedEventArgs(_port, PortState.Arrived, ConnectionType.Serial));
             await Until(() => _wizard.ConfiguratorWizardModel.ConnectedDevices.Any(d => d.Port == _port));
-            var device = _wizard.ConfiguratorWizardModel.ConnectedDevices.Single(d => d.Port == _port);
-            OnlineConfigurationSelectorEventArgs online = null;
-            _wizard.OnOnlineConfigurationSelected += (s, a) => online = a;
+            return _wizard.ConfiguratorWizardModel.ConnectedDevices.Single(d => d.Port == _port);
+        }
 
+        private async Task<ConnectedDevice> OnlineAsync()
+        {
+            var device = await ArrivedAsync();
             await _wizard.SelectDeviceAsyncCommand.ExecuteAsync(device);
 
-            Assert.Same(device, online.ConnectedDevice);
+            Assert.True(_prompts.IsEmpty);
+            Assert.Same(device, _online.ConnectedDevice);
             return device;
         }
 
@@ -80,25 +98,79 @@ namespace FMB.Configurator.Tests
             await Until(() => back != null);
             Assert.Null(back.ConnectedDevice);
             Assert.False(device.Connected);
+            Assert.Null(_executor.ConnectedDevice);
         }
 
         [Fact]
         public async Task RemovedPortDropsItsEntryAndTheDeviceInUseCanGoOffline()
         {
             var device = await OnlineAsync();
-            NotificationEventArgs notification = null;
             OnlineToOfflineConfigurationSelectorEventArgs offline = null;
-            _wizard.OnNotification += (s, a) => notification = a;
             _wizard.OnOnlineToOfflineConfigurationSelected += (s, a) => offline = a;
 
             Messenger.Instance.Send(new PortChangedEventArgs(_port, PortState.Removed, ConnectionType.Serial));
 
-            await Until(() => notification != null);
+            var notification = await PromptAsync(NotificationType.Disconnect);
             Assert.DoesNotContain(device, _wizard.ConfiguratorWizardModel.ConnectedDevices);
             Assert.False(device.Connected);
-            Assert.Equal(NotificationType.Disconnect, notification.NotificationType);
+            Assert.Null(_executor.ConnectedDevice);
             notification.PositiveCallback(string.Empty);
             Assert.Same(ConfigurationProvider.Instance.Provide().Value, offline.Configuration);
+        }
+
+        [Fact]
+        public async Task AProtectedDeviceAsksForItsKeywordUntilItIsRightThenGoesOnline()
+        {
+            _device.Keyword = "key123";
+            var device = await ArrivedAsync();
+            var selecting = _wizard.SelectDeviceAsyncCommand.ExecuteAsync(device);
+
+            var prompt = await PromptAsync(NotificationType.KeywordInput);
+            Assert.True((await _executor.OnReadConfigurationAsyncCommand(CancellationToken.None)).IsFailure);
+            prompt.PositiveCallback("nokey");
+            prompt = await PromptAsync(NotificationType.KeywordInput);
+            Assert.Contains(FmbDevice.KeywordRetries - 1 + " retries left", prompt.Message);
+            prompt.PositiveCallback("key123");
+            await selecting;
+
+            Assert.Same(device, _online.ConnectedDevice);
+            Assert.True((await _executor.OnReadConfigurationAsyncCommand(CancellationToken.None)).IsSuccess);
+        }
+
+        [Fact]
+        public async Task ADeviceLockedByAWrongKeywordIsUnlockedWithItsCodeThenAsksForTheKeyword()
+        {
+            _device.Keyword = "key123";
+            _device.RetriesLeft = 1;
+            var device = await ArrivedAsync();
+            await Task.WhenAll(_wizard.SelectDeviceAsyncCommand.ExecuteAsync(device),
+                PromptAsync(NotificationType.KeywordInput).ContinueWith(prompt => prompt.Result.PositiveCallback("nokey")));
+            Assert.Contains("locked", (await PromptAsync(NotificationType.Failure)).Message);
+            Assert.Null(_online);
+
+            var selecting = _wizard.SelectDeviceAsyncCommand.ExecuteAsync(device);
+            var unlock = await PromptAsync(NotificationType.Unlock);
+            Assert.Contains(_device.UnlockCode, unlock.Message);
+            unlock.PositiveCallback(_device.UnlockCode);
+            (await PromptAsync(NotificationType.KeywordInput)).PositiveCallback("key123");
+            await selecting;
+
+            Assert.Same(device, _online.ConnectedDevice);
+        }
+
+        [Fact]
+        public async Task CancellingTheKeywordLeavesTheDeviceDisconnected()
+        {
+            _device.Keyword = "key123";
+            var device = await ArrivedAsync();
+            var selecting = _wizard.SelectDeviceAsyncCommand.ExecuteAsync(device);
+            (await PromptAsync(NotificationType.KeywordInput)).NegativeCallback();
+            await selecting;
+
+            Assert.Null(_online);
+            Assert.True(_prompts.IsEmpty);
+            Assert.False(device.Connected);
+            Assert.Null(_executor.ConnectedDevice);
         }
 
         [Fact]

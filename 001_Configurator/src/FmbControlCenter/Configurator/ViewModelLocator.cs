@@ -163,6 +163,7 @@ namespace FMB.Configurator
             else
             {
                 CleanConfiguration();
+                CommandViewModel.UpdateControlsVisibility(ConfigurationType.NotSet);
                 CurrentViewModel = ConfiguratorWizardViewModel;
             }
         }
@@ -190,6 +191,7 @@ namespace FMB.Configurator
         {
             MenuViewModel.DisableDeviceDependent();
             ConnectedDeviceStatusViewModel.OffLineConfiguration(args.Configuration);
+            CommandViewModel.UpdateControlsVisibility(ConfigurationType.Offline);
         }
 
         #endregion

@@ -23,6 +23,7 @@ namespace FMB.Configurator.ConfiguratorWizard
     {
         private const string Offline = "offline";
         private const string Home = "home";
+        private const string Cancelled = "Cancelled by the user";
         private static readonly ILog Log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
         private readonly CommandExecutor _commandExecutor;
@@ -110,7 +111,7 @@ namespace FMB.Configurator.ConfiguratorWizard
                 return;
             }
 
-            await _commandExecutor.OnDisconnectAsyncCommand(CancellationToken.None);
+            await DisconnectAsync(CancellationToken.None);
             OnNotification(this, NotificationEventArgs.Disconnect("Device disconnected. Continue offline?",
                 x => ConfigurationProvider.Instance.Provide()
                     .OnSuccess(configuration => OnOnlineToOfflineConfigurationSelected(this, new OnlineToOfflineConfigurationSelectorEventArgs(configuration))),
@@ -121,7 +122,7 @@ namespace FMB.Configurator.ConfiguratorWizard
         {
             if (args.ConfigurationType == ConfigurationType.Online)
             {
-                await _commandExecutor.OnDisconnectAsyncCommand(CancellationToken.None);
+                await DisconnectAsync(CancellationToken.None);
                 OnOnlineConfigurationSelected(this, new OnlineConfigurationSelectorEventArgs(null));
             }
             else if (args.ConfigurationType == ConfigurationType.Offline)
@@ -143,18 +144,84 @@ namespace FMB.Configurator.ConfiguratorWizard
             }
 
             _commandExecutor.ConnectedDevice = connectedDevice;
-            var connect = await _commandExecutor.OnConnectAsyncCommand(cancellationToken);
+            var connect = await ConnectAsync(connectedDevice, cancellationToken);
             var selected = connect.IsSuccess
                 ? ConfigurationProvider.Instance.SetCurrentConfigurationByVersion(connectedDevice.SupportedVersion, connectedDevice.HwVersion)
                 : Result.Fail(connect.Error);
             if (selected.IsFailure)
             {
-                await _commandExecutor.OnDisconnectAsyncCommand(cancellationToken);
-                OnNotification(this, NotificationEventArgs.Failure(string.Format("Failed to connect to {0}: {1}", connectedDevice.Port, selected.Error)));
+                await DisconnectAsync(cancellationToken);
+                if (selected.Error != Cancelled)
+                {
+                    OnNotification(this, NotificationEventArgs.Failure(string.Format("Failed to connect to {0}: {1}", connectedDevice.Port, selected.Error)));
+                }
                 return;
             }
 
             OnOnlineConfigurationSelected(this, new OnlineConfigurationSelectorEventArgs(connectedDevice));
+        }
+
+        /// <summary>Connects to the picked device: a locked device is first unlocked with the code the user enters, and a protected one asks for its keyword until it is right.</summary>
+        private async Task<Result> ConnectAsync(ConnectedDevice connectedDevice, CancellationToken cancellationToken)
+        {
+            KeywordInfo keyword = null;
+            if (connectedDevice.KeywordSupported)
+            {
+                var status = await _commandExecutor.GetKeywordStatus(connectedDevice.Port, true, cancellationToken);
+                if (status.IsSuccess && status.Value.IsLocked)
+                {
+                    status = await UnlockAsync(connectedDevice.Port, cancellationToken);
+                }
+                if (status.IsFailure)
+                {
+                    return status;
+                }
+                keyword = status.Value;
+            }
+
+            var connect = await _commandExecutor.OnConnectAsyncCommand(cancellationToken);
+            var message = "The configuration is protected by a keyword. Enter the keyword:";
+            while (connect.IsSuccess && keyword != null && keyword.IsSecured && !keyword.IsAuthorized)
+            {
+                var answer = await Ask(NotificationEventArgs.Keyword, message);
+                var entered = answer == null ? Result.Fail<KeywordInfo>(Cancelled)
+                    : (await _commandExecutor.EnterKeyword(answer, cancellationToken)).Ensure(info => !info.IsLocked, "The device is locked: pick it again to unlock it");
+                if (entered.IsFailure)
+                {
+                    return entered;
+                }
+                keyword = entered.Value;
+                message = string.Format("Wrong keyword, {0} retries left. Enter the keyword:", keyword.RetryLeft);
+            }
+
+            return connect;
+        }
+
+        /// <summary>Asks the user for the code that lifts the device's lock and sends it; the port the unlock code was read on is closed again.</summary>
+        private async Task<Result<KeywordInfo>> UnlockAsync(string port, CancellationToken cancellationToken)
+        {
+            var code = await _commandExecutor.OnGetUnlockCode(port, cancellationToken);
+            var answer = code.IsSuccess ? await Ask(NotificationEventArgs.Unlock, string.Format("The device is locked after wrong keywords. Unlock code request: {0}. Enter the unlock code:", code.Value)) : null;
+            var unlocked = code.IsFailure ? Result.Fail<KeywordInfo>(code.Error)
+                : answer == null ? Result.Fail<KeywordInfo>(Cancelled)
+                : (await _commandExecutor.UnlockDevice(answer, cancellationToken)).Ensure(info => info.ResultSuccess, "Wrong unlock code");
+            await _commandExecutor.OnDisconnectAsyncCommand(cancellationToken);
+            return unlocked;
+        }
+
+        /// <summary>Shows a prompt and waits for the user's answer (null: cancelled).</summary>
+        private Task<string> Ask(Func<string, Action<string>, Action, NotificationEventArgs> prompt, string message)
+        {
+            var answer = new TaskCompletionSource<string>();
+            OnNotification(this, prompt(message, text => answer.TrySetResult(text ?? string.Empty), () => answer.TrySetResult(null)));
+            return answer.Task;
+        }
+
+        /// <summary>Disconnects the device in use; the executor then holds no device, so nothing offline writes or compares its keyword.</summary>
+        private async Task DisconnectAsync(CancellationToken cancellationToken)
+        {
+            await _commandExecutor.OnDisconnectAsyncCommand(cancellationToken);
+            _commandExecutor.ConnectedDevice = null;
         }
 
         private void OnSelectOfflineGroupCommand(OfflineConfigurationGroup group)
