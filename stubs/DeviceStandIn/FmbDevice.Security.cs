@@ -39,9 +39,14 @@ namespace DeviceStandIn
         /// <summary>A new session (connection) has not entered the keyword yet.</summary>
         public void StartSession() => _loggedIn = false;
 
-        /// <summary>The host opens the port: a new connection is a new session. Returns the host's end of the link.</summary>
+        /// <summary>The host opens the port: a new connection is a new session. Returns the host's end of the link; while the device reboots, there is no port.</summary>
         public HostStream Open()
         {
+            if (Rebooting)
+            {
+                throw new System.IO.IOException("The port is gone while the device reboots");
+            }
+
             StartSession();
             return Stream;
         }

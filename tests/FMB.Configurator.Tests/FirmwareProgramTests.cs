@@ -26,7 +26,7 @@ namespace FMB.Configurator.Tests
 
         public FirmwareProgramTests()
         {
-            SerialPortLink.Attach(_port, _device.Stream);
+            SerialPortLink.Attach(_port, _device.Open);
             File.WriteAllBytes(_file.FullName, Encoding.ASCII.GetBytes("XIM 03.28.01\n").Concat(_image).ToArray());
             Messenger.Instance.Subscribe<FirmwareUpdatedEventArgs>(GetType(), OnFirmwareUpdated);
         }
@@ -57,8 +57,9 @@ namespace FMB.Configurator.Tests
             Assert.Equal(new[]
             {
                 "Initializing", "UartMode", "TransmittionStart", "Transmiting 25", "Transmiting 50", "Transmiting 75",
-                "TransmittionEnd", "Rebooting"
+                "TransmittionEnd", "Rebooting", "End"
             }, _messages);
+            Assert.False(_executor.ConnectedDevice.Connected);
         }
 
         [Fact]

@@ -100,6 +100,7 @@ namespace FMB.Configurator.FirmwareUpdate
                     FirmwareUpdateModel.ShowTimer = false;
                     FirmwareUpdateModel.IsError = false;
                     FirmwareUpdateModel.Message = "Firmware successfuly written. Reconnecting.";
+                    OnSuccess(this, EventArgs.Empty);
                     break;
                 case FirmwareUpdateState.Error:
                     _completed = true;

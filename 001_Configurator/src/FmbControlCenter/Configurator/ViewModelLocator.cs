@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Reflection;
 using log4net;
@@ -122,10 +123,11 @@ namespace FMB.Configurator
         private void CommandViewModel_OnFirmwareUpdate(object sender, FirmwareUpdateEventArgs e)
         {
             FirmwareUpdateViewModel = new FirmwareUpdateViewModel(_commandExecutor, e.FirmwareFilePath);
-            FirmwareUpdateViewModel.OnFailure += (s, a) =>
-            {
-                CurrentViewModel = ConfiguratorWizardViewModel;
-            };
+            // ended or failed, the update leaves the device disconnected: back to the wizard as after a disconnect
+            EventHandler disconnected = (s, a) => UI.Core.EventMessenger.Messenger.Instance.Send(new ConfigurationDisconnectedEventArgs(ConfigurationType.Online));
+            FirmwareUpdateViewModel.OnFailure += disconnected;
+            FirmwareUpdateViewModel.OnSuccess += disconnected;
+            FirmwareUpdateViewModel.OnSuccess += (s, a) => NotificationViewModel.Notify(s, NotificationEventArgs.Success(FirmwareUpdateViewModel.FirmwareUpdateModel.Message));
             CurrentViewModel = FirmwareUpdateViewModel;
 
             CleanConfiguration();

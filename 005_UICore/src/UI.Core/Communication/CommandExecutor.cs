@@ -235,13 +235,35 @@ namespace UI.Core
             try
             {
                 connectionManager.OnTransmissionStateChanged += OnTransmissionStateChanged;
+                // the update takes the link over and ends the session: the port going away while the device reboots is no disconnect
+                ConnectedDevice.Connected = false;
                 var result = connectionManager.UpdateFirmware(ConnectedDevice.Imei, ConnectedDevice.FirmwareVersion, fileInfo, cancellationToken)
-                    .OnBoth(() => connectionManager.Disconnect(ConnectedDevice.Port, cancellationToken));
+                    .OnBoth(() => connectionManager.Disconnect(ConnectedDevice.Port, cancellationToken))
+                    .OnSuccess(() => WaitForRebootedDevice(ConnectedDevice.Port, ConnectedDevice.ConnectionType, cancellationToken));
                 return await result;
             }
             finally
             {
                 connectionManager.OnTransmissionStateChanged -= OnTransmissionStateChanged;
+            }
+        }
+
+        /// <summary>
+        /// Probes the port until the device that rebooted after its update answers again, as long as the firmware page waits
+        /// for it (two minutes); then the update has ended.
+        /// </summary>
+        private async Task WaitForRebootedDevice(string port, ConnectionType connectionType, CancellationToken cancellationToken)
+        {
+            var deadline = DateTime.Now.AddMinutes(2);
+            while (DateTime.Now < deadline && !cancellationToken.IsCancellationRequested)
+            {
+                if ((await OnGetDeviceInfoFromPort(port, connectionType, cancellationToken)).IsSuccess)
+                {
+                    Messenger.Instance.Send(new FirmwareUpdatedEventArgs(port, FirmwareUpdateState.End));
+                    return;
+                }
+
+                await TaskEx.Delay(1000);
             }
         }
 
