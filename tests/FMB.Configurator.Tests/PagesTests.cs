@@ -38,7 +38,12 @@ namespace FMB.Configurator.Tests
                 IoInfo = new Dictionary<string, object> { { "Ignition", "1" } },
             };
 
-            Assert.True(FileStore.Instance.HtmlSerialize(statuses, _file).IsSuccess);
+            var folder = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = Path.GetTempPath(); // as a Save/Open dialog leaves it
+            var saved = FileStore.Instance.HtmlSerialize(statuses, _file);
+            Environment.CurrentDirectory = folder;
+
+            Assert.True(saved.IsSuccess, saved.Error);
 
             var html = File.ReadAllText(_file);
             Assert.StartsWith("<!DOCTYPE html>", html);

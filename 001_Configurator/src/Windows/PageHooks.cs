@@ -29,8 +29,10 @@ namespace FMB.Configurator
                 return;
             }
 
-            element.Loaded += (sender, e) => (element.DataContext as ViewModel)?.OnChangedInit();
-            element.Unloaded += (sender, e) => (element.DataContext as ViewModel)?.OnChangeCleanup();
+            // Unloaded comes once the view has left the tree and its inherited DataContext is null: clean up the one Loaded started.
+            ViewModel started = null;
+            element.Loaded += (sender, e) => (started = element.DataContext as ViewModel)?.OnChangedInit();
+            element.Unloaded += (sender, e) => started?.OnChangeCleanup();
         }
     }
 }

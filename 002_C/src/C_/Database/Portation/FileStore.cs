@@ -130,7 +130,7 @@ namespace FMB.Portation
             {
                 string json = JsonConvert.SerializeObject(listOfItems, Newtonsoft.Json.Formatting.Indented, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });
 
-                var template = File.ReadAllText("Resources/StatusesHtml.html").Replace("\"__#JsonReplacement\"", json);
+                var template = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources", "StatusesHtml.html")).Replace("\"__#JsonReplacement\"", json);
                 File.WriteAllText(settingsFilePath, template);
 
                 return Result.Ok();
