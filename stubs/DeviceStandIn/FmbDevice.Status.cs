@@ -1,6 +1,7 @@
 // Part of the device stand-in: the framed binary protocol. A frame is "FMBX" | request id (4) | command id (2) |
 // payload length (2) | payload | CRC-16/ARC (2) of request id..payload, all big-endian; replies echo the request id.
-// It answers from its state: status values (paramId -> typed value), the data and SMS counters a reset sets to 0,
+// It answers from its state: status values (paramId -> typed value; name, IMEI, firmware version and SIM state come
+// from the rest of the device's state), the data and SMS counters a reset sets to 0,
 // an SD card a format empties, LLS sensor ids, and records (Codec 8 AVL data) that a read removes once the host
 // confirms. A request with a bad CRC (or an unknown command) gets an ErrorResponse frame: the host's readers take the
 // frame with their request id and fail at once on the command id they did not expect, instead of waiting for a timeout.
@@ -36,13 +37,29 @@ namespace DeviceStandIn
 
         private int _recordsSent;
 
-        /// <summary>Status values by parameter id; each is sent with the type code of its .NET type (string, IPAddress or a number).</summary>
+        /// <summary>The SIM states (<see cref="SimCard.State"/>) by the code status 513 carries.</summary>
+        private static readonly string[] SimStates = { "ABSENT", "WORKING", "NEED PIN", "NEED PUK" };
+
+        /// <summary>
+        /// Status values by parameter id; each is sent with the type code of its .NET type (string, IPAddress or a number). Times
+        /// are seconds (771, 542, 543: since 1970), sizes bytes. Sockets: status (0 closed, 1 open), type (0 TCP, 1 UDP), address
+        /// and port of socket n at 517 + 4n; the usage of sockets 0 and 1 at 548 and 549.
+        /// </summary>
         public Dictionary<int, object> Status { get; } = new Dictionary<int, object>
         {
-            [256] = (byte)1, [264] = (byte)12, [265] = 54.6872, [266] = 25.2797, [267] = (short)112, [268] = (ushort)0,
-            [270] = 0.8f, [512] = (byte)1, [515] = (byte)4, [519] = IPAddress.Parse("192.168.1.1"), [520] = (ushort)5027,
-            [541] = 120, [542] = 1765000000L, [544] = 20480u, [545] = 4096u, [546] = (ushort)3, [547] = (ushort)5,
-            [768] = "FMB920", [772] = 3600u, [773] = (ushort)12600, [775] = (byte)95, [776] = (sbyte)1,
+            [256] = (byte)1, [257] = (byte)1, [258] = 35u, [259] = (byte)10, [260] = (byte)9, [261] = (byte)0, [262] = (byte)3,
+            [263] = (byte)0, [264] = (byte)12, [265] = 54.6872, [266] = 25.2797, [267] = (short)112, [268] = (ushort)0,
+            [269] = (ushort)90, [270] = 0.8f, [271] = 1.2f, [272] = 1500u, [273] = (byte)10,
+            [512] = (byte)1, [514] = 24602u, [515] = (byte)4, [516] = (byte)2,
+            [517] = (byte)1, [518] = (byte)0, [519] = IPAddress.Parse("192.168.1.1"), [520] = (ushort)5027, [548] = (byte)0,
+            [521] = (byte)0, [522] = (byte)0, [523] = IPAddress.Any, [524] = (ushort)0, [549] = (byte)0,
+            [525] = (byte)0, [526] = (byte)0, [527] = IPAddress.Any, [528] = (ushort)0,
+            [529] = (byte)0, [530] = (byte)0, [531] = IPAddress.Any, [532] = (ushort)0,
+            [533] = (byte)0, [534] = (byte)0, [535] = IPAddress.Any, [536] = (ushort)0,
+            [537] = (byte)0, [538] = (byte)0, [539] = IPAddress.Any, [540] = (ushort)0,
+            [541] = 120, [542] = 1765000000L, [543] = 1765000005L, [544] = 20480u, [545] = 4096u, [546] = (ushort)3, [547] = (ushort)5,
+            [550] = "WVWZZZ1KZAW000001", [551] = (byte)6, [552] = 1u, [553] = 0x010203u,
+            [771] = 1765003600u, [772] = 3600u, [773] = (ushort)12600, [774] = (ushort)4100, [775] = (byte)95, [776] = (sbyte)1,
             [777] = (byte)1, [778] = 1500000u, [779] = 3900000u
         };
 
@@ -97,7 +114,7 @@ namespace DeviceStandIn
             switch (command)
             {
                 case GetStatusData:
-                    var frames = Status.OrderBy(value => value.Key).Select((value, index) => new { value, index })
+                    var frames = StatusFromState().Concat(Status).OrderBy(value => value.Key).Select((value, index) => new { value, index })
                         .GroupBy(item => item.index / StatusValuesPerFrame, item => EncodeStatus(item.value.Key, item.value.Value))
                         .Select(group => new byte[] { 0 }.Concat(group.SelectMany(bytes => bytes)).ToArray()).ToList();
                     SendFrame(requestId, AckFrame, (byte)frames.Count);
@@ -145,6 +162,12 @@ namespace DeviceStandIn
             }
         }
 
+        /// <summary>The status values the rest of the device's state holds: its name, IMEI, firmware version and SIM state.</summary>
+        private Dictionary<int, object> StatusFromState() => new Dictionary<int, object>
+        {
+            [768] = HardwareVersion, [769] = Imei, [770] = FirmwareVersion, [513] = (byte)Array.IndexOf(SimStates, Sims[ActiveSim].State)
+        };
+
         private void SendFrame(byte[] requestId, int command, params byte[] payload)
         {
             var body = requestId.Concat(BigEndian((ulong)command, 2)).Concat(BigEndian((ulong)payload.Length, 2)).Concat(payload).ToList();
@@ -162,7 +185,9 @@ namespace DeviceStandIn
                     var bytes = Encoding.ASCII.GetBytes(text);
                     return head.Concat(new[] { (byte)0x10, (byte)bytes.Length }).Concat(bytes);
                 case IPAddress address:
-                    return head.Concat(new byte[] { 0x11 }).Concat(address.GetAddressBytes());
+                    // The host reads the four bytes as a big-endian uint and shows new IPAddress(uint) of it, which takes the
+                    // first octet from the lowest byte: the octets go last first.
+                    return head.Concat(new byte[] { 0x11 }).Concat(address.GetAddressBytes().Reverse());
             }
 
             var code = Array.IndexOf(StatusTypes, value.GetType());

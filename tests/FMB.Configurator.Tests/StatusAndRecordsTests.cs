@@ -6,7 +6,6 @@ using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using Jalterex.Functional;
-using SerialPortWrapper;
 using UI.Core.Communication.Events;
 using Xunit;
 
@@ -25,11 +24,13 @@ namespace FMB.Configurator.Tests
         public async Task StatusValuesAndLlsIdsDecodeToTheDevicesValues()
         {
             await ConnectAsync();
+            var status = await ReadStatusAsync();
 
-            var expected = _device.Status.ToDictionary(
-                s => s.Key,
-                s => s.Value is IPAddress address ? EndianBitConverter.ToUInt32(address.GetAddressBytes()) : s.Value);
-            Assert.Equal(expected, await ReadStatusAsync());
+            // The ids DeviceInternalStatusesModel lists and MapSocketModel reads (517..549), whose types need WPF's assemblies.
+            var pageIds = Enumerable.Range(256, 18).Concat(Enumerable.Range(512, 42)).Concat(Enumerable.Range(768, 12));
+            Assert.Empty(pageIds.Except(status.Keys));
+            // An address as MapSocketModel.ParseIp makes it from the value read.
+            Assert.All(_device.Status, s => Assert.Equal(s.Value, s.Value is IPAddress ? new IPAddress((uint)status[s.Key]) : status[s.Key]));
 
             _device.LlsIds.Add(7);
             var lls = await _executor.GetActualLlsIds(CancellationToken.None);
