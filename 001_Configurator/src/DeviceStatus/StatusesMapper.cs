@@ -157,7 +157,7 @@ namespace FMB.Configurator.DeviceInternalStatuses
                 { name, items },
             };
 
-        private IEnumerable<InternalStatus> ConvertStatusValues()
+        internal IEnumerable<InternalStatus> ConvertStatusValues()
         {
             var ushortsWithConverters = ValueConverters.SelectMany(x => x.Keys).ToArray();
             var ushortsWithMultiConverters = MultiValueConverters.SelectMany(x => x.Keys).ToArray();
