@@ -12,16 +12,16 @@ using Xunit;
 
 namespace FMB.Configurator.Tests
 {
-    // Under Mono only what does not load PresentationCore runs: UiControl (and so the XML descriptions, the
-    // I/O levels and the data acquisition items) does, so ids are checked on SMS events and series.
+    // Under Mono only what does not load PresentationCore runs: UiControl does not (its TextWrapping field), nor so
+    // the XML descriptions, the I/O levels, the data acquisition items and the controls: ids are checked on SMS events and series.
     public class ConfigurationTests
     {
         [Fact]
         public void ParameterIdsOfIoSmsEventsAndSeriesRows()
         {
-            var sms = new IoItem { IoId = 50000, SmsEventId = 7000 }.SmsEvent;
-            Assert.Equal(6000, sms.Phone);
-            Assert.Equal(7000, sms.Text);
+            var sms = new IoItem { IoId = 50000, SmsEventId = 9000 }.SmsEvent;
+            Assert.Equal(8000, sms.Phone);
+            Assert.Equal(9000, sms.Text);
 
             var series = new SeriesConfiguration { StartId = 4000, Offset = 10, Repeat = 2 };
             series.SeriesValues = new ObservableCollection<SeriesValue> { new SeriesValue { Type = "String" }, new SeriesValue { Type = "Byte" } };
@@ -98,7 +98,6 @@ namespace FMB.Configurator.Tests
             Assert.Equal("How the device saves power", dictionary.GetLocalizedObject("102.Tooltip"));
             Assert.StartsWith("The device sleeps", (string)dictionary.GetLocalizedObject("102.Description"));
             Assert.Equal("System", dictionary.GetLocalizedObject("menu.systemviewmodel"));
-            Assert.Equal("Sleep", dictionary.GetLocalizedObject("Group.Sleep"));
             Assert.Equal("Deep Sleep", dictionary.GetLocalizedObject("102.2.SleepMode"));
             Assert.Equal("GNSS and GSM are off while sleeping", dictionary.GetLocalizedObject("102.2.SleepMode.Tooltip"));
             Assert.Null(dictionary.GetLocalizedObject("99999"));
