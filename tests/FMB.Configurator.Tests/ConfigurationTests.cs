@@ -2,18 +2,23 @@ using System;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Windows;
 using UI.Core;
 using UI.Core.Config;
 using UI.Core.Factory.DynamicProperties;
 using UI.Core.Helpers;
 using UI.Core.Localization;
 using UI.Core.MvvmBuilder.Models;
+using WPFLocalizeExtension.Engine;
+using WPFLocalizeExtension.Providers;
 using Xunit;
 
 namespace FMB.Configurator.Tests
 {
-    // Under Mono only what does not load PresentationCore runs: UiControl does not (its TextWrapping field), nor so
-    // the XML descriptions, the I/O levels, the data acquisition items and the controls: ids are checked on SMS events and series.
+    // Under Mono only what does not load PresentationCore runs. UiControl does not load (its TextWrapping field), and with it
+    // neither do the XML descriptions, the I/O levels, the data acquisition items and the controls: ids are checked on SMS
+    // events and series, and the parameter info (InfoLocator) on a collection's texts, located as its controls locate them.
     public class ConfigurationTests
     {
         [Fact]
@@ -89,19 +94,58 @@ namespace FMB.Configurator.Tests
         }
 
         [Fact]
-        public void ShippedLocalizationAnswersTheKeysTheViewsAsk()
+        public void ShippedLocalizationGivesTheViewsTheirTextsAndTheParameterInfoItsHelp()
         {
             var folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Localization", "en-US");
             var dictionary = new LocalizationDictionary(new CultureInfo("en-US"), folder);
-
-            Assert.Equal("Sleep mode", dictionary.GetLocalizedObject("102"));
-            Assert.Equal("How the device saves power", dictionary.GetLocalizedObject("102.Tooltip"));
-            Assert.StartsWith("The device sleeps", (string)dictionary.GetLocalizedObject("102.Description"));
             Assert.Equal("System", dictionary.GetLocalizedObject("menu.systemviewmodel"));
-            Assert.Equal("Deep Sleep", dictionary.GetLocalizedObject("102.2.SleepMode"));
-            Assert.Equal("GNSS and GSM are off while sleeping", dictionary.GetLocalizedObject("102.2.SleepMode.Tooltip"));
-            Assert.Null(dictionary.GetLocalizedObject("99999"));
             Assert.Null(dictionary.GetLocalizedObject(""));
+
+            // a control of the SleepMode collection locates its texts and its items' when it is built
+            LocalizeDictionary.Instance.DefaultProvider = new ShippedTexts(dictionary);
+            var sleepMode = new CollectionConfiguration { Name = "SleepMode" };
+            foreach (var text in new[] { "Disable", "GPS Sleep", "Deep Sleep", "Online Deep Sleep" })
+            {
+                sleepMode.CollectionItems.Add(new CollectionItem { Text = text, Value = sleepMode.CollectionItems.Count });
+            }
+            sleepMode.GetItemsList(102);
+
+            var info = new InfoLocator();
+            info.SetInfo.Execute("102");
+            Assert.Equal(("Sleep mode", "How the device saves power"), (info.ToolTipObject.ToolTipHeader, info.ToolTipObject.ToolTipBody));
+            info.ShowHelp.Execute(null);
+            Assert.True(info.HelpShown);
+            Assert.Equal(("Sleep mode", "Sleep mode"), (info.HelpObject.Title, info.HelpObject.DescriptionHeader));
+            Assert.StartsWith("The device sleeps", info.HelpObject.DescriptionBody);
+            Assert.Equal(new[] { "Disable: The device never sleeps", "GPS Sleep: GNSS is off while sleeping", "Deep Sleep: GNSS and GSM are off while sleeping", "Online Deep Sleep: GNSS is off, GSM stays online" },
+                info.HelpObject.SatelliteHelpObjects.Select(x => x.ToolTipHeader + ": " + x.ToolTipBody));
+            info.CloseHelp.Execute(null);
+            Assert.False(info.HelpShown);
+
+            // an id with no texts: an empty info and no help
+            InfoLocator.LocateSimpleInfo(99999);
+            info.SetInfo.Execute("99999");
+            Assert.False(info.ToolTipObject.InfoAvaliable);
+            Assert.Null(info.ToolTipObject.ToolTipHeader);
+            info.ShowHelp.Execute(null);
+            Assert.False(info.HelpShown);
+        }
+
+        /// <summary>The program's localization provider (a FrameworkElement, which Mono cannot load) over the same dictionary.</summary>
+        private class ShippedTexts : ILocalizationProvider
+        {
+            private readonly LocalizationDictionary _dictionary;
+
+            public ShippedTexts(LocalizationDictionary dictionary) => _dictionary = dictionary;
+
+            public ObservableCollection<CultureInfo> AvailableCultures => null;
+            public event ProviderChangedEventHandler ProviderChanged;
+            public event ProviderErrorEventHandler ProviderError;
+            public event ValueChangedEventHandler ValueChanged;
+
+            public FullyQualifiedResourceKeyBase GetFullyQualifiedResourceKey(string key, DependencyObject target) => null;
+
+            public object GetLocalizedObject(string key, DependencyObject target, CultureInfo culture) => _dictionary.GetLocalizedObject(key);
         }
     }
 }
