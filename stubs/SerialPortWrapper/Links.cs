@@ -26,7 +26,7 @@ namespace SerialPortWrapper.Interfaces
 
         Task<Result> WriteAsync(CommandBase command, CancellationToken cancellationToken);
 
-        /// <summary>Reads a text reply: what has arrived, or with a terminator, until the reply ends with it.</summary>
+        /// <summary>Reads a text reply: until the line has been quiet for a short while, or with a terminator, until the reply ends with it.</summary>
         Task<Maybe<ResponseBase>> ReadAsync(CancellationToken cancellationToken, byte[] terminator = null);
 
         /// <summary>Reads the binary frame that starts with the protocol id and the request id.</summary>
@@ -42,9 +42,13 @@ namespace SerialPortWrapper.Links
     {
         private const int HeaderLength = 12;
 
+        /// <summary>How long the line stays quiet (ms) before a reply without a terminator counts as complete.</summary>
+        private const int QuietTime = 30;
+
         private readonly List<byte> _received = new List<byte>();
         private readonly byte[] _buffer = new byte[4096];
         private Task<int> _pendingRead;
+        private CancellationTokenSource _stopRead;
 
         public bool Connected => Stream != null;
 
@@ -110,6 +114,10 @@ namespace SerialPortWrapper.Links
                 }
             }
 
+            while (terminator == null && await ReceiveAsync(cancellationToken, QuietTime).ConfigureAwait(false))
+            {
+            }
+
             return Take(_received.Count);
         }
 
@@ -140,8 +148,9 @@ namespace SerialPortWrapper.Links
             }
         }
 
-        /// <summary>Waits for the next bytes; a read the caller stopped waiting for is kept for the next call.</summary>
-        private async Task<bool> ReceiveAsync(CancellationToken cancellationToken)
+        /// <summary>Waits for the next bytes, at most <paramref name="wait"/> ms (false: none came, or the link ended). A read the caller
+        /// stopped waiting for is kept for the next call; one the wait ran out on is cancelled (where the stream stops on its token).</summary>
+        private async Task<bool> ReceiveAsync(CancellationToken cancellationToken, int wait = Timeout.Infinite)
         {
             if (!Connected)
             {
@@ -150,11 +159,18 @@ namespace SerialPortWrapper.Links
 
             if (_pendingRead == null || _pendingRead.IsCanceled || _pendingRead.IsFaulted)
             {
-                _pendingRead = Stream.ReadAsync(_buffer, 0, _buffer.Length, cancellationToken);
+                _stopRead = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken);
+                _pendingRead = Stream.ReadAsync(_buffer, 0, _buffer.Length, _stopRead.Token);
             }
 
-            await Task.WhenAny(_pendingRead, Task.Delay(Timeout.Infinite, cancellationToken)).ConfigureAwait(false);
+            await Task.WhenAny(_pendingRead, Task.Delay(wait, cancellationToken)).ConfigureAwait(false);
             cancellationToken.ThrowIfCancellationRequested();
+            if (!_pendingRead.IsCompleted)
+            {
+                _stopRead.Cancel();
+                return false;
+            }
+
             var read = _pendingRead;
             _pendingRead = null;
             int count;
@@ -162,7 +178,12 @@ namespace SerialPortWrapper.Links
             {
                 count = await read.ConfigureAwait(false);
             }
-            catch (Exception e) when (!(e is OperationCanceledException))
+            catch (OperationCanceledException)
+            {
+                // stopped by an earlier wait that ran out: read anew
+                return await ReceiveAsync(cancellationToken, wait).ConfigureAwait(false);
+            }
+            catch (Exception)
             {
                 return false;
             }
