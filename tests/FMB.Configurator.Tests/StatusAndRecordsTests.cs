@@ -68,6 +68,7 @@ namespace FMB.Configurator.Tests
             var events = new List<ReadRecordsEventArgs>();
             _executor.OnReadRecords += (sender, args) => events.Add(args);
             var file = new FileInfo(Path.GetTempFileName());
+            File.WriteAllBytes(file.FullName, new byte[1000]);
             await ConnectAsync();
 
             var read = await _executor.OnReadRecordsAsyncCommand(file, CancellationToken.None);

@@ -24,7 +24,7 @@ namespace UI.Core.Helpers
 
         public RecordsFileWriter(FileInfo fileInfo, long recordsCount)
 	    {
-            _writer = new BinaryWriter(fileInfo.OpenWrite());
+            _writer = new BinaryWriter(fileInfo.Create());
             _recordsCount = recordsCount;
             OnTransmissionStateChanged(this, new TransmissionEventArgs(TransmissionState.Started, TransmissionType.Upload, 0));
 	    }
