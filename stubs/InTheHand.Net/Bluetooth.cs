@@ -10,7 +10,7 @@ namespace InTheHand.Net
 {
     public sealed class BluetoothAddress
     {
-        private BluetoothAddress(ulong value)
+        internal BluetoothAddress(ulong value)
         {
             Value = value;
         }
@@ -20,6 +20,9 @@ namespace InTheHand.Net
         /// <summary>Parses an address written as 12 hexadecimal digits, optionally separated by ':' or '-'.</summary>
         public static BluetoothAddress Parse(string text) =>
             new BluetoothAddress(ulong.Parse(text.Replace(":", string.Empty).Replace("-", string.Empty), NumberStyles.HexNumber));
+
+        /// <summary>The address as 12 hexadecimal digits, as Parse reads it.</summary>
+        public override string ToString() => Value.ToString("X12", CultureInfo.InvariantCulture);
     }
 
     public sealed class BluetoothEndPoint : EndPoint
