@@ -13,15 +13,15 @@ namespace DeviceStandIn
         private readonly Dictionary<int, string> _staged = new Dictionary<int, string>();
         private bool _silent;
 
-        public string Imei { get; set; } = "352093081234567";
+        public string Imei { get; } = "352093081234567";
 
-        public string FirmwareVersion { get; set; } = "03.27.07";
+        public string FirmwareVersion { get; } = "03.27.07";
 
-        public string ConfigurationVersion { get; set; } = "02.01";
+        public string ConfigurationVersion { get; } = "02.01";
 
-        public string HardwareVersion { get; set; } = "FMB920";
+        public string HardwareVersion { get; } = "FMB920";
 
-        public bool RecordsReadingEnabled { get; set; } = true;
+        public bool RecordsReadingEnabled { get; } = true;
 
         /// <summary>The values the device resets to.</summary>
         public Dictionary<int, string> DefaultParameters { get; } = new Dictionary<int, string>
@@ -31,10 +31,6 @@ namespace DeviceStandIn
 
         /// <summary>The stored parameter table.</summary>
         public Dictionary<int, string> Parameters { get; private set; }
-
-        public bool InConfigurationMode { get; private set; }
-
-        public bool LogEnabled { get; private set; } = true;
 
         /// <summary>When set, the device takes every byte and answers nothing (a port where nothing answers).</summary>
         public bool Silent
@@ -50,21 +46,7 @@ namespace DeviceStandIn
         partial void RegisterConfiguration()
         {
             Parameters = new Dictionary<int, string>(DefaultParameters);
-            OnText(":cfg_connect", _ =>
-            {
-                InConfigurationMode = true;
-                return "<CFG_CONNECT>\r";
-            });
-            OnText(":cfg_disconnect", _ =>
-            {
-                InConfigurationMode = false;
-                return null;
-            });
-            OnText(".log:", rest =>
-            {
-                LogEnabled = rest == "1";
-                return null;
-            });
+            OnText(":cfg_connect", _ => "<CFG_CONNECT>\r");
             OnText(":cfg_info:?", _ => Info());
             OnText(":cfg_getcfg", _ => "<CFG_GETCFG>\r" + string.Concat(Parameters.Select(p => $"{p.Key}:{p.Value}\r")) + $"<CFG_END>:{Parameters.Count}\r");
             OnText(":cfg_setparam:", SetParameters);

@@ -47,7 +47,7 @@ namespace DeviceStandIn
         };
 
         /// <summary>How many status values one StatusData frame carries at most.</summary>
-        public int StatusValuesPerFrame { get; set; } = 8;
+        public int StatusValuesPerFrame { get; } = 8;
 
         /// <summary>The ids of the LLS fuel sensors the device sees, one byte each.</summary>
         public List<byte> LlsIds { get; } = new List<byte> { 1, 2 };
@@ -56,7 +56,7 @@ namespace DeviceStandIn
         public List<byte[]> Records { get; } = new List<byte[]>();
 
         /// <summary>How many records one RecordsData frame carries at most.</summary>
-        public int RecordsPerFrame { get; set; } = 2;
+        public int RecordsPerFrame { get; } = 2;
 
         /// <summary>When set, every frame the device sends carries a wrong CRC (a noisy line).</summary>
         public bool CorruptCrc { get; set; }

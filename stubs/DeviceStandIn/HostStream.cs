@@ -1,5 +1,5 @@
 // Part of the device stand-in: the host's end of an in-memory link to FmbDevice. Writes go to the device;
-// reads wait for the device's replies (ReadTimeout in milliseconds for blocking reads, a token for async ones).
+// reads wait for the device's replies (an async read until its token is cancelled).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,30 +25,12 @@ namespace DeviceStandIn
 
         public override bool CanWrite => true;
 
-        public override bool CanTimeout => true;
-
-        public override int ReadTimeout { get; set; } = Timeout.Infinite;
-
-        public override int WriteTimeout { get; set; } = Timeout.Infinite;
-
         public override long Length => throw new NotSupportedException();
 
         public override long Position
         {
             get => throw new NotSupportedException();
             set => throw new NotSupportedException();
-        }
-
-        /// <summary>Bytes the device has sent and the host has not read yet.</summary>
-        public int BytesToRead
-        {
-            get
-            {
-                lock (_replies)
-                {
-                    return _replies.Count;
-                }
-            }
         }
 
         internal void Push(byte[] bytes)
@@ -66,22 +48,7 @@ namespace DeviceStandIn
 
         public override void Write(byte[] buffer, int offset, int count) => _device.Receive(buffer, offset, count);
 
-        public override int Read(byte[] buffer, int offset, int count)
-        {
-            while (true)
-            {
-                var read = TryTake(buffer, offset, count);
-                if (read > 0)
-                {
-                    return read;
-                }
-
-                if (!_available.Wait(ReadTimeout))
-                {
-                    throw new TimeoutException("The device sent nothing in time.");
-                }
-            }
-        }
+        public override int Read(byte[] buffer, int offset, int count) => ReadAsync(buffer, offset, count, CancellationToken.None).Result;
 
         public override async Task<int> ReadAsync(byte[] buffer, int offset, int count, CancellationToken cancellationToken)
         {
@@ -101,15 +68,6 @@ namespace DeviceStandIn
         {
             Write(buffer, offset, count);
             return Task.CompletedTask;
-        }
-
-        /// <summary>Drops every reply not read yet.</summary>
-        public void DiscardReplies()
-        {
-            lock (_replies)
-            {
-                _replies.Clear();
-            }
         }
 
         private int TryTake(byte[] buffer, int offset, int count)

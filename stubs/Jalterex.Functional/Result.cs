@@ -88,8 +88,6 @@ namespace Jalterex.Functional
 
         public bool HasValue { get; }
 
-        public bool HasNoValue => !HasValue;
-
         public T Value => HasValue ? _value : throw new InvalidOperationException("Maybe has no value");
 
         public static Maybe<T> None => default(Maybe<T>);

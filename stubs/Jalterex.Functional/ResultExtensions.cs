@@ -94,9 +94,6 @@ namespace Jalterex.Functional
 
         public static Result<T> ToResult<T>(this T value) where T : class =>
             value != null ? Result.Ok(value) : Result.Fail<T>("No value");
-
-        public static Maybe<K> ToMaybe<T, K>(this T source, Func<T, K> convert) =>
-            source == null ? default(Maybe<K>) : convert(source);
     }
 
     public static class TaskResultExtensions

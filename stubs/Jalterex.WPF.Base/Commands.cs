@@ -85,8 +85,6 @@ namespace Jalterex.WPF.Base
         public bool CanExecute(object parameter) => _canExecute == null || _canExecute();
 
         public void Execute(object parameter) => _execute(parameter is T value ? value : default(T));
-
-        public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
     }
 
     public class RelayCommand : RelayCommand<object>

@@ -54,8 +54,6 @@ namespace SerialPortWrapper.Response
 
         public byte[] Bytes { get; }
 
-        public byte[] RawBytes => Bytes;
-
         public string ResponseText => Encoding.ASCII.GetString(Bytes);
     }
 
