@@ -123,11 +123,13 @@ namespace FMB.Configurator
         private void CommandViewModel_OnFirmwareUpdate(object sender, FirmwareUpdateEventArgs e)
         {
             FirmwareUpdateViewModel = new FirmwareUpdateViewModel(_commandExecutor, e.FirmwareFilePath);
-            // ended or failed, the update leaves the device disconnected: back to the wizard as after a disconnect
-            EventHandler disconnected = (s, a) => UI.Core.EventMessenger.Messenger.Instance.Send(new ConfigurationDisconnectedEventArgs(ConfigurationType.Online));
+            // ended or failed, the update leaves the device disconnected: back to the wizard as after a disconnect, on this
+            // (the UI) thread, since the update's events come from the link's threads and the menu and wizard lists change
+            var ui = System.Threading.SynchronizationContext.Current;
+            EventHandler disconnected = (s, a) => ui.Post(_ => UI.Core.EventMessenger.Messenger.Instance.Send(new ConfigurationDisconnectedEventArgs(ConfigurationType.Online)), null);
             FirmwareUpdateViewModel.OnFailure += disconnected;
             FirmwareUpdateViewModel.OnSuccess += disconnected;
-            FirmwareUpdateViewModel.OnSuccess += (s, a) => NotificationViewModel.Notify(s, NotificationEventArgs.Success(FirmwareUpdateViewModel.FirmwareUpdateModel.Message));
+            FirmwareUpdateViewModel.OnSuccess += (s, a) => ui.Post(_ => NotificationViewModel.Notify(s, NotificationEventArgs.Success(FirmwareUpdateViewModel.FirmwareUpdateModel.Message)), null);
             CurrentViewModel = FirmwareUpdateViewModel;
 
             CleanConfiguration();
