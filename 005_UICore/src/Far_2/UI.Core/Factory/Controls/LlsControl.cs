@@ -1,6 +1,7 @@
 using System.Collections.ObjectModel;
 using UI.Core.Config;
 using UI.Core.Conventions;
+using UI.Core.Localization;
 
 namespace UI.Core.Factory.Controls
 {
@@ -31,6 +32,8 @@ namespace UI.Core.Factory.Controls
 
         public static LlsControl Create(UiControl uiControl)
         {
+            InfoLocator.LocateSimpleInfo(uiControl.ParameterId);
+
             return new LlsControl
                 {
                     Property = Generators.GenerateProperty(uiControl),
