@@ -49,10 +49,13 @@ namespace SerialPortWrapper.Links
         private readonly byte[] _buffer = new byte[4096];
         private Task<int> _pendingRead;
         private CancellationTokenSource _stopRead;
+        private Stream _port;
 
-        public bool Connected => Stream != null;
+        public bool Connected => _port != null;
 
-        public Stream Stream { get; private set; }
+        /// <summary>The port, for a caller that reads it itself: reads first hand over what the link has received or its read still
+        /// pending on the port takes, then read the port.</summary>
+        public Stream Stream => Connected ? new PortView(_port, this) : null;
 
         protected abstract Stream Open(string target);
 
@@ -60,7 +63,7 @@ namespace SerialPortWrapper.Links
         {
             try
             {
-                Stream = Open(target);
+                _port = Open(target);
                 _received.Clear();
                 _pendingRead = null;
                 return Task.FromResult(Result.Ok());
@@ -73,8 +76,8 @@ namespace SerialPortWrapper.Links
 
         public Task CloseConnection()
         {
-            Stream?.Dispose();
-            Stream = null;
+            _port?.Dispose();
+            _port = null;
             _pendingRead = null;
             return Task.FromResult(true);
         }
@@ -95,7 +98,7 @@ namespace SerialPortWrapper.Links
             try
             {
                 var bytes = command.ToBytes();
-                await Stream.WriteAsync(bytes, 0, bytes.Length, cancellationToken).ConfigureAwait(false);
+                await _port.WriteAsync(bytes, 0, bytes.Length, cancellationToken).ConfigureAwait(false);
                 return Result.Ok();
             }
             catch (Exception e)
@@ -148,6 +151,20 @@ namespace SerialPortWrapper.Links
             }
         }
 
+        /// <summary>Reads for <see cref="Stream"/>: what the link has received, else the next bytes from the port (0: the link ended).</summary>
+        internal async Task<int> HandOverAsync(byte[] buffer, int offset, int count, CancellationToken cancellationToken)
+        {
+            if (_received.Count == 0 && !await ReceiveAsync(cancellationToken).ConfigureAwait(false))
+            {
+                return 0;
+            }
+
+            var taken = Math.Min(count, _received.Count);
+            _received.CopyTo(0, buffer, offset, taken);
+            _received.RemoveRange(0, taken);
+            return taken;
+        }
+
         /// <summary>Waits for the next bytes, at most <paramref name="wait"/> ms (false: none came, or the link ended). A read the caller
         /// stopped waiting for is kept for the next call; one the wait ran out on is cancelled (where the stream stops on its token).</summary>
         private async Task<bool> ReceiveAsync(CancellationToken cancellationToken, int wait = Timeout.Infinite)
@@ -160,7 +177,7 @@ namespace SerialPortWrapper.Links
             if (_pendingRead == null || _pendingRead.IsCanceled || _pendingRead.IsFaulted)
             {
                 _stopRead = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken);
-                _pendingRead = Stream.ReadAsync(_buffer, 0, _buffer.Length, _stopRead.Token);
+                _pendingRead = _port.ReadAsync(_buffer, 0, _buffer.Length, _stopRead.Token);
             }
 
             await Task.WhenAny(_pendingRead, Task.Delay(wait, cancellationToken)).ConfigureAwait(false);
@@ -215,6 +232,50 @@ namespace SerialPortWrapper.Links
             return new ResponseDefault(bytes);
         }
     }
+
+    /// <summary>A view of a stream: closing it leaves the stream open. Writes go to the stream; reads too or, where a link is
+    /// given, through the link.</summary>
+    internal sealed class PortView : Stream
+    {
+        private readonly Stream _inner;
+        private readonly LinkBase _link;
+
+        public PortView(Stream inner, LinkBase link)
+        {
+            _inner = inner;
+            _link = link;
+        }
+
+        public override bool CanRead => true;
+
+        public override bool CanSeek => false;
+
+        public override bool CanWrite => true;
+
+        public override long Length => throw new NotSupportedException();
+
+        public override long Position
+        {
+            get => throw new NotSupportedException();
+            set => throw new NotSupportedException();
+        }
+
+        public override int Read(byte[] buffer, int offset, int count) => ReadAsync(buffer, offset, count).GetAwaiter().GetResult();
+
+        public override Task<int> ReadAsync(byte[] buffer, int offset, int count, CancellationToken cancellationToken) =>
+            _link == null ? _inner.ReadAsync(buffer, offset, count, cancellationToken) : _link.HandOverAsync(buffer, offset, count, cancellationToken);
+
+        public override void Write(byte[] buffer, int offset, int count) => _inner.Write(buffer, offset, count);
+
+        public override Task WriteAsync(byte[] buffer, int offset, int count, CancellationToken cancellationToken) =>
+            _inner.WriteAsync(buffer, offset, count, cancellationToken);
+
+        public override void Flush() => _inner.Flush();
+
+        public override long Seek(long offset, SeekOrigin origin) => throw new NotSupportedException();
+
+        public override void SetLength(long value) => throw new NotSupportedException();
+    }
 }
 
 namespace SerialPortWrapper.Links.SerialPortLink
@@ -237,53 +298,12 @@ namespace SerialPortWrapper.Links.SerialPortLink
         {
             if (Attached.TryGetValue(target, out var open))
             {
-                return new AttachedStream(open());
+                return new PortView(open(), null);
             }
 
             var port = new SerialPort(target, 115200);
             port.Open();
             return port.BaseStream;
-        }
-
-        /// <summary>An attached stream as one opening of the port: closing it leaves the attached stream usable.</summary>
-        private sealed class AttachedStream : Stream
-        {
-            private readonly Stream _inner;
-
-            public AttachedStream(Stream inner)
-            {
-                _inner = inner;
-            }
-
-            public override bool CanRead => true;
-
-            public override bool CanSeek => false;
-
-            public override bool CanWrite => true;
-
-            public override long Length => throw new NotSupportedException();
-
-            public override long Position
-            {
-                get => throw new NotSupportedException();
-                set => throw new NotSupportedException();
-            }
-
-            public override int Read(byte[] buffer, int offset, int count) => _inner.Read(buffer, offset, count);
-
-            public override Task<int> ReadAsync(byte[] buffer, int offset, int count, CancellationToken cancellationToken) =>
-                _inner.ReadAsync(buffer, offset, count, cancellationToken);
-
-            public override void Write(byte[] buffer, int offset, int count) => _inner.Write(buffer, offset, count);
-
-            public override Task WriteAsync(byte[] buffer, int offset, int count, CancellationToken cancellationToken) =>
-                _inner.WriteAsync(buffer, offset, count, cancellationToken);
-
-            public override void Flush() => _inner.Flush();
-
-            public override long Seek(long offset, SeekOrigin origin) => throw new NotSupportedException();
-
-            public override void SetLength(long value) => throw new NotSupportedException();
         }
     }
 }

@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using DeviceStandIn;
 using Jalterex.Functional;
 using SerialPortWrapper;
-using SerialPortWrapper.Links.SerialPortLink;
 using UI.Core;
 using UI.Core.Communication;
 using UI.Core.Factory.DynamicProperties;
@@ -51,7 +49,7 @@ namespace FMB.Configurator.Tests
         [Fact]
         public async Task DeviceInfoIsGatheredFromAPortThatDeliversItInPieces()
         {
-            SerialPortLink.Attach(_port, () => new InPieces(_device.Open()));
+            AttachRealPort(_port, _device);
 
             var probe = await _executor.OnGetDeviceInfoFromPort(_port, ConnectionType.Serial, CancellationToken.None);
 
@@ -104,37 +102,6 @@ namespace FMB.Configurator.Tests
             };
             Assert.All(silent, result => Assert.True(result.IsFailure));
             Assert.True((await new CommandExecutor().OnGetDeviceInfoFromPort(_port, ConnectionType.Serial, Short())).IsFailure);
-        }
-
-        /// <summary>A port as a real one delivers: what the device sent, in pieces of at most 32 bytes.</summary>
-        private sealed class InPieces : Stream
-        {
-            private readonly Stream _inner;
-
-            public InPieces(Stream inner) => _inner = inner;
-
-            public override bool CanRead => true;
-
-            public override bool CanSeek => false;
-
-            public override bool CanWrite => true;
-
-            public override long Length => throw new NotSupportedException();
-
-            public override long Position { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
-
-            public override int Read(byte[] buffer, int offset, int count) => _inner.Read(buffer, offset, Math.Min(count, 32));
-
-            public override Task<int> ReadAsync(byte[] buffer, int offset, int count, CancellationToken cancellationToken) =>
-                _inner.ReadAsync(buffer, offset, Math.Min(count, 32), cancellationToken);
-
-            public override void Write(byte[] buffer, int offset, int count) => _inner.Write(buffer, offset, count);
-
-            public override void Flush() => _inner.Flush();
-
-            public override long Seek(long offset, SeekOrigin origin) => throw new NotSupportedException();
-
-            public override void SetLength(long value) => throw new NotSupportedException();
         }
 
         /// <summary>A parameter the user changed to a value.</summary>

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using DeviceStandIn;
@@ -29,6 +30,68 @@ namespace FMB.Configurator.Tests
             executor.ConnectedDevice = ConnectedDevice.Create(port, ConnectionType.Serial, probe.Value, null);
             var connect = await executor.OnConnectAsyncCommand(CancellationToken.None);
             Assert.True(connect.IsSuccess, connect.Error);
+        }
+
+        /// <summary>Attaches the device under the port through a <see cref="RealPort"/> each time the port is opened.</summary>
+        internal static void AttachRealPort(string port, FmbDevice device)
+        {
+            RealPort opened = null;
+            SerialPortLink.Attach(port, () => opened = new RealPort(device.Open(), opened));
+        }
+
+        /// <summary>A port as a real one behaves: it delivers what the device sent in pieces of at most 32 bytes, serves reads in
+        /// the order they were started and looks at a read's token only before the read starts. The reads an opening still has
+        /// pending end when the port is opened anew.</summary>
+        private sealed class RealPort : Stream
+        {
+            private readonly Stream _device;
+            private readonly CancellationTokenSource _closed = new CancellationTokenSource();
+            private Task _reads = Task.CompletedTask;
+
+            public RealPort(Stream device, RealPort earlier)
+            {
+                _device = device;
+                earlier?._closed.Cancel();
+            }
+
+            public override bool CanRead => true;
+
+            public override bool CanSeek => false;
+
+            public override bool CanWrite => true;
+
+            public override long Length => throw new NotSupportedException();
+
+            public override long Position { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
+
+            public override int Read(byte[] buffer, int offset, int count) => ReadAsync(buffer, offset, count).GetAwaiter().GetResult();
+
+            public override Task<int> ReadAsync(byte[] buffer, int offset, int count, CancellationToken cancellationToken)
+            {
+                if (cancellationToken.IsCancellationRequested)
+                {
+                    return Task.FromCanceled<int>(cancellationToken);
+                }
+
+                lock (_closed)
+                {
+                    var read = _reads.ContinueWith(_ =>
+                    {
+                        _closed.Token.ThrowIfCancellationRequested();
+                        return _device.ReadAsync(buffer, offset, Math.Min(count, 32), _closed.Token);
+                    }, TaskScheduler.Default).Unwrap();
+                    _reads = read;
+                    return read;
+                }
+            }
+
+            public override void Write(byte[] buffer, int offset, int count) => _device.Write(buffer, offset, count);
+
+            public override void Flush() => _device.Flush();
+
+            public override long Seek(long offset, SeekOrigin origin) => throw new NotSupportedException();
+
+            public override void SetLength(long value) => throw new NotSupportedException();
         }
     }
 }

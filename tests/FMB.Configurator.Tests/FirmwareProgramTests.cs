@@ -6,7 +6,6 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using DeviceStandIn;
-using SerialPortWrapper.Links.SerialPortLink;
 using UI.Core;
 using UI.Core.Communication.Events;
 using UI.Core.EventMessenger;
@@ -26,7 +25,7 @@ namespace FMB.Configurator.Tests
 
         public FirmwareProgramTests()
         {
-            SerialPortLink.Attach(_port, _device.Open);
+            DeviceTestBase.AttachRealPort(_port, _device);
             File.WriteAllBytes(_file.FullName, Encoding.ASCII.GetBytes("XIM 03.28.01\n").Concat(_image).ToArray());
             Messenger.Instance.Subscribe<FirmwareUpdatedEventArgs>(GetType(), OnFirmwareUpdated);
         }
@@ -48,9 +47,12 @@ namespace FMB.Configurator.Tests
         [Fact]
         public async Task UpdateSendsTheFirmwareToTheDeviceWithProgressUpToTheEnd()
         {
+            // replies without a terminator before the update: the link may still have a read pending on the port
             await DeviceLinkTests.ConnectAsync(_executor, _port);
+            Assert.True((await _executor.OnGetDeviceInfo(CancellationToken.None)).IsSuccess);
 
-            var result = await _executor.OnUpdateFirmwareAsyncCommand(_file, CancellationToken.None);
+            // ends before the updater's reply timeout (10 s) runs out: no reply of the device is lost
+            var result = await _executor.OnUpdateFirmwareAsyncCommand(_file, new CancellationTokenSource(8000).Token);
 
             Assert.True(result.IsSuccess, result.Error);
             Assert.Equal(_image, _device.FirmwareImage);
