@@ -78,6 +78,9 @@ namespace DeviceStandIn
         /// <summary>When set, every frame the device sends carries a wrong CRC (a noisy line).</summary>
         public bool CorruptCrc { get; set; }
 
+        /// <summary>When set, the StatusData frame of this index (0: the first) carries a wrong CRC.</summary>
+        public int? CorruptStatusFrame { get; set; }
+
         /// <summary>Stores a record with the given time, no GNSS fix and the given 1-byte IO elements; returns its bytes.</summary>
         public byte[] AddRecord(DateTime time, params (byte Id, byte Value)[] io)
         {
@@ -118,7 +121,10 @@ namespace DeviceStandIn
                         .GroupBy(item => item.index / StatusValuesPerFrame, item => EncodeStatus(item.value.Key, item.value.Value))
                         .Select(group => new byte[] { 0 }.Concat(group.SelectMany(bytes => bytes)).ToArray()).ToList();
                     SendFrame(requestId, AckFrame, (byte)frames.Count);
-                    frames.ForEach(payload => SendFrame(requestId, StatusData, payload));
+                    for (var index = 0; index < frames.Count; index++)
+                    {
+                        SendFrame(requestId, StatusData, index == CorruptStatusFrame, frames[index]);
+                    }
                     break;
                 case FormatSdCard:
                     var present = Convert.ToInt32(Status[SdCardState]) != 0;
@@ -168,10 +174,12 @@ namespace DeviceStandIn
             [768] = HardwareVersion, [769] = Imei, [770] = FirmwareVersion, [513] = (byte)Array.IndexOf(SimStates, Sims[ActiveSim].State)
         };
 
-        private void SendFrame(byte[] requestId, int command, params byte[] payload)
+        private void SendFrame(byte[] requestId, int command, params byte[] payload) => SendFrame(requestId, command, false, payload);
+
+        private void SendFrame(byte[] requestId, int command, bool corrupt, byte[] payload)
         {
             var body = requestId.Concat(BigEndian((ulong)command, 2)).Concat(BigEndian((ulong)payload.Length, 2)).Concat(payload).ToList();
-            var crc = Crc16Arc(body) ^ (CorruptCrc ? 0xFFFF : 0);
+            var crc = Crc16Arc(body) ^ (CorruptCrc || corrupt ? 0xFFFF : 0);
             Send(FrameProtocolId.Concat(body).Concat(BigEndian((ulong)crc, 2)).ToArray());
         }
 

@@ -101,6 +101,15 @@ namespace FMB.Configurator.Tests
             Assert.Equal("System", dictionary.GetLocalizedObject("menu.systemviewmodel"));
             Assert.Null(dictionary.GetLocalizedObject(""));
 
+            // texts spread over the folder's files: the keys of each file are found
+            var spread = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(spread);
+            File.Copy(Path.Combine(folder, "FMB920.xml"), Path.Combine(spread, "FMB920.xml"));
+            File.WriteAllText(Path.Combine(spread, "More.xml"), "<LocalizationRoot><Parameter Id=\"9\"><Label>Ninth</Label></Parameter></LocalizationRoot>");
+            var both = new LocalizationDictionary(new CultureInfo("en-US"), spread);
+            Directory.Delete(spread, true);
+            Assert.Equal(new object[] { "System", "Sleep mode", "Ninth" }, new[] { "menu.systemviewmodel", "102", "9" }.Select(both.GetLocalizedObject));
+
             // a control of the SleepMode collection locates its texts and its items' when it is built
             LocalizeDictionary.Instance.DefaultProvider = new ShippedTexts(dictionary);
             var sleepMode = new CollectionConfiguration { Name = "SleepMode" };

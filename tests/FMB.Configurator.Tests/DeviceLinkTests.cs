@@ -6,6 +6,8 @@ using System.Threading.Tasks;
 using DeviceStandIn;
 using Jalterex.Functional;
 using SerialPortWrapper;
+using SerialPortWrapper.Links.SerialPortLink;
+using SerialPortWrapper.Response;
 using UI.Core;
 using UI.Core.Communication;
 using UI.Core.Factory.DynamicProperties;
@@ -44,6 +46,10 @@ namespace FMB.Configurator.Tests
             Assert.True(_executor.ConnectedDevice.Connected);
             Assert.True((await _executor.OnDisconnectAsyncCommand(CancellationToken.None)).IsSuccess);
             Assert.False(_executor.ConnectedDevice.Connected);
+
+            // statuses and keyword come with firmware 01.00.20; a version not made of numbers only reports them unsupported
+            Assert.True(info.Value.SupportStatuses);
+            Assert.False(new DeviceInfo(new[] { new ResponseValue(0, "03.27.07.Rev.00") }).SupportStatuses);
         }
 
         [Fact]
@@ -79,6 +85,35 @@ namespace FMB.Configurator.Tests
         }
 
         [Fact]
+        public async Task WriteFailsWithoutSendingACommandOverTheLimitOrWhenTheSaveReplyIsUnreadable()
+        {
+            var device = new SaveAnswering("ERROR\r");
+            SerialPortLink.Attach(_port, device.Open);
+            await ConnectAsync();
+
+            var tooLong = await _executor.OnStoreConfigurationAsyncCommand(
+                new List<ITrackItem> { new Changed(2001, new string('a', 600)), new Changed(2002, new string('b', 600)) }, CancellationToken.None);
+            Assert.StartsWith("SetParametersCommand length must be less than 1024 characters", tooLong.Error);
+            Assert.DoesNotContain(device.ReceivedLines, line => line.StartsWith(":cfg_setparam"));
+
+            var unread = await _executor.OnStoreConfigurationAsyncCommand(new List<ITrackItem> { new Changed(1000, 30) }, CancellationToken.None);
+            Assert.Equal("No response", unread.Error);
+        }
+
+        [Fact]
+        public async Task ResetFailsWhenTheDeviceDoesNotAnswerTheSaveAndFreesTheLink()
+        {
+            SerialPortLink.Attach(_port, new SaveAnswering(null).Open);
+            await ConnectAsync();
+
+            var reset = _executor.OnResetToDefaultAsyncCommand(CancellationToken.None);
+
+            Assert.Same(reset, await Task.WhenAny(reset, Task.Delay(15000))); // the serial link's timeout is 10 s
+            Assert.Equal("Failed get responce", reset.Result.Error);
+            await ReadAsync();
+        }
+
+        [Fact]
         public async Task HandlersFailWithoutADeviceOrWhenNothingAnswers()
         {
             var items = new List<ITrackItem> { new Changed(101, 0) };
@@ -102,6 +137,12 @@ namespace FMB.Configurator.Tests
             };
             Assert.All(silent, result => Assert.True(result.IsFailure));
             Assert.True((await new CommandExecutor().OnGetDeviceInfoFromPort(_port, ConnectionType.Serial, Short())).IsFailure);
+        }
+
+        /// <summary>A device that answers the save command with the given reply (null: not at all).</summary>
+        private sealed class SaveAnswering : FmbDevice
+        {
+            public SaveAnswering(string reply) => OnText(":cfg_save", _ => reply);
         }
 
         /// <summary>A parameter the user changed to a value.</summary>

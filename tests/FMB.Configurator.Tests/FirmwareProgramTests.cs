@@ -65,6 +65,19 @@ namespace FMB.Configurator.Tests
         }
 
         [Fact]
+        public async Task UpdateThatCannotStartLeavesTheLinkToTheNextCommand()
+        {
+            await DeviceLinkTests.ConnectAsync(_executor, _port);
+            _executor.ConnectedDevice.FirmwareVersion = null; // the device did not report it
+
+            await Assert.ThrowsAnyAsync<ArgumentException>(() => _executor.OnUpdateFirmwareAsyncCommand(_file, CancellationToken.None));
+
+            var read = _executor.OnReadConfigurationAsyncCommand(CancellationToken.None);
+            Assert.Same(read, await Task.WhenAny(read, Task.Delay(5000)));
+            Assert.True(read.Result.IsSuccess, read.Result.Error);
+        }
+
+        [Fact]
         public async Task RefusedUpdateFailsWithTheDevicesAnswer()
         {
             await DeviceLinkTests.ConnectAsync(_executor, _port);

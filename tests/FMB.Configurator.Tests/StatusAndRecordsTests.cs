@@ -103,6 +103,11 @@ namespace FMB.Configurator.Tests
             Assert.All(results, result => Assert.True(result.IsFailure));
             Assert.Single(_device.Records);
             file.Delete();
+
+            // one status frame of several broken: the read fails, with no part of the statuses
+            _device.CorruptCrc = false;
+            _device.CorruptStatusFrame = 1;
+            Assert.Equal("Invalid response. expected Status data", (await _executor.OnGetInternalStatus(none)).Error);
         }
     }
 }

@@ -38,7 +38,7 @@ namespace UI.Core.ValidationRules
             foreach (string type in types)
             {
                 // Validate switch with rule type
-                switch (type.ToLower())
+                switch (type.Trim().ToLower())
                 {
                     case "hex":
                         r = new HexValidationRule().Validate(value, cultureInfo);
@@ -74,7 +74,7 @@ namespace UI.Core.ValidationRules
                         r = new OperatorValidationRule().Validate(value, cultureInfo);
                         break;
                     default:
-                        return ValidationResult.ValidResult;
+                        continue;
                 }
 
                 // return the first broken rule. 

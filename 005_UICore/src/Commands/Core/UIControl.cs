@@ -37,7 +37,7 @@ namespace UI.Core.Config
         private int _textMaxLength = DefaultTextMaxLength;
         private int _textMinLength;
         private bool _optional;
-        private TextWrapping _textWrap;
+        private TextWrapping _textWrap = TextWrapping.NoWrap;
         private System.Windows.Controls.Orientation _orientation;
         private int _visibilityDependOnId;
         private string _visibilityDependOnValue;
@@ -205,7 +205,7 @@ namespace UI.Core.Config
         [XmlAttribute]
         public TextWrapping TextWrap
         {
-            get { return _textWrap != 0 ? _textWrap : TextWrapping.NoWrap; }
+            get { return _textWrap; }
             set
             {
                 TextWrapping force;
@@ -290,19 +290,19 @@ namespace UI.Core.Config
                         return UI.Core.Conventions.ControlType.GroupBox;
                     if (!string.IsNullOrEmpty(Collection))
                         return UI.Core.Conventions.ControlType.ToggleButtonExtended;
-                    if (ParameterType.ToLower() == "string")
+                    if (ParameterType?.ToLower() == "string")
                         return UI.Core.Conventions.ControlType.TextBox;
-                    if (ParameterType.ToLower() == "mac")
+                    if (ParameterType?.ToLower() == "mac")
                         return UI.Core.Conventions.ControlType.Mac;
-                    if (ParameterType.ToLower() == "pin")
+                    if (ParameterType?.ToLower() == "pin")
                         return UI.Core.Conventions.ControlType.Pin;
-                    if (ParameterType.ToLower() == "lls")
+                    if (ParameterType?.ToLower() == "lls")
                         return UI.Core.Conventions.ControlType.Lls;
 
                     if (Min == Max
                         && Min == 0 && MinId == 0 && MaxId == 0)
                         return UI.Core.Conventions.ControlType.TextBox;
-                    else if (Min != Max && ParameterType.ToLower() == "double")
+                    else if (Min != Max && ParameterType?.ToLower() == "double")
                     {
                         return UI.Core.Conventions.ControlType.DoubleUpDown;
                     }

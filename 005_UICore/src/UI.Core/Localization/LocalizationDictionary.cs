@@ -65,7 +65,7 @@ namespace UI.Core.Localization
 
             var searchKey = new SearchKey(key);
 
-            var parameter = localizationRoot.Parameters.FirstOrDefault(x => string.Equals(x.Id, searchKey.PrimaryKey, System.StringComparison.CurrentCultureIgnoreCase));
+            var parameter = _localizationRoots.SelectMany(x => x.Parameters).FirstOrDefault(x => string.Equals(x.Id, searchKey.PrimaryKey, System.StringComparison.CurrentCultureIgnoreCase));
             if (parameter == null)
             {
                 return null;
@@ -125,7 +125,7 @@ namespace UI.Core.Localization
 
                     if (string.IsNullOrEmpty(label))
                     {
-                        var param = localizationRoot.Parameters.FirstOrDefault(x => string.Equals(x.Id, searchKey.CollectionKey, System.StringComparison.InvariantCultureIgnoreCase));
+                        var param = _localizationRoots.SelectMany(x => x.Parameters).FirstOrDefault(x => string.Equals(x.Id, searchKey.CollectionKey, System.StringComparison.InvariantCultureIgnoreCase));
                         if (param != null)
                         {
                             var localOption = param.Options.FirstOrDefault(x => string.Equals(x.Value, searchKey.SecondaryKey, System.StringComparison.InvariantCultureIgnoreCase));

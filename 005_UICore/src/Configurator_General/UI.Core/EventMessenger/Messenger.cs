@@ -105,6 +105,15 @@ namespace UI.Core.EventMessenger
 
             if (existingMessage != null)
             {
+                // the subscribers bound to the earlier message take the new one's value from now on
+                foreach (MessageBindingCallback callback in existingMessage.MessageCallbacks)
+                {
+                    message.MessageCallbacks.Add(callback);
+                    callback.Callback = message.MessageObject;
+                }
+
+                BindingOperations.ClearAllBindings(existingMessage);
+
                 _messages.Remove(existingMessage);
             }
 

@@ -85,6 +85,11 @@ namespace UI.Core.Communication.ConnectionManagers
                     .OnSuccess(GetStoreConfigurationValue)
                     .Ensure(result => result == 0, "Save command failed");
             }
+            catch (ArgumentException exception)
+            {
+                // a batch whose command would be longer than the device takes is not sent
+                return Result.Fail(exception.Message);
+            }
             finally
             {
                 _semaphore.Release();

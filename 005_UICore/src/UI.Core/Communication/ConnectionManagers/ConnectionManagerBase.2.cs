@@ -92,7 +92,7 @@ namespace UI.Core.Communication.ConnectionManagers
                         .ToResult("Failed reset to default"))
                     .Ensure(response => response.ResponseText.StartsWith("<Resetting Factory Settings ....Complete>"), "Reset failed")
                     .OnSuccess(response => this.Link.WriteAsync(storeConfigurationCommand, cancellationToken))
-                    .OnSuccess(() => this.Link.ReadAsync(cancellationToken, new byte[] { 13 })
+                    .OnSuccess(() => ResultTimeoutExtension.ExecuteWithTimeout(token => this.Link.ReadAsync(token, new byte[] { 13 }), this.Timeout, "Timeout", cancellationToken)
                         .ToResult("Failed get responce"))
                     .OnSuccess(this.GetStoreConfigurationValue)
                     .Ensure(numberOfParameters => numberOfParameters == 0, "Save command failed");

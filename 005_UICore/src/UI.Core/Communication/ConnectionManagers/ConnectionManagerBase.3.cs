@@ -113,17 +113,22 @@ namespace UI.Core.Communication.ConnectionManagers
         {
             await _semaphore.WaitAsync();
 
-            var updater = new FirmwareUpdater(imei, version, fileInfo, Link.Stream, DeviceType.FMB);
+            FirmwareUpdater updater = null;
 
             try
             {
+                updater = new FirmwareUpdater(imei, version, fileInfo, Link.Stream, DeviceType.FMB);
                 updater.OnTransmissionStateChanged += OnTransmissionStateChanged;
 
                 return await updater.Update(cancellationToken);
             }
             finally
             {
-                updater.OnTransmissionStateChanged -= OnTransmissionStateChanged;
+                if (updater != null)
+                {
+                    updater.OnTransmissionStateChanged -= OnTransmissionStateChanged;
+                }
+
                 _semaphore.Release();
             }
         }

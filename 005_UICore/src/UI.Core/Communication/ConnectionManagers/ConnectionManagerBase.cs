@@ -346,7 +346,12 @@ namespace UI.Core.Communication.ConnectionManagers
         /// <param name="token"></param>
         public async Task<Result> ReadRecords(string port, FileInfo fileInfo, CancellationToken token)
         {
-            await InternalConnect(token).ConfigureAwait(false);
+            var connectResult = await InternalConnect(token).ConfigureAwait(false);
+
+            if (connectResult.IsFailure)
+            {
+                return connectResult;
+            }
 
             var result = await ReadRecords(port, null, fileInfo, token);
 

@@ -50,10 +50,15 @@ namespace UI.Core.Communication.ConnectionManagers
 
                 for(var i = 0; i < expectedPackets.Value; ++i)
                 {
-                    await AdvancedReadInternal(command.Value.ProtocolId, command.Value.RequestId, cancellationToken)
+                    var packet = await AdvancedReadInternal(command.Value.ProtocolId, command.Value.RequestId, cancellationToken)
                         .Ensure(response => response.IsValid, "Invalid response. expected Status data")
                         .OnSuccess(GetStatusData)
                         .OnSuccess(values => responseValues = responseValues.Concat(values).ToList());
+
+                    if(packet.IsFailure)
+                    {
+                        return Result.Fail<List<ResponseValue>>(packet.Error);
+                    }
                 }
 
 

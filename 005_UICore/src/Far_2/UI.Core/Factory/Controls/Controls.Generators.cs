@@ -79,7 +79,7 @@ namespace UI.Core.Factory.Controls
 
         public static DynamicPropertyBase GenerateProperty(UiControl uiControl)
         {
-            switch (uiControl.ParameterType.ToLower())
+            switch (uiControl.ParameterType?.ToLower())
             {
                 case "object":
                     var property = new ObjectDynamicProperty

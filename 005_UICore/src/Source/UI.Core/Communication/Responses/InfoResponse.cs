@@ -22,7 +22,7 @@ namespace UI.Core.Communication.Responses
 			var rowValues = new List<ResponseValue>();
 			foreach(var row in rows)
 			{
-				if (row.Length < RowStart.Length) 
+				if (!row.StartsWith(RowStart, StringComparison.Ordinal))
 				{
 					continue;
 				}

@@ -26,7 +26,7 @@ namespace UI.Core.Communication.Responses
 			}
 
 			var x2 = ResponseText.LastIndexOf(":", StringComparison.InvariantCultureIgnoreCase);
-			var y2 = ResponseText.IndexOf("\r", x2, StringComparison.InvariantCultureIgnoreCase);
+			var y2 = ResponseText.IndexOf("\r", x2 + 1, StringComparison.InvariantCultureIgnoreCase);
 			if (y2 <= x2)
 			{
 				return (List<ResponseValue>)null;

@@ -16,6 +16,10 @@ namespace UI.Core.Communication.Responses
 		{
 			var regex = new Regex(ResponseRegexString, RegexOptions.Multiline | RegexOptions.Compiled | RegexOptions.CultureInvariant);
 			var m = regex.Match(ResponseText);
+			if (!m.Success)
+			{
+				return (List<ResponseValue>)null;
+			}
 
 			var list = new List<ResponseValue>();
 			var open = m.Groups["open"].Value;

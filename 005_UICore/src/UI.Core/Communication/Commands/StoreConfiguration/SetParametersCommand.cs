@@ -22,7 +22,7 @@ namespace UI.Core.Communication.Commands.StoreConfiguration
                 command.SetParameter(parameter.Id, parameter.Value);
             }
 
-            if (command.CommandText.Length > 1024)
+            if (command.Command.Length > 1024)
             {
                 throw new ArgumentException("SetParametersCommand length must be less than 1024 characters",
                     "parameters");

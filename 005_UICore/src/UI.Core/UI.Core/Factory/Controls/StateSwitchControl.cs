@@ -137,9 +137,9 @@ namespace UI.Core.Factory.Controls
                 case NotifyCollectionChangedAction.Add:
                     if (Mask > 0)
                     {
-                        if (Collection.Count == 0)
+                        if (Collection.Count == 1)
                         {
-                            BitArray maskBits = new BitArray(System.BitConverter.GetBytes(Mask));
+                            BitArray maskBits = new BitArray(System.BitConverter.GetBytes((long)Mask));
                             var maskAwailableItems = maskBits.Cast<bool>().Select(bit => bit ? 1 : 0).ToArray();
                             byte i = 0;
                             foreach (int item in maskAwailableItems)

@@ -62,7 +62,7 @@ namespace UI.Core.Communication.Responses.AdvancedResponses
 					Buffer.BlockCopy(Payload, position, dynamicDataSizeBytes, 0, 1);
 					position += 1;
 
-					dataSize = EndianBitConverter.ToSByte(dynamicDataSizeBytes);
+					dataSize = dynamicDataSizeBytes[0];
 				}
 
 				if (dataSize < 0 || dataSize > Payload.Length - position)

@@ -10,6 +10,11 @@ namespace UI.Core.Converters
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
             var control = values[0] as TabControl;
+            if (control == null || control.Items.Count == 0)
+            {
+                return 0.0;
+            }
+
             double width = control.ActualWidth / control.Items.Count;
             return width <= 1 ? 0 : width - 2;
         }

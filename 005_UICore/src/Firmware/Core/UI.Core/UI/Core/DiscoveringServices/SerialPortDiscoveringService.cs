@@ -106,7 +106,8 @@ namespace UI.Core.DiscoveringServices
             {
                 using (var searcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PnPEntity WHERE ClassGuid=\"{4d36e978-e325-11ce-bfc1-08002be10318}\""))
                 {
-                    foreach (var device in searcher.Get())
+                    using (var devices = searcher.Get())
+                    foreach (var device in devices)
                     {
                         string deviceId = device["DeviceID"].ToString();
                         if (deviceId.StartsWith("USB\\VID_0E8D&PID_0023&MI_00"))
@@ -120,6 +121,8 @@ namespace UI.Core.DiscoveringServices
                                 _discoveredAddresses.Add(portName);
                             }
                         }
+
+                        device.Dispose();
                     }
                 }
                 useOSPorts = true;
