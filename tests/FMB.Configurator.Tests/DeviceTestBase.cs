@@ -39,6 +39,14 @@ namespace FMB.Configurator.Tests
             SerialPortLink.Attach(port, () => opened = new RealPort(device.Open(), opened));
         }
 
+        /// <summary>The device's port as one that was opened anew leaves it: writes reach the device, reads fail.</summary>
+        internal static Stream PortWhoseReadsFail(FmbDevice device)
+        {
+            var port = new RealPort(device.Open(), null);
+            new RealPort(device.Open(), port);
+            return port;
+        }
+
         /// <summary>A port as a real one behaves: it delivers what the device sent in pieces of at most 32 bytes, serves reads in
         /// the order they were started and looks at a read's token only before the read starts. The reads an opening still has
         /// pending end when the port is opened anew.</summary>

@@ -33,9 +33,9 @@ namespace FMB.Configurator.Tests
 
         private FileInfo FirmwareFile() => FirmwareFile(Encoding.ASCII.GetBytes("XIM 03.28.01 12\n").Concat(_image).ToArray());
 
-        private Task<Result> Update(FileInfo file, List<string> states = null)
+        private Task<Result> Update(FileInfo file, List<string> states = null, Stream port = null)
         {
-            var updater = new FirmwareUpdater(Imei, "03.27.07.Rev.00", file, _device.Stream, DeviceType.FMB);
+            var updater = new FirmwareUpdater(Imei, "03.27.07.Rev.00", file, port ?? _device.Stream, DeviceType.FMB);
             updater.OnTransmissionStateChanged += (s, e) => states?.Add(e.TransmissionState + (e.Progress > 0 ? " " + e.Progress : ""));
             return updater.Update(CancellationToken.None);
         }
@@ -82,6 +82,27 @@ namespace FMB.Configurator.Tests
         }
 
         [Fact]
+        public async Task UpdateGoesOnAfterTheQueryTheDeviceDoesNotAnswer()
+        {
+            var device = new SlowToAnswer();
+
+            // the query's wait (10 s) runs out; the late reply to the next request goes to that request
+            var result = await Update(FirmwareFile(), port: device.Stream);
+
+            Assert.True(result.IsSuccess, result.Error);
+            Assert.Equal(_image, device.FirmwareImage);
+        }
+
+        [Fact]
+        public async Task PortWhoseReadsFailFailsTheUpdateAtOnce()
+        {
+            var update = Update(FirmwareFile(), port: DeviceTestBase.PortWhoseReadsFail(_device));
+
+            Assert.Same(update, await Task.WhenAny(update, Task.Delay(5000)));
+            Assert.Equal("Device does not answer the UART boot mode check", update.Result.Error);
+        }
+
+        [Fact]
         public async Task CorruptOrMissingFirmwareFileFailsWithoutTouchingTheDevice()
         {
             var corrupt = await Update(FirmwareFile(new byte[] { 0x7F, 0x45, 0x4C, 0x46, 0x0A, 1, 2, 3 }));
@@ -90,6 +111,20 @@ namespace FMB.Configurator.Tests
             Assert.Equal("Invalid firmware file", corrupt.Error);
             Assert.Equal("Invalid firmware file", missing.Error);
             Assert.Empty(_device.ReceivedLines);
+        }
+
+        /// <summary>A device that does not answer the update query and answers the UART boot mode check after a moment.</summary>
+        private sealed class SlowToAnswer : FmbDevice
+        {
+            public SlowToAnswer()
+            {
+                OnText(":cfg_updquery:", _ => null);
+                OnText(".run_uart_boot_mode?", _ =>
+                {
+                    Task.Delay(100).ContinueWith(delay => Send("UART boot mode: 0\r\n"));
+                    return null;
+                });
+            }
         }
     }
 }

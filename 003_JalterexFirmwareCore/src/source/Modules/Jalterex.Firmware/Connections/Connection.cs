@@ -65,9 +65,12 @@ namespace Jalterex.Firmware.Connections
 				{
 					return false;
 				}
-				while (string.IsNullOrEmpty(Buffer) && !cancellationToken.IsCancellationRequested)
+				while (string.IsNullOrEmpty(Buffer) && !token.IsCancellationRequested)
 				{
-					await FillBuffer(cancellationToken);
+					if (!await FillBuffer(token))
+					{
+						return false;
+					}
 				}
 				if (token.IsCancellationRequested)
 				{
@@ -90,7 +93,10 @@ namespace Jalterex.Firmware.Connections
 				
 				while (!Buffer.Contains(expectedResponce) && !token.IsCancellationRequested)
 				{
-					await FillBuffer(cancellationToken);
+					if (!await FillBuffer(token))
+					{
+						return false;
+					}
 				}
 
 				if (token.IsCancellationRequested)
@@ -116,7 +122,11 @@ namespace Jalterex.Firmware.Connections
 
 				while (!Buffer.Contains(expectedResponse) && !token.IsCancellationRequested)
 				{
-					await FillBuffer(cancellationToken);
+					if (!await FillBuffer(token))
+					{
+						return Result.Fail("Failed to send packet: No response");
+					}
+
 					var result = checker.IsNotCanceled(_buffer, _offset);
 					if (result.IsFailure)
 					{
@@ -218,7 +228,7 @@ namespace Jalterex.Firmware.Connections
 				var count = await _stream.ReadAsync(_buffer, _offset, _buffer.Length - _offset, cancellationToken);
 				_offset = offset + count;
 
-				return true;
+				return count > 0;
 			}
 			catch (Exception exception)
 			{
