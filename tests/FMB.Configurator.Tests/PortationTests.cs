@@ -42,6 +42,11 @@ namespace FMB.Configurator.Tests
                 new[] { loaded.Value.Version, loaded.Value.HwVersion, loaded.Value.Title, loaded.Value.MinConfiguratorVersion, loaded.Value.FmType });
             Assert.Equal(expected.ConfigurationPortationItems.Select(i => i.Id + "=" + i.Value),
                 loaded.Value.ConfigurationPortationItems.Select(i => i.Id + "=" + i.Value));
+
+            // a value holding the items' separator leaves the file readable: the separator is written as '_', as in the header
+            expected.ConfigurationPortationItems.Add(new ConfigurationPortationItem { Id = 7031, Value = "Alarm; call 112" });
+            Assert.True(FileStore.Instance.SemiColonSeparated(expected, file, true).IsSuccess);
+            Assert.Equal("Alarm_ call 112", FileStore.Instance.SemiColonSeparatedDeserialize(file, true).Value.ConfigurationPortationItems.Last().Value);
         }
 
         [Fact]

@@ -206,13 +206,13 @@ namespace FMB.Portation
 
                 foreach (var configurationPortationItem in portation.ConfigurationPortationItems)
                 {
-                    strBuilder.AppendFormat("{0}:{1};", configurationPortationItem.Id, configurationPortationItem.Value);
+                    strBuilder.AppendFormat("{0}:{1};", configurationPortationItem.Id, configurationPortationItem.Value?.Replace(";", "_"));
                 }
 
                 if (gzip)
                 {
                     using (var ms = new MemoryStream())
-                    using (StreamWriter sw = new StreamWriter(ms, Encoding.ASCII))
+                    using (StreamWriter sw = new StreamWriter(ms, new UTF8Encoding(false)))
                     {
                         sw.Write(strBuilder.ToString());
                         sw.Flush();
