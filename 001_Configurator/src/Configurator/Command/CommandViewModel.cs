@@ -116,7 +116,7 @@ namespace FMB.Configurator.Command
                       .OnSuccess(() => Messenger.Instance.Send(NotificationEventArgs.Success("Parameters loaded")))
                       .OnFailure(result => {
                         Log.ErrorFormat("Failed to load parameters : {0}", result.Error);
-                        Messenger.Instance.Send(NotificationEventArgs.Success("Parameters loaded"));
+                        Messenger.Instance.Send(NotificationEventArgs.Failure($"Failed to load parameters. {result.Error}"));
                       }),
               readResult =>
               {

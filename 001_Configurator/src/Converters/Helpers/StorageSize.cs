@@ -32,7 +32,7 @@ namespace FMB.Configurator.Converters.Helpers
                                   : 3;
             for (var i = 0; i < units.Length; i++)
             {
-                if (Bytes <= Math.Pow(1024, i + 1))
+                if (Bytes < Math.Pow(1024, i + 1))
                 {
                     var doubleValue = Bytes / Math.Pow(1024, i);
                     if (i >= widestToShow)

@@ -294,7 +294,7 @@ namespace FMB.Configurator.DeviceInternalStatuses
 
                     var configurationResult = ConfigurationProvider.Instance.Provide();
 
-                    foreach (var ioConfiguration in configurationResult.Value.IoConfigurations)
+                    foreach (var ioConfiguration in configurationResult.IsSuccess ? configurationResult.Value.IoConfigurations : Enumerable.Empty<IoConfiguration>())
                     {
                         foreach (var ioItem in ioConfiguration.IoItems)
                         {

@@ -27,8 +27,9 @@ namespace FMB.Configurator.Converters.DeviceStatusConverters
             if (string.Equals(parameter.ToString(), "uint16", StringComparison.InvariantCultureIgnoreCase))
             {
                 var convertedValue = (ushort)0;
-                if (ushort.TryParse(internalStatus.Value.ToString(), out convertedValue))
-                    bytes = BitConverter.GetBytes(convertedValue);
+                if (!ushort.TryParse(internalStatus.Value.ToString(), out convertedValue))
+                    return DependencyProperty.UnsetValue;
+                bytes = BitConverter.GetBytes(convertedValue);
 
                 return new InternalStatus(internalStatus.Name, EndianBitConverter.ToUInt16(bytes.Reverse().ToArray()));
             }
@@ -36,8 +37,9 @@ namespace FMB.Configurator.Converters.DeviceStatusConverters
             if (string.Equals(parameter.ToString(), "uint32", StringComparison.InvariantCultureIgnoreCase))
             {
                 var convertedValue = (uint)0;
-                if (uint.TryParse(internalStatus.Value.ToString(), out convertedValue))
-                    bytes = BitConverter.GetBytes(convertedValue);
+                if (!uint.TryParse(internalStatus.Value.ToString(), out convertedValue))
+                    return DependencyProperty.UnsetValue;
+                bytes = BitConverter.GetBytes(convertedValue);
 
                 return new InternalStatus(internalStatus.Name, EndianBitConverter.ToUInt32(bytes.Reverse().ToArray()));
             }

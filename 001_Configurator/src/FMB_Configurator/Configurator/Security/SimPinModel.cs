@@ -188,8 +188,8 @@ namespace FMB.Configurator.Security
                 return Error;
             }
 
-
-            return null;
+            Error = null;
+            return Error;
         }
     }
 }

@@ -424,6 +424,7 @@ namespace FMB.Configurator.Security
                 Sim2Model.SimStatus = (SimStatus)result.Value.Sim2Status;
 
                 var sim = result.Value.ActiveSim == 1 ? Sim1Model : Sim2Model;
+                (sim == Sim1Model ? Sim2Model : Sim1Model).Active = false;
                 sim.Active = true;
                 sim.RetryLeft = result.Value.ActiveSimRetryLeft;
                 sim.SimLockEnabled = result.Value.ActiveSimLockEnabled;

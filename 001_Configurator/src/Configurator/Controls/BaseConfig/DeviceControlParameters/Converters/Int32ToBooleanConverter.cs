@@ -8,7 +8,7 @@ namespace FMB.Configurator.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (int.TryParse(value.ToString(), out var intValue) && intValue > 0)
+            if (int.TryParse(value?.ToString(), out var intValue) && intValue > 0)
             {
                 return true;
             }
