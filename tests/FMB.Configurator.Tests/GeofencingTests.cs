@@ -58,6 +58,10 @@ namespace FMB.Configurator.Tests
             // and a circle around the mouse-down point with a radius in km
             zone.Write(MapItemsFactory.GetMapEllipse(new GeoPoint(54.69, 25.28), 1.5));
             Assert.Equal(new[] { 0, 1500, 54.69, 25.28, 54.7, 25.3 }, Written(zone));
+
+            // a rectangle around a center spans the radius on each side, as the circle does
+            var square = MapItemsFactory.GetMapRectangle(54.69, 25.28, 1.5);
+            Assert.Equal((3.0, 3.0), (square.Width, square.Height));
         }
 
         private static double[] Written(GeozoneGeometry zone)

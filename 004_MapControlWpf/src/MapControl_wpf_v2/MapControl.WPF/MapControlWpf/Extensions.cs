@@ -10,7 +10,7 @@ namespace Jalterex.MapControl.MapControlWpf
         {
             var latDiff = center.Latitude - location.Latitude;
             var lngDiff = center.Longitude - location.Longitude;
-            var difference = new Size(Math.Abs(latDiff), Math.Abs(lngDiff));
+            var difference = new Size(Math.Abs(lngDiff), Math.Abs(latDiff));
             var size = layer.GeoToKilometersSize(center, difference);
             var radius = Math.Sqrt(size.Height * size.Height + size.Width * size.Width);
             return radius;

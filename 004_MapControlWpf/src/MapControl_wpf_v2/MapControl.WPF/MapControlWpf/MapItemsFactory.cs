@@ -36,7 +36,7 @@ namespace Jalterex.MapControl.MapControlWpf
         public static MapRectangle GetMapRectangle(double centerLat, double centerLng, double radius)
         {
             var center = new GeoPoint(centerLat, centerLng);
-            var rectangle = MapRectangle.CreateByCenter(new GeoMapCoordinateSystem(), center, radius, radius);
+            var rectangle = MapRectangle.CreateByCenter(new GeoMapCoordinateSystem(), center, radius * 2, radius * 2);
             return rectangle;
         }
     }
