@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using log4net;
@@ -14,25 +13,25 @@ namespace Jalterex.Firmware.Operations
     {
         private static readonly ILog Log = LogManager.GetLogger(typeof(SendPacketsOperation));
 
-        private readonly Action<int> _action;
+        private readonly Action<int> _progressChanged;
         private readonly Connection _connection;
         private readonly List<PacketBuffer> _packets;
 
-        public SendPacketsOperation(Connection connection, List<PacketBuffer> packets, Action<int> action = null)
+        public SendPacketsOperation(Connection connection, List<PacketBuffer> packets, Action<int> progressChanged = null)
         {
             _connection = connection;
             _packets = packets;
-            _action = action;
+            _progressChanged = progressChanged;
         }
 
         public async Task<Result> Execute(CancellationToken cancellationToken)
         {
-            var packetCount = _packets.Count() - 1;
+            var packetCount = _packets.Count - 1;
             for (var i = 1; i < packetCount; i++)
             {
                 _connection.ClearBuffer();
 
-                _action?.Invoke((int)((i * 100.0) / packetCount));
+                _progressChanged?.Invoke((int)((i * 100.0) / packetCount));
 
                 Log.DebugFormat("--> Sending packet {0} - {1}", i, packetCount);
                 var result = await _connection.WritePacket(_packets[i], _connection.Ack, cancellationToken);

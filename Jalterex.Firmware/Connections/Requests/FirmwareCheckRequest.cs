@@ -25,7 +25,7 @@ namespace Jalterex.Firmware.Connections.Requests
         {
             var version = container.Version ?? new System.Version();
 
-            var version1 = new System.Text.StringBuilder()
+            var versionText = new System.Text.StringBuilder()
                 .AppendFormat("{0:00}", version.Major > 0 ? version.Major : 0)
                 .Append(".")
                 .AppendFormat("{0:00}", version.Minor > 0 ? version.Minor : 0)
@@ -35,7 +35,7 @@ namespace Jalterex.Firmware.Connections.Requests
 
             return string.Format(":cfg_updquery:{0},{1}",
                 container.DeviceId ?? -1,
-                version1);
+                versionText);
         }
     }
 }

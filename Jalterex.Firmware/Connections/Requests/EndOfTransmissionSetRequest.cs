@@ -8,8 +8,7 @@ namespace Jalterex.Firmware.Connections.Requests
         {
             get
             {
-                var result = new byte[] { 0x04 }; // end of transmition symbol
-                return System.Text.Encoding.ASCII.GetString(result);
+                return System.Text.Encoding.ASCII.GetString(new byte[] { 0x04 }); // end of transmission symbol
             }
         }
     }

@@ -23,7 +23,7 @@ namespace Jalterex.Firmware
 
 		private readonly OperationFactory _operationFactory;
 
-		private TransmissionEventHandler _onTransmissionStateChanged = (param0, param1) => { return; };
+		private TransmissionEventHandler _onTransmissionStateChanged = (sender, e) => { };
 
 		public event TransmissionEventHandler OnTransmissionStateChanged
 

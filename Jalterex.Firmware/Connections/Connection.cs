@@ -80,7 +80,7 @@ namespace Jalterex.Firmware.Connections
 			}, Constants.WaitUARTBootModeTimeout, cancellationToken);
 		}
 
-		public async Task<bool> WritePacket(IRequestPacket packet, string expectedResponce, CancellationToken cancellationToken)
+		public async Task<bool> WritePacket(IRequestPacket packet, string expectedResponse, CancellationToken cancellationToken)
 		{
 			return await ExecuteWithTimeout(async token =>
 			{
@@ -91,7 +91,7 @@ namespace Jalterex.Firmware.Connections
 					return false;
 				}
 				
-				while (!Buffer.Contains(expectedResponce) && !token.IsCancellationRequested)
+				while (!Buffer.Contains(expectedResponse) && !token.IsCancellationRequested)
 				{
 					if (!await FillBuffer(token))
 					{
@@ -149,17 +149,17 @@ namespace Jalterex.Firmware.Connections
 		{
 			using (var cts = new CancellationTokenSource())
 			{
-				var bootTask = func(cts.Token);
+				var task = func(cts.Token);
 
-				await TaskEx.WhenAny(bootTask, TaskEx.Delay(timeout, cancellationToken));
+				await TaskEx.WhenAny(task, TaskEx.Delay(timeout, cancellationToken));
 
-				if (!bootTask.IsCompleted)
+				if (!task.IsCompleted)
 				{
 					cts.Cancel();
-					return Result.Fail<bool>("Failed to send packet: Timeout");
+					return Result.Fail("Failed to send packet: Timeout");
 				}
 				
-				return await bootTask;
+				return await task;
 			}
 		}
 
@@ -168,18 +168,18 @@ namespace Jalterex.Firmware.Connections
 		{
 			using (var cts = new CancellationTokenSource())
 			{
-				var bootTask = func(cts.Token);
+				var task = func(cts.Token);
 
-				await TaskEx.WhenAny(bootTask, TaskEx.Delay(timeout, cancellationToken));
+				await TaskEx.WhenAny(task, TaskEx.Delay(timeout, cancellationToken));
 
-				if (!bootTask.IsCompleted)
+				if (!task.IsCompleted)
 				{
 					cts.Cancel();
 					return false;
 				}
 
 
-				return await bootTask;
+				return await task;
 			}
 		}
 

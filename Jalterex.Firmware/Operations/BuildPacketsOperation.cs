@@ -25,14 +25,14 @@ namespace Jalterex.Firmware.Operations
 
         public async Task<Result<List<PacketBuffer>>> Execute(CancellationToken cancellationToken)
         {
-            var image = PacketBuffer.FromFile(
+            var packets = PacketBuffer.FromFile(
                 _device.Type,
                 _fileInfo.Name,
                 _container.Image);
 
-            if( image.Count == 0) return await TaskEx.FromResult(Result.Fail<List<PacketBuffer>>("No data") );
+            if( packets.Count == 0) return Result.Fail<List<PacketBuffer>>("No data");
 
-            return await TaskEx.FromResult(Result.Ok<List<PacketBuffer>>(image));
+            return Result.Ok(packets);
         }
 
         Task<Result> IOperation.Execute(CancellationToken cancellationToken)

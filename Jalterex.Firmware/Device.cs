@@ -15,7 +15,7 @@ namespace Jalterex.Firmware
 
         private readonly string _versionText;
 
-        private static readonly Regex Regex;
+        private static readonly Regex VersionRegex;
 
         private Device(Conventions.DeviceType type, string imei, Version version, string versionText)
         {
@@ -69,12 +69,12 @@ namespace Jalterex.Firmware
 
         static Device()
         {
-            Regex = new Regex("^(?<Version>(\\d+)(\\.\\d+){1,3})", RegexOptions.Compiled | RegexOptions.CultureInvariant);
+            VersionRegex = new Regex("^(?<Version>(\\d+)(\\.\\d+){1,3})", RegexOptions.Compiled | RegexOptions.CultureInvariant);
         }
 
         private static Version ParseVersion(string version)
         {
-            var match = Regex.Match(version);
+            var match = VersionRegex.Match(version);
             if( !match.Success) return new Version();
 
             Version ver;
