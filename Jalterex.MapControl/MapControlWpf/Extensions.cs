@@ -12,8 +12,7 @@ namespace Jalterex.MapControl.MapControlWpf
             var lngDiff = center.Longitude - location.Longitude;
             var difference = new Size(Math.Abs(lngDiff), Math.Abs(latDiff));
             var size = layer.GeoToKilometersSize(center, difference);
-            var radius = Math.Sqrt(size.Height * size.Height + size.Width * size.Width);
-            return radius;
+            return Math.Sqrt(size.Height * size.Height + size.Width * size.Width);
         }
     }
 }

@@ -15,10 +15,9 @@ namespace Jalterex.MapControl.MapControlWpf
         public static MapEllipse GetMapEllipse(double centerLat, double centerLng, double radius)
         {
             
-            GeoPoint center = new GeoPoint(centerLat, centerLng);
+            var center = new GeoPoint(centerLat, centerLng);
             var size = new Size(Math.Abs(radius), Math.Abs(radius));
-            MapEllipse ellipse = MapEllipse.CreateByCenter(new GeoMapCoordinateSystem(), center, size.Height * 2, size.Width*2);
-            return ellipse;
+            return MapEllipse.CreateByCenter(new GeoMapCoordinateSystem(), center, size.Height * 2, size.Width*2);
         }
 
         public static MapRectangle GetMapRectangle(GeoPoint geoPoint1, GeoPoint geoPoint2)
@@ -27,17 +26,15 @@ namespace Jalterex.MapControl.MapControlWpf
         }
         public static MapRectangle GetMapRectangle(double lat1, double lng1, double lat2, double lng2)
         {
-            GeoPoint location1 = new GeoPoint(Math.Max(lat1, lat2), Math.Min(lng1, lng2));
-            GeoPoint location2 = new GeoPoint(Math.Min(lat1, lat2), Math.Max(lng1, lng2));
-            MapRectangle rectangle = MapRectangle.FromLeftTopRightBottom(new GeoMapCoordinateSystem(), location1, location2);
-            return rectangle;
+            var leftTop = new GeoPoint(Math.Max(lat1, lat2), Math.Min(lng1, lng2));
+            var rightBottom = new GeoPoint(Math.Min(lat1, lat2), Math.Max(lng1, lng2));
+            return MapRectangle.FromLeftTopRightBottom(new GeoMapCoordinateSystem(), leftTop, rightBottom);
         }
 
         public static MapRectangle GetMapRectangle(double centerLat, double centerLng, double radius)
         {
             var center = new GeoPoint(centerLat, centerLng);
-            var rectangle = MapRectangle.CreateByCenter(new GeoMapCoordinateSystem(), center, radius * 2, radius * 2);
-            return rectangle;
+            return MapRectangle.CreateByCenter(new GeoMapCoordinateSystem(), center, radius * 2, radius * 2);
         }
     }
 }

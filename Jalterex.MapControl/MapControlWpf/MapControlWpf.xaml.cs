@@ -80,15 +80,14 @@ namespace Jalterex.MapControl.MapControlWpf
             var id = selectedMapShape.Attributes.FirstOrDefault(x => x.Name.Equals("Id", StringComparison.InvariantCultureIgnoreCase));
             if (id == null)
                 return;
-            var idP = 0;
-            if (!int.TryParse(id.Value.ToString(), out idP))
+            if (!int.TryParse(id.Value.ToString(), out var selectedId))
                 return;
 
-            var selectedShape = MapGeometryShapes?.FirstOrDefault(x => x.Id == idP);
+            var selectedShape = MapGeometryShapes?.FirstOrDefault(x => x.Id == selectedId);
             if (selectedShape == null || selectedShape.IsSelected)
                 return;
 
-            MapGeometryShapes.Where(c => c.Id != idP)
+            MapGeometryShapes.Where(c => c.Id != selectedId)
                 .ForEach(x => { x.IsSelected = false; });
             selectedShape.IsSelected = true;
             SelectedGeometry?.Execute(selectedShape);
@@ -106,15 +105,15 @@ namespace Jalterex.MapControl.MapControlWpf
 
         private void SaveClicked(object sender, RoutedEventArgs e)
         {
-            var _mapItem = DrawingItems.FirstOrDefault();
-            if (_mapItem != null)
+            var mapItem = DrawingItems.FirstOrDefault();
+            if (mapItem != null)
             {
                 // get currently selected shape
                 var selectedShape = MapGeometryShapes.FirstOrDefault(x => x.IsSelected);
                 if (selectedShape != null)
                 {
                     //add map shape to selected zoneOrder
-                    selectedShape.MapShape = _mapItem;
+                    selectedShape.MapShape = mapItem;
                     if (ShapeAddedCommand != null)
                         ShapeAddedCommand.Execute(selectedShape);
                 }
@@ -173,8 +172,8 @@ namespace Jalterex.MapControl.MapControlWpf
 
         private static object OnCoerceMapGeometryShapesChanged(DependencyObject d, object basevalue)
         {
-            var option = d as MapControlWpf;
-            if (option == null)
+            var control = d as MapControlWpf;
+            if (control == null)
                 return basevalue;
 
             var oldModelArray = basevalue as ObservableCollection<MapGeometryItem>;
@@ -182,9 +181,9 @@ namespace Jalterex.MapControl.MapControlWpf
                 return basevalue;
 
             var newModelArray = new ObservableCollection<MapGeometryItem>();
-            foreach (var myItem in oldModelArray)
+            foreach (var item in oldModelArray)
             {
-                newModelArray.Add(myItem);
+                newModelArray.Add(item);
             }
 
             return newModelArray;
@@ -192,17 +191,17 @@ namespace Jalterex.MapControl.MapControlWpf
 
         private static void OnMapGeometryShapesChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var option = d as MapControlWpf;
-            if (option == null)
+            var control = d as MapControlWpf;
+            if (control == null)
                 return;
 
             var collection = e.NewValue as ObservableCollection<MapGeometryItem>;
             if (collection == null)
                 return;
 
-            foreach (MapGeometryItem MyItem in collection)
+            foreach (var item in collection)
             {
-                option.MapGeometryItem_PropertyChanged(MyItem);
+                control.MapGeometryItem_PropertyChanged(item);
             }
 
         }
@@ -268,10 +267,10 @@ namespace Jalterex.MapControl.MapControlWpf
 
         public ICommand Loaded { get => (ICommand)GetValue(LoadedProperty); set => SetValue(LoadedProperty, value); }
 
-        public static readonly DependencyProperty SelectedZoneProperty =
+        public static readonly DependencyProperty SelectedGeometryProperty =
             DependencyProperty.Register(nameof(SelectedGeometry), typeof(ICommand), typeof(MapControlWpf), new PropertyMetadata(null));
 
-        public ICommand SelectedGeometry { get => (ICommand)GetValue(SelectedZoneProperty); set => SetValue(SelectedZoneProperty, value); }
+        public ICommand SelectedGeometry { get => (ICommand)GetValue(SelectedGeometryProperty); set => SetValue(SelectedGeometryProperty, value); }
 
         private void MapControl_OnLoaded(object sender, RoutedEventArgs e)
         {
