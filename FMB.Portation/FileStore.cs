@@ -90,8 +90,8 @@ namespace FMB.Portation
                 {
                     using (var memoryStream = new MemoryStream())
                     {
-                        XmlSerializer serializer2 = new XmlSerializer(typeof(T));
-                        serializer2.Serialize(memoryStream, listOfItems);
+                        XmlSerializer serializer = new XmlSerializer(typeof(T));
+                        serializer.Serialize(memoryStream, listOfItems);
 
                         if (File.Exists(settingsFilePath))
                         {
@@ -104,8 +104,8 @@ namespace FMB.Portation
                 {
                     using (StreamWriter writer = new StreamWriter(settingsFilePath))
                     {
-                        XmlSerializer serializer2 = new XmlSerializer(typeof(T));
-                        serializer2.Serialize(writer, listOfItems);
+                        XmlSerializer serializer = new XmlSerializer(typeof(T));
+                        serializer.Serialize(writer, listOfItems);
 
                         return Result.Ok();
                     }
