@@ -24,16 +24,16 @@ namespace UI.Core
             var result = Result.Ok(configuration);
 
             var uiControlItems = configuration.ViewConfigurations.SelectMany((viewConfiguration) => viewConfiguration.UiControlsWithNested).Where((uiElement) => !string.IsNullOrEmpty(uiElement.Collection)).ToList();
-            foreach (var ioItem in configuration.IoConfigurations)
+            foreach (var ioConfiguration in configuration.IoConfigurations)
             {
-                var uiControlPriorityItems = ioItem.IoItems.Where((ioItem) => ioItem.PriorityUiControl != null).Select((ioItem) => ioItem.PriorityUiControl);
-                var uiControlEventItems = ioItem.IoItems.Where((ioItem) => ioItem.EventOnlyUiControl != null).Select((ioItem) => ioItem.EventOnlyUiControl);
-                var uiControlOperandItems = ioItem.IoItems.Where((ioItem) => ioItem.OperandUiControl != null).Select((ioItem) => ioItem.OperandUiControl);
+                var uiControlPriorityItems = ioConfiguration.IoItems.Where((ioItem) => ioItem.PriorityUiControl != null).Select((ioItem) => ioItem.PriorityUiControl);
+                var uiControlEventItems = ioConfiguration.IoItems.Where((ioItem) => ioItem.EventOnlyUiControl != null).Select((ioItem) => ioItem.EventOnlyUiControl);
+                var uiControlOperandItems = ioConfiguration.IoItems.Where((ioItem) => ioItem.OperandUiControl != null).Select((ioItem) => ioItem.OperandUiControl);
 
                 uiControlItems.AddRange(uiControlPriorityItems);
                 uiControlItems.AddRange(uiControlEventItems);
                 uiControlItems.AddRange(uiControlOperandItems);
-                uiControlItems.AddRange(ioItem.UiControlsWithNested.Where((uiElement) => !string.IsNullOrEmpty(uiElement.Collection)));
+                uiControlItems.AddRange(ioConfiguration.UiControlsWithNested.Where((uiElement) => !string.IsNullOrEmpty(uiElement.Collection)));
             }
 
             foreach (var dataAcquisitionConfiguration in configuration.DataAcquisitionConfigurations)

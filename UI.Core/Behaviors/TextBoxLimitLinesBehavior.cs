@@ -31,10 +31,10 @@ namespace UI.Core.Behaviors
                 return;
 
             textBoxExtended.PreviewTextInput += textBoxExtended_PreviewTextInput;
-            textBoxExtended.PreviewKeyDown += TextBoxExtendedOnPreviewKeyUp;
+            textBoxExtended.PreviewKeyDown += TextBoxExtendedOnPreviewKeyDown;
         }
 
-        private void TextBoxExtendedOnPreviewKeyUp(object sender, KeyEventArgs e)
+        private void TextBoxExtendedOnPreviewKeyDown(object sender, KeyEventArgs e)
         {
             var textBoxExtended = (TextBoxExtended) sender;
 
@@ -53,7 +53,7 @@ namespace UI.Core.Behaviors
                 return;
 
             textBoxExtended.PreviewTextInput -= textBoxExtended_PreviewTextInput;
-            textBoxExtended.PreviewKeyDown -= TextBoxExtendedOnPreviewKeyUp;
+            textBoxExtended.PreviewKeyDown -= TextBoxExtendedOnPreviewKeyDown;
         }
 
         private void textBoxExtended_PreviewTextInput(object sender, TextCompositionEventArgs e)
@@ -88,7 +88,7 @@ namespace UI.Core.Behaviors
             {
                 if (lines.Length > i)
                 {
-                    var charLimitedLine = lines[i].ToString().Length > MaxCharsInRow ? lines[i].ToString().Substring(0, MaxCharsInRow) : lines[i];
+                    var charLimitedLine = lines[i].Length > MaxCharsInRow ? lines[i].Substring(0, MaxCharsInRow) : lines[i];
                     if (lines.Length > i + 1)
                     {
                         result += $"{charLimitedLine}{Environment.NewLine}";

@@ -29,16 +29,16 @@ namespace UI.Core.Converters
         {
             if (value == null)
                 return DependencyProperty.UnsetValue;
-            ObservableCollection<string> stringDynamicProperty =
+            ObservableCollection<string> texts =
                 (ObservableCollection<string>)value;
-            ObservableCollection<StringDynamicProperty> strings = new ObservableCollection<StringDynamicProperty>();
+            ObservableCollection<StringDynamicProperty> properties = new ObservableCollection<StringDynamicProperty>();
             int i = 0;
             foreach (StringDynamicProperty property in _stringDynamicProperty)
             {
-                strings.Add(new StringDynamicProperty(stringDynamicProperty[i], property.MaxLength){Id = property.Id});
+                properties.Add(new StringDynamicProperty(texts[i], property.MaxLength){Id = property.Id});
                 i++;
             }
-            return strings;
+            return properties;
         }
     }
 }

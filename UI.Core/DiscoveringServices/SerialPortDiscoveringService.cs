@@ -113,11 +113,11 @@ namespace UI.Core.DiscoveringServices
                         if (deviceId.StartsWith("USB\\VID_0E8D&PID_0023&MI_00"))
                         {
                             string name = device["Caption"].ToString();
-                            int index0 = name.LastIndexOf("(", StringComparison.InvariantCulture);
-                            int index1 = name.LastIndexOf(")", StringComparison.InvariantCulture);
-                            if (index0 >= 0 && index1 >= 0 && index1 >= index0)
+                            int openParen = name.LastIndexOf("(", StringComparison.InvariantCulture);
+                            int closeParen = name.LastIndexOf(")", StringComparison.InvariantCulture);
+                            if (openParen >= 0 && closeParen >= 0 && closeParen >= openParen)
                             {
-                                string portName = name.Substring(index0 + 1, index1 - index0 - 1);
+                                string portName = name.Substring(openParen + 1, closeParen - openParen - 1);
                                 _discoveredAddresses.Add(portName);
                             }
                         }

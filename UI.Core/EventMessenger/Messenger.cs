@@ -123,11 +123,11 @@ namespace UI.Core.EventMessenger
             {
                 if (Register(subscription))
                 {
-                    subscription.Subsribed = true;
+                    subscription.Subscribed = true;
                 }
             }
 
-            _subscriptions.Where(x => x.Subsribed).ToList().ForEach(y => { _subscriptions.Remove(y); });
+            _subscriptions.Where(x => x.Subscribed).ToList().ForEach(y => { _subscriptions.Remove(y); });
         }
 
         private bool Register(Subscription subscription)
@@ -243,7 +243,7 @@ namespace UI.Core.EventMessenger
         public object Target { get; set; }
         public PropertyInfo PropertyInfo { get; set; }
         public int LookupKey { get; set; }
-        public bool Subsribed { get; set; }
+        public bool Subscribed { get; set; }
         public object ValueConverter { get; set; }
         public object ValueConverterParameter { get; set; }
     }

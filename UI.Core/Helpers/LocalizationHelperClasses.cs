@@ -9,7 +9,7 @@ namespace UI.Core.Helpers
         private readonly string _readable;
         private readonly int _value;
 
-        private static readonly Dictionary<string, SimStatus> Instance =
+        private static readonly Dictionary<string, SimStatus> ByName =
             new Dictionary<string, SimStatus>();
 
         public static readonly SimStatus Absent = new SimStatus(0, "ABSENT", "Not present");
@@ -25,7 +25,7 @@ namespace UI.Core.Helpers
             _value = value;
             _readable = String.IsNullOrEmpty(readable) ? name : readable;
 
-            Instance[name] = this;
+            ByName[name] = this;
         }
 
         public override string ToString()
@@ -33,12 +33,12 @@ namespace UI.Core.Helpers
             return _readable;
         }
 
-        public static explicit operator SimStatus(string str)
+        public static explicit operator SimStatus(string name)
         {
-            SimStatus retVal;
-            if (Instance.TryGetValue(str, out retVal))
+            SimStatus status;
+            if (ByName.TryGetValue(name, out status))
             {
-                return retVal;
+                return status;
             }
             throw new InvalidCastException();
         }
@@ -67,7 +67,7 @@ namespace UI.Core.Helpers
 
             public override string Format()
             {
-                return string.Format("{0}.{1}_{2}", "CommonModel", "Property", Text);
+                return string.Format("{0}.{1}_{2}", Vars.CommonModelName, Vars.PropertyName, Text);
             }
         }
 

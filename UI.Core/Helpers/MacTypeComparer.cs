@@ -29,20 +29,20 @@ namespace UI.Core.Helpers
                 return false;
             }
 
-            Mac a = oldValue as Mac;
-            Mac b = newValue as Mac;
+            Mac oldMac = oldValue as Mac;
+            Mac newMac = newValue as Mac;
 
-            if (a == null && b == null)
+            if (oldMac == null && newMac == null)
             {
                 return true;
             }
 
-            if (a == null || b == null)
+            if (oldMac == null || newMac == null)
             {
                 return false;
             }
 
-            return a.Equals(b);
+            return oldMac.Equals(newMac);
         } // Compare method ending.
 
         #endregion

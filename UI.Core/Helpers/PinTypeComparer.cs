@@ -29,20 +29,20 @@ namespace UI.Core.Helpers
                 return false;
             }
 
-            Pin a = oldValue as Pin;
-            Pin b = newValue as Pin;
+            Pin oldPin = oldValue as Pin;
+            Pin newPin = newValue as Pin;
 
-            if (a == null && b == null)
+            if (oldPin == null && newPin == null)
             {
                 return true;
             }
 
-            if (a == null || b == null)
+            if (oldPin == null || newPin == null)
             {
                 return false;
             }
 
-            return a.Equals(b);
+            return oldPin.Equals(newPin);
         } // Compare method ending.
 
         #endregion

@@ -40,10 +40,10 @@ namespace UI.Core.ValidationRules
                 sb.AppendLine(string.Format("{0} Pin must be 8 characters. Current {1} characters", inputValue, inputValue.Length));
             }
 
-            Regex hexChecker = new Regex(@"^[0-9]+$");
-            if (!hexChecker.IsMatch(inputValue))
+            Regex digitChecker = new Regex(@"^[0-9]+$");
+            if (!digitChecker.IsMatch(inputValue))
             {
-                char[] invalidCharacters = inputValue.Where(c => !hexChecker.IsMatch(c.ToString())).ToArray();
+                char[] invalidCharacters = inputValue.Where(c => !digitChecker.IsMatch(c.ToString())).ToArray();
                 string invalidCharactersString = string.Join(",", invalidCharacters);
                 sb.AppendLine(string.Format("{0} Pin has some invalid characters: {1}.", inputValue, invalidCharactersString));
             }

@@ -26,18 +26,18 @@ namespace UI.Core.Communication.ConnectionManagers
                 var command = CommandFactory.CreateCommand(ProtocolId.FMBX, CommandId.GetStatusData, new byte[0])
                                             .ToResult("Invalid command");
 
-                var reponse = await Link.WriteAsync(command.Value, cancellationToken)
+                var ackResult = await Link.WriteAsync(command.Value, cancellationToken)
                                         .OnSuccess(async () =>
                                                await AdvancedReadInternal(command.Value.ProtocolId, command.Value.RequestId,
                                                                           cancellationToken))
                                         .Ensure(response => response.IsValid, "Invalid response. expected Ack");
 
-                if(reponse.IsFailure)
+                if(ackResult.IsFailure)
                 {
-                    return Result.Fail<List<ResponseValue>>(reponse.Error);
+                    return Result.Fail<List<ResponseValue>>(ackResult.Error);
                 }
 
-                var expectedPackets = GetAdditionalResponsesCount(reponse.Value);
+                var expectedPackets = GetAdditionalResponsesCount(ackResult.Value);
 
                 if(expectedPackets.IsFailure)
                 {
@@ -105,8 +105,8 @@ namespace UI.Core.Communication.ConnectionManagers
                                                     AdvancedReadInternal(request.Value.ProtocolId,
                                                                          request.Value.RequestId, cancellationToken))
                                          .Ensure(
-                                                 response_ => response_.IsValid &&
-                                                              response_.CommandId == CommandId.RequestLlsResponse,
+                                                 advancedResponse => advancedResponse.IsValid &&
+                                                              advancedResponse.CommandId == CommandId.RequestLlsResponse,
                                                  "Invalid response. Expected lls data");
 
                 if(response.IsSuccess)

@@ -110,7 +110,7 @@ namespace UI.Core.Communication.ConnectionManagers
 
                 return await Link.WriteAsync(commandToWrite, cancellationToken)
                     .OnSuccess(() => ResultTimeoutExtension.ExecuteWithTimeout(
-                            token => Link.ReadAsync(token, (byte[])null),
+                            token => Link.ReadAsync(token, null),
                             Timeout,
                             "Timeout",
                             cancellationToken)
@@ -137,7 +137,7 @@ namespace UI.Core.Communication.ConnectionManagers
 
                 return await Link.WriteAsync(commandToWrite, cancellationToken)
                     .OnSuccess(() => ResultTimeoutExtension.ExecuteWithTimeout(
-                            token => Link.ReadAsync(token, (byte[])null),
+                            token => Link.ReadAsync(token, null),
                             Timeout,
                             "Timeout",
                             cancellationToken)

@@ -98,11 +98,10 @@ namespace UI.Core.Communication.ConnectionManagers
             await _semaphore.WaitAsync();
             try
             {
-                return await TaskResultExtensions.OnSuccess<ResponseBase, List<ResponseValue>>(
-                    TaskMaybeExtensions.ToResult(ResultTimeoutExtension.ExecuteWithTimeout(
+                return await ResultTimeoutExtension.ExecuteWithTimeout(
                         token => Link.ReadAsync(token, new byte[] { 0x17, 0x1C, 0x14, 0x00, 0x0D }), Timeout,
-                        "Read configuration timeout", cancellationToken), "Failed read configuration"),
-                    ToPowerSources);
+                        "Read configuration timeout", cancellationToken).ToResult("Failed read configuration")
+                    .OnSuccess(ToPowerSources);
             }
             finally
             {
@@ -112,7 +111,7 @@ namespace UI.Core.Communication.ConnectionManagers
 
         public async Task<Result<DeviceInfo>> GetDeviceInfoInternal(CancellationToken cancellationToken)
         {
-            return await TaskResultExtensions.OnSuccess<ResponseBase, DeviceInfo>(TaskResultExtensions.OnSuccess(Link.WriteAsync(new InfoCommand(), cancellationToken), () => TaskMaybeExtensions.ToResult(ResultTimeoutExtension.ExecuteWithTimeout(token => Link.ReadAsync(token), Timeout, "Info command timeout", cancellationToken), "Not connected", Log)), response => GetInfoValues(response).ToResult("Invalid device info", Log));
+            return await Link.WriteAsync(new InfoCommand(), cancellationToken).OnSuccess(() => ResultTimeoutExtension.ExecuteWithTimeout(token => Link.ReadAsync(token), Timeout, "Info command timeout", cancellationToken).ToResult("Not connected", Log)).OnSuccess(response => GetInfoValues(response).ToResult("Invalid device info", Log));
         }
     }
 }

@@ -40,18 +40,18 @@ namespace UI.Core.Communication.ConnectionManagers
                 }
 
                 var recordsCount = 0L;
-                var readRecordsCounTResult = await AdvancedReadInternal(totalRecordsCommand.Value.ProtocolId, totalRecordsCommand.Value.RequestId, token)
+                var totalRecordsCountResult = await AdvancedReadInternal(totalRecordsCommand.Value.ProtocolId, totalRecordsCommand.Value.RequestId, token)
                     .Ensure(r => r.IsValid && r.CommandId == CommandId.TotalRecordsCount, "Invalid response. Expected total records count.")
                     .OnSuccess(r => recordsCount = SerialPortWrapper.EndianBitConverter.ToUInt32(r.Payload));
 
-                if (readRecordsCounTResult.IsFailure)
+                if (totalRecordsCountResult.IsFailure)
                 {
-                    Log.ErrorFormat("Failed to read records. Error: {0}", readRecordsCounTResult.Error);
+                    Log.ErrorFormat("Failed to read records. Error: {0}", totalRecordsCountResult.Error);
                     OnTransmissionStateChanged?.Invoke(this, new TransmissionEventArgs(TransmissionState.Failed, TransmissionType.Receive, 0));
-                    return Result.Fail(readRecordsCounTResult.Error);
+                    return Result.Fail(totalRecordsCountResult.Error);
                 }
 
-                Log.DebugFormat("--> Total records received {0}", readRecordsCounTResult.Value);
+                Log.DebugFormat("--> Total records received {0}", totalRecordsCountResult.Value);
 
                 var writer = new RecordsFileWriter(fileInfo, recordsCount);
                 try

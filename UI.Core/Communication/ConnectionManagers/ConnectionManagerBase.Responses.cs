@@ -94,7 +94,7 @@ namespace UI.Core.Communication.ConnectionManagers
         private Maybe<List<ResponseValue>> GetParameters(ResponseBase response)
         {
             return response
-                .ToResult().OnSuccess(resut => resut as ResponseDefault).Ensure(responseDefault => responseDefault != null, "Corrupted response")
+                .ToResult().OnSuccess(response => response as ResponseDefault).Ensure(responseDefault => responseDefault != null, "Corrupted response")
                 .OnSuccess(responseDefault => new ReadConfigurationResponse(responseDefault.Bytes))
                 .Ensure(readConfigurationResponse => readConfigurationResponse != null, "Conversion failed")
                 .OnSuccess(readConfigurationResponse => readConfigurationResponse.GetResponseValues());
@@ -106,7 +106,7 @@ namespace UI.Core.Communication.ConnectionManagers
             .ToResult().OnSuccess(responseDefault => new SetParametersResponse(responseDefault.Bytes))
             .Ensure(setParametersResponse => setParametersResponse != null, "Conversion failed")
             .OnSuccess(setParametersResponse => setParametersResponse.GetResponseValues().ToResult("No response"))
-            .OnSuccess(responsevalues => (object)responsevalues.FirstOrDefault().Value)
+            .OnSuccess(responseValues => responseValues.FirstOrDefault().Value)
             .OnSuccess(value => int.Parse(value.ToString()));
         }
 
@@ -116,7 +116,7 @@ namespace UI.Core.Communication.ConnectionManagers
             .ToResult().OnSuccess(responseDefault => new StoreConfigurationResponse(responseDefault.Bytes))
             .Ensure(storeConfigurationResponse => storeConfigurationResponse != null, "Conversion failed")
             .OnSuccess(storeConfigurationResponse => storeConfigurationResponse.GetResponseValues().ToResult("No response"))
-            .OnSuccess(responsevalues => (object)responsevalues.FirstOrDefault().Value)
+            .OnSuccess(responseValues => responseValues.FirstOrDefault().Value)
             .OnSuccess(value => int.Parse(value.ToString()));
         }
 

@@ -42,7 +42,7 @@ namespace UI.Core.Communication.ConnectionManagers
             // 1. Connect to port: the port is opened by Connect(target)
             if (!Link.Connected)
             {
-                LogManager.GetLogger(typeof(ConnectionManagerBase)).Info("Failed to connect to link");
+                Log.Info("Failed to connect to link");
 
                 return Result.Fail("Failed to connect to link");
             }
@@ -210,7 +210,7 @@ namespace UI.Core.Communication.ConnectionManagers
         {
             if (!Link.Connected)
             {
-                LogManager.GetLogger(typeof(ConnectionManagerBase)).Info("Failed to connect to link");
+                Log.Info("Failed to connect to link");
 
                 return Result.Fail<KeywordInfo>("Failed to connect to link");
             }
@@ -242,7 +242,7 @@ namespace UI.Core.Communication.ConnectionManagers
 
             if (connectResult.IsFailure)
             {
-                LogManager.GetLogger(typeof(ConnectionManagerBase)).Info("Failed to connect to link");
+                Log.Info("Failed to connect to link");
 
                 return Result.Fail<KeywordInfo>(connectResult.Error);
             }

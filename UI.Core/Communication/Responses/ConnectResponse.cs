@@ -22,23 +22,23 @@ namespace UI.Core.Communication.Responses
 			var parameters = m.Groups["params"].Value;
 			var close = m.Groups["close"].Value;
 
-			var regex1 = new Regex(BodyRegexString, RegexOptions.Multiline | RegexOptions.Compiled | RegexOptions.CultureInvariant);
-			var m1 = regex1.Matches(parameters);
-			if (m1.Count == 0)
+			var bodyRegex = new Regex(BodyRegexString, RegexOptions.Multiline | RegexOptions.Compiled | RegexOptions.CultureInvariant);
+			var bodyMatches = bodyRegex.Matches(parameters);
+			if (bodyMatches.Count == 0)
 			{
 				return (DeviceInfo)null;
 			}
 
-			var open1 = String.Empty;
-			var body1 = String.Empty;
+			var key = String.Empty;
+			var value = String.Empty;
 
 			var list = new List<ResponseValue>();
-			foreach(Match mm in m1)
+			foreach(Match match in bodyMatches)
 			{
-				open1 = mm.Groups["key"].Value;
-				body1 = mm.Groups["value"].Value;
+				key = match.Groups["key"].Value;
+				value = match.Groups["value"].Value;
 
-				list.Add(new ResponseValue(open1, body1));
+				list.Add(new ResponseValue(key, value));
 			}
 			var result = new DeviceInfo(list);
 			return result;

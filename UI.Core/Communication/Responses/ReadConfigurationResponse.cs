@@ -11,64 +11,64 @@ namespace UI.Core.Communication.Responses
 
 		public override Maybe<List<ResponseValue>> GetResponseValues()
 		{
-			var x = ResponseText.IndexOf("<", StringComparison.InvariantCultureIgnoreCase);
-			var y = ResponseText.IndexOf(">", StringComparison.InvariantCultureIgnoreCase);
-			if (y <= x)
+			var openStart = ResponseText.IndexOf("<", StringComparison.InvariantCultureIgnoreCase);
+			var openEnd = ResponseText.IndexOf(">", StringComparison.InvariantCultureIgnoreCase);
+			if (openEnd <= openStart)
 			{
 				return (List<ResponseValue>)null;
 			}
 
-			var x1 = ResponseText.LastIndexOf("<", StringComparison.InvariantCultureIgnoreCase);
-			var y1 = ResponseText.LastIndexOf(">", StringComparison.InvariantCultureIgnoreCase);
-			if (y1 <= x1)
+			var closeStart = ResponseText.LastIndexOf("<", StringComparison.InvariantCultureIgnoreCase);
+			var closeEnd = ResponseText.LastIndexOf(">", StringComparison.InvariantCultureIgnoreCase);
+			if (closeEnd <= closeStart)
 			{
 				return (List<ResponseValue>)null;
 			}
 
-			var x2 = ResponseText.LastIndexOf(":", StringComparison.InvariantCultureIgnoreCase);
-			var y2 = ResponseText.IndexOf("\r", x2 + 1, StringComparison.InvariantCultureIgnoreCase);
-			if (y2 <= x2)
+			var countSeparator = ResponseText.LastIndexOf(":", StringComparison.InvariantCultureIgnoreCase);
+			var countEnd = ResponseText.IndexOf("\r", countSeparator + 1, StringComparison.InvariantCultureIgnoreCase);
+			if (countEnd <= countSeparator)
 			{
 				return (List<ResponseValue>)null;
 			}
 
-			if (x1 <= y)
+			if (closeStart <= openEnd)
 			{
 				return (List<ResponseValue>)null;
 			}
 
-			var open = ResponseText.Substring(x, y - x + 1);
-			var close = ResponseText.Substring(x1, y1 - x1 + 1);
-			var sizeValue = ResponseText.Substring(x2 + 1, y2 - x2 - 1);
+			var open = ResponseText.Substring(openStart, openEnd - openStart + 1);
+			var close = ResponseText.Substring(closeStart, closeEnd - closeStart + 1);
+			var sizeValue = ResponseText.Substring(countSeparator + 1, countEnd - countSeparator - 1);
 
-			var indexEnd = 0;
-			if (!int.TryParse(sizeValue, out indexEnd))
+			var expectedCount = 0;
+			if (!int.TryParse(sizeValue, out expectedCount))
 			{
 				return (List<ResponseValue>)null;
 			}
 
-			var body = ResponseText.Substring(y + 1, x1 - y - 1);
+			var body = ResponseText.Substring(openEnd + 1, closeStart - openEnd - 1);
 			var bodies = body.Split(new string[] {"\r"}, StringSplitOptions.RemoveEmptyEntries);
 
 			var list = new List<ResponseValue>();
-			foreach (var body1 in bodies)
+			foreach (var row in bodies)
 			{
-				var indexBody = body1.IndexOf(":", 0, StringComparison.InvariantCultureIgnoreCase);
+				var indexBody = row.IndexOf(":", 0, StringComparison.InvariantCultureIgnoreCase);
 				if (indexBody >= 1) 
 				{
-					var id = body1.Substring(0, indexBody);
-					var value = body1.Substring(indexBody + 1);
+					var id = row.Substring(0, indexBody);
+					var value = row.Substring(indexBody + 1);
 
 					list.Add(new ResponseValue(id, value));
 				}
 			}
 
-			if (list.Count != indexEnd)
+			if (list.Count != expectedCount)
 			{
 				return (List<ResponseValue>) null;
 			}
 
-			return (Maybe<List<ResponseValue>>) list;
+			return list;
 		}
 	}
 }

@@ -17,7 +17,7 @@ namespace UI.Core.Factory.Controls
         private int _maxLength;
 
         public ListControl(int startId, 
-            int maxLength = 160)
+            int maxLength = UiControl.DefaultTextMaxLength)
         {
             StartId = startId;
             MaxLength = maxLength;

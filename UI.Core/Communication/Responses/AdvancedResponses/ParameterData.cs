@@ -134,7 +134,7 @@ namespace UI.Core.Communication.Responses.AdvancedResponses
 					Value = EndianBitConverter.ToStringValue(_data);
 					break;
 				case 0x11: //IPv4
-					Value = (UInt32)EndianBitConverter.ToUInt32(_data);
+					Value = EndianBitConverter.ToUInt32(_data);
 					break;
 				default:
 					Value = null;

@@ -70,13 +70,13 @@ namespace UI.Core.Communication.Responses.AdvancedResponses
 					return list;
 				}
 
-				var parameterData1 = new byte[dataSize];
-				System.Buffer.BlockCopy(Payload, position, parameterData1, 0, dataSize);
+				var valueBytes = new byte[dataSize];
+				System.Buffer.BlockCopy(Payload, position, valueBytes, 0, dataSize);
 				position += dataSize;
 
-				parameterData.UpdateData(parameterData1);
+				parameterData.UpdateData(valueBytes);
 				Log.DebugFormat("id: {0}, type: {1}, bytes: {2}, value: {3}",
-					parameterData.ParameterId, parameterData.DataType.Name, BitConverter.ToString(parameterData1), parameterData.Value);
+					parameterData.ParameterId, parameterData.DataType.Name, BitConverter.ToString(valueBytes), parameterData.Value);
 
 				list.Add(new ResponseValue(parameterData.ParameterId, parameterData.Value));
 			}
