@@ -92,13 +92,13 @@ namespace FMB.Configurator
                             currentGeneratedViewModel.OnChangeCleanup();
                         }
                     }
-                    var generatedModel = a.MenuItem.ViewModel as GeneratedViewModel;
-                    if (generatedModel != null)
+                    var selectedGeneratedViewModel = a.MenuItem.ViewModel as GeneratedViewModel;
+                    if (selectedGeneratedViewModel != null)
                     {
-                        if (generatedModel.Model.Controls.OfType<GroupBoxControl>().SelectMany(v => v.Controls).OfType<LlsControl>().Any()
+                        if (selectedGeneratedViewModel.Model.Controls.OfType<GroupBoxControl>().SelectMany(v => v.Controls).OfType<LlsControl>().Any()
                             && ConnectedDeviceStatusViewModel.ConnectedDeviceStatusModel.ConfigurationType == ConfigurationType.Online)
                         {
-                            generatedModel.OnChangedInit();
+                            selectedGeneratedViewModel.OnChangedInit();
                         }
                     }
 
@@ -108,14 +108,14 @@ namespace FMB.Configurator
             };
 
             ConfiguratorWizardViewModel.OnOnlineConfigurationSelected += OnOnlineConfigurationSelected;
-            ConfiguratorWizardViewModel.OnOfflineConfigurationSelected += ConfigurationSelectorViewModel_OnOfflineConfigurationSelected;
-            ConfiguratorWizardViewModel.OnOnlineToOfflineConfigurationSelected += ConfigurationSelectorViewModel_OnOnlineToOfflineConfigurationSelected;
+            ConfiguratorWizardViewModel.OnOfflineConfigurationSelected += ConfiguratorWizardViewModel_OnOfflineConfigurationSelected;
+            ConfiguratorWizardViewModel.OnOnlineToOfflineConfigurationSelected += ConfiguratorWizardViewModel_OnOnlineToOfflineConfigurationSelected;
             ConfiguratorWizardViewModel.OnNotification += (s, a) =>
             {
                 NotificationViewModel.Notify(s, a);
             };
             CommandViewModel.OnFirmwareUpdate += CommandViewModel_OnFirmwareUpdate;
-            _commandExecutor.OnReadRecords += Instance_OnReadRecords;
+            _commandExecutor.OnReadRecords += CommandExecutor_OnReadRecords;
 
             UI.Core.EventMessenger.Messenger.Instance.Send(new DiscoveringServiceStateEventArgs(DiscoveringServiceState.Stop));
         }
@@ -135,7 +135,7 @@ namespace FMB.Configurator
             CleanConfiguration();
         }
 
-        private void Instance_OnReadRecords(object sender, ReadRecordsEventArgs args)
+        private void CommandExecutor_OnReadRecords(object sender, ReadRecordsEventArgs args)
         {
             ReadRecordsViewModel.UpdateStatus(args.ReadRecordsState, args.Percentage, args.Error);
 
@@ -172,7 +172,7 @@ namespace FMB.Configurator
             }
         }
 
-        private void ConfigurationSelectorViewModel_OnOfflineConfigurationSelected(object sender, OfflineConfigurationSelectorEventArgs args)
+        private void ConfiguratorWizardViewModel_OnOfflineConfigurationSelected(object sender, OfflineConfigurationSelectorEventArgs args)
         {
             if (args.Configuration != null)
             {
@@ -191,7 +191,7 @@ namespace FMB.Configurator
             }
         }
 
-        private void ConfigurationSelectorViewModel_OnOnlineToOfflineConfigurationSelected(object sender, OnlineToOfflineConfigurationSelectorEventArgs args)
+        private void ConfiguratorWizardViewModel_OnOnlineToOfflineConfigurationSelected(object sender, OnlineToOfflineConfigurationSelectorEventArgs args)
         {
             MenuViewModel.DisableDeviceDependent();
             ConnectedDeviceStatusViewModel.OffLineConfiguration(args.Configuration);
@@ -219,7 +219,7 @@ namespace FMB.Configurator
             CommandViewModel.CleanPropertyVault();
         }
 
-        private Jalterex.Functional.Result GenerateConfiguration()
+        private Result GenerateConfiguration()
         {
             return ConfigurationProvider.Instance.Provide()
                 .OnSuccess(configuration =>

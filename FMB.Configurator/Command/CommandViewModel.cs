@@ -28,7 +28,7 @@ namespace FMB.Configurator.Command
 {
   public class CommandViewModel : ViewModel
   {
-    public event FirmwareUpdateEventHandler OnFirmwareUpdate = (param, param1) => {};
+    public event FirmwareUpdateEventHandler OnFirmwareUpdate = (sender, args) => {};
 
     public ICommunication CommandExecutor { get; private set; }
 
@@ -40,7 +40,7 @@ namespace FMB.Configurator.Command
     public IAsyncCommand UpdateFirmwareAsyncCommand { get; private set; }
     public IAsyncCommand ReadRecordsToFileAsyncCommand { get; private set; }
 
-    private static readonly ILog Log = LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
+    private static readonly ILog Log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
     private readonly PropertyVault _propertyVault;
     private CommandModel _commandModel;
 
@@ -68,7 +68,7 @@ namespace FMB.Configurator.Command
       Messenger.Instance.Subscribe<ConfigurationDisconnectedEventArgs>(GetType(), OnConfigurationDisconnected);
     }
 
-    private void OnConfigurationDisconnected(ConfigurationDisconnectedEventArgs obj)
+    private void OnConfigurationDisconnected(ConfigurationDisconnectedEventArgs args)
     {
       UpdateControlsVisibility(ConfigurationType.NotSet);
     }
@@ -163,7 +163,7 @@ namespace FMB.Configurator.Command
             });
       }, () => { }));
     }
-    async Task OnReadConfigurationFromFileAsyncCommand(CancellationToken arg)
+    async Task OnReadConfigurationFromFileAsyncCommand(CancellationToken token)
     {
       var lastDir = Properties.Settings.Default.SavedConfigLastUsedDir;
       
@@ -192,7 +192,7 @@ namespace FMB.Configurator.Command
         return;
       }
 
-      await TaskEx.Delay(1, arg);
+      await TaskEx.Delay(1, token);
 
       var directoryName = Path.GetDirectoryName(dialog.FileName);
       
@@ -228,7 +228,7 @@ namespace FMB.Configurator.Command
 
         while (!proceed)
         {
-          await TaskEx.Delay(100, arg);
+          await TaskEx.Delay(100, token);
           if (goBack) return;
         }
       }
@@ -245,7 +245,7 @@ namespace FMB.Configurator.Command
         
         while (!proceed)
         {
-          await TaskEx.Delay(100, arg);
+          await TaskEx.Delay(100, token);
           if (goBack) return;
         }
       }
@@ -266,16 +266,16 @@ namespace FMB.Configurator.Command
 
           while (!proceed)
           {
-            await TaskEx.Delay(100, arg);
+            await TaskEx.Delay(100, token);
             if (goBack) break;
           }
 
           if (proceed)
           {
             if (string.IsNullOrEmpty(CommandExecutor.ConnectedDevice.Keyword))
-              await CommandExecutor.SetKeyword(keywordItem.Value, keywordItem.Value, arg);
+              await CommandExecutor.SetKeyword(keywordItem.Value, keywordItem.Value, token);
             else
-              await CommandExecutor.ChangeKeyword(CommandExecutor.ConnectedDevice.Keyword, keywordItem.Value, arg);
+              await CommandExecutor.ChangeKeyword(CommandExecutor.ConnectedDevice.Keyword, keywordItem.Value, token);
           }
         }
       }
@@ -283,7 +283,7 @@ namespace FMB.Configurator.Command
       _propertyVault.SetProperties(portationResult.Value);
     }
 
-    async Task OnStoreConfigurationToFileAsyncCommand(CancellationToken arg)
+    async Task OnStoreConfigurationToFileAsyncCommand(CancellationToken token)
     {
       var lastDir = Properties.Settings.Default.SavedConfigLastUsedDir;
 
@@ -320,7 +320,7 @@ namespace FMB.Configurator.Command
         Properties.Settings.Default.Save();
       }
 
-      await TaskEx.Delay(1, arg);
+      await TaskEx.Delay(1, token);
 
       var propertyEntries = _propertyVault.GetTrackItems();
       var portation = new ConfigurationPortation

@@ -14,8 +14,8 @@ namespace FMB.Configurator.ConnectedDeviceStatus
         {
             if (item == null)
                 return NotSetTemplate;
-            var answerType = (ConfigurationType)item;
-            switch (answerType)
+            var configurationType = (ConfigurationType)item;
+            switch (configurationType)
             {
                 case ConfigurationType.NotSet:
                     return NotSetTemplate;

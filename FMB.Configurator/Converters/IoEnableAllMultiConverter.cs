@@ -34,8 +34,7 @@ namespace FMB.Configurator.Converters
             {
                 if (boolValue)
                 {
-                    var arrayWithOnes = targetTypes.Select(targetType => (short)1).Cast<object>().ToArray();
-                    return arrayWithOnes;
+                    return targetTypes.Select(targetType => (short)1).Cast<object>().ToArray();
                 }
             }
 

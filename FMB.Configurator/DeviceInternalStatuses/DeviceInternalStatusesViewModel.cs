@@ -110,12 +110,12 @@ namespace FMB.Configurator.DeviceInternalStatuses
         #region Voids
         private async Task OnFormatMictoSd(CancellationToken cancellationToken)
         {
-            var _allowToSend = false;
+            var allowToSend = false;
             var goBack = false;
             Messenger.Instance
                 .Send(NotificationEventArgs.YesNo("Do you really want to format SD card ?", "Confirmation",
-                    s => _allowToSend = true, () => goBack = true));
-            while (!_allowToSend)
+                    s => allowToSend = true, () => goBack = true));
+            while (!allowToSend)
             {
                 if (goBack)
                 {

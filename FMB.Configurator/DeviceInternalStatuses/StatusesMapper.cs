@@ -73,39 +73,39 @@ namespace FMB.Configurator.DeviceInternalStatuses
                 var gprsTrafficInfo = new Dictionary<string, object>();
                 var recordsInfo = new Dictionary<string, object>();
                 var smsCountInfo = new Dictionary<string, object>();
-                foreach (var internalStatuse in internalStatusesWithConvertedValues)
+                foreach (var internalStatus in internalStatusesWithConvertedValues)
                 {
-                    switch (internalStatuse.Group)
+                    switch (internalStatus.Group)
                     {
                         case InternalStatusGroup.DeviceInfo:
-                            result.DeviceInfo.Add(internalStatuse.Name, internalStatuse.Value);
+                            result.DeviceInfo.Add(internalStatus.Name, internalStatus.Value);
                             break;
                         case InternalStatusGroup.GnssStatus:
-                            gnssInfo.Add(internalStatuse.Name, internalStatuse.Value);
+                            gnssInfo.Add(internalStatus.Name, internalStatus.Value);
                             break;
                         case InternalStatusGroup.Satellites:
-                            satellitesInfo.Add(internalStatuse.Name, internalStatuse.Value);
+                            satellitesInfo.Add(internalStatus.Name, internalStatus.Value);
                             break;
                         case InternalStatusGroup.Location:
-                            locationInfo.Add(internalStatuse.Name, internalStatuse.Value);
+                            locationInfo.Add(internalStatus.Name, internalStatus.Value);
                             break;
                         case InternalStatusGroup.GsmStatus:
-                            gsmStatusInfo.Add(internalStatuse.Name, internalStatuse.Value);
+                            gsmStatusInfo.Add(internalStatus.Name, internalStatus.Value);
                             break;
                         case InternalStatusGroup.GprsTraffic:
-                            gprsTrafficInfo.Add(internalStatuse.Name, internalStatuse.Value);
+                            gprsTrafficInfo.Add(internalStatus.Name, internalStatus.Value);
                             break;
                         case InternalStatusGroup.Records:
-                            recordsInfo.Add(internalStatuse.Name, internalStatuse.Value);
+                            recordsInfo.Add(internalStatus.Name, internalStatus.Value);
                             break;
                         case InternalStatusGroup.SmsCount:
-                            smsCountInfo.Add(internalStatuse.Name, internalStatuse.Value);
+                            smsCountInfo.Add(internalStatus.Name, internalStatus.Value);
                             break;
                         case InternalStatusGroup.IoInfo:
-                            result.IoInfo.Add(internalStatuse.Name, internalStatuse.Value);
+                            result.IoInfo.Add(internalStatus.Name, internalStatus.Value);
                             break;
                         case InternalStatusGroup.ObdLvcanInfo:
-                            result.ExternalIoInfo.Add(internalStatuse.Name, internalStatuse.Value);
+                            result.ExternalIoInfo.Add(internalStatus.Name, internalStatus.Value);
                             break;
                         default:
                             throw new ArgumentOutOfRangeException();
@@ -135,9 +135,9 @@ namespace FMB.Configurator.DeviceInternalStatuses
 
                 result.GsmInfo.Add(GenerateGroup("Sockets", socketsInfo));
 
-                foreach (var internalStatuse in _ioItemStatuses)
+                foreach (var internalStatus in _ioItemStatuses)
                 {
-                    result.IoInfo.Add(internalStatuse.Name, internalStatuse.Value.ToString());
+                    result.IoInfo.Add(internalStatus.Name, internalStatus.Value.ToString());
                 }
 
                 return Result.Ok(result);
@@ -159,11 +159,11 @@ namespace FMB.Configurator.DeviceInternalStatuses
 
         internal IEnumerable<InternalStatus> ConvertStatusValues()
         {
-            var ushortsWithConverters = ValueConverters.SelectMany(x => x.Keys).ToArray();
-            var ushortsWithMultiConverters = MultiValueConverters.SelectMany(x => x.Keys).ToArray();
+            var keysWithConverters = ValueConverters.SelectMany(x => x.Keys).ToArray();
+            var keysWithMultiConverters = MultiValueConverters.SelectMany(x => x.Keys).ToArray();
             foreach (var internalStatusPair in _internalStatuses)
             {
-                if (ushortsWithConverters.Contains(internalStatusPair.Key))
+                if (keysWithConverters.Contains(internalStatusPair.Key))
                 {
                     IValueConverter converter = ValueConverters.First(x => x.Keys.Contains(internalStatusPair.Key)).Converter;
                     var convertedObj = converter.Convert(internalStatusPair.Value, null, null, null);
@@ -183,7 +183,7 @@ namespace FMB.Configurator.DeviceInternalStatuses
                     continue;
                 }
 
-                if (!ushortsWithMultiConverters.Contains(internalStatusPair.Key))
+                if (!keysWithMultiConverters.Contains(internalStatusPair.Key))
                 {
                     yield return internalStatusPair.Value;
                 }

@@ -38,10 +38,10 @@ namespace FMB.Configurator.FirmwareUpdate
             FirmwareUpdateModel = new FirmwareUpdateModel();
         }
 
-        public void OnFirmwareUpdatedEvent(FirmwareUpdatedEventArgs firmwareUpdateState)
+        public void OnFirmwareUpdatedEvent(FirmwareUpdatedEventArgs args)
         {
-            FirmwareUpdateModel.PortName = firmwareUpdateState.PortName;
-            switch (firmwareUpdateState.FirmwareUpdateState)
+            FirmwareUpdateModel.PortName = args.PortName;
+            switch (args.FirmwareUpdateState)
             {
                 case FirmwareUpdateState.Initializing:
                     _completed = false;
@@ -74,7 +74,7 @@ namespace FMB.Configurator.FirmwareUpdate
                     FirmwareUpdateModel.ShowWait = false;
                     FirmwareUpdateModel.ShowTimer = false;
                     FirmwareUpdateModel.IsError = false;
-                    FirmwareUpdateModel.Percentage = firmwareUpdateState.Transmited;
+                    FirmwareUpdateModel.Percentage = args.Transmited;
                     break;
                 case FirmwareUpdateState.TransmittionEnd:
                     _completed = false;
@@ -108,7 +108,7 @@ namespace FMB.Configurator.FirmwareUpdate
                     FirmwareUpdateModel.ShowWait = false;
                     FirmwareUpdateModel.ShowTimer = false;
                     FirmwareUpdateModel.IsError = true;
-                    FirmwareUpdateModel.Message = firmwareUpdateState.Error;
+                    FirmwareUpdateModel.Message = args.Error;
                     break;
             }
         }

@@ -2,7 +2,7 @@ using UI.Core.Interfaces;
 
 namespace FMB.Configurator.Generated
 {
-    public class GeneratedModel : UI.Core.Interfaces.ModelAbstract
+    public class GeneratedModel : ModelAbstract
     {
         public GeneratedModel()
         {

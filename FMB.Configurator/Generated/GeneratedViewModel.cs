@@ -25,7 +25,7 @@ namespace FMB.Configurator.Generated
 
         public override Result AssignParameters(ViewConfiguration configuration)
         {
-            Model.Controls = UI.Core.Factory.Controls.Generators.GenerateControls(configuration.UiControls);
+            Model.Controls = Generators.GenerateControls(configuration.UiControls);
             return Result.Ok();
         }
 

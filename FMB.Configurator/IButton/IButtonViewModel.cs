@@ -50,7 +50,7 @@ namespace FMB.Configurator.IButton
         /// <returns></returns>
         public override Result AssignParameters(IbuttonConfiguration configuration)
         {
-            InfoLocator.LocateSimpleInfo(configuration.StartId, false, new object[0]);
+            InfoLocator.LocateSimpleInfo(configuration.StartId);
             Model.IButtons = new ListControl(configuration.StartId, 16) { ValidationRule = "IButton" };
             for (int i = 0; i < configuration.Count; i++)
             {

@@ -28,51 +28,51 @@ namespace FMB.Configurator.IO
 
         public override ObservableCollection<ITrackItem> CollectCustomTrackItems()
         {
-            var res = new ObservableCollection<ITrackItem>();
+            var trackItems = new ObservableCollection<ITrackItem>();
             foreach (IoTrackItem item in IoTrackItems)
             {
                 if (item.Priority != null)
                 {
-                    res.Add(item.Priority.GetTrackItem(this));
+                    trackItems.Add(item.Priority.GetTrackItem(this));
                 }
 
                 if (item.LowLevel != null)
                 {
-                    res.Add(item.LowLevel.GetTrackItem(this));
+                    trackItems.Add(item.LowLevel.GetTrackItem(this));
                 }
 
                 if (item.HighLevel != null)
                 {
-                    res.Add(item.HighLevel.GetTrackItem(this));
+                    trackItems.Add(item.HighLevel.GetTrackItem(this));
                 }
 
                 if (item.Operand != null)
                 {
-                    res.Add(item.Operand.GetTrackItem(this));
+                    trackItems.Add(item.Operand.GetTrackItem(this));
                 }
 
                 if (item.EventOnly != null)
                 {
-                    res.Add(item.EventOnly.GetTrackItem(this));
+                    trackItems.Add(item.EventOnly.GetTrackItem(this));
                 }
 
                 if (item.AveragingConstant != null)
                 {
-                    res.Add(item.AveragingConstant.GetTrackItem(this));
+                    trackItems.Add(item.AveragingConstant.GetTrackItem(this));
                 }
 
                 if (item.Phone != null)
                 {
-                    res.Add(item.Phone.GetTrackItem(this));
+                    trackItems.Add(item.Phone.GetTrackItem(this));
                 }
 
                 if (item.Text != null)
                 {
-                    res.Add(item.Text.GetTrackItem(this));
+                    trackItems.Add(item.Text.GetTrackItem(this));
                 }
             }
 
-            return res;
+            return trackItems;
         }
 
         public override void UpdateCustomProperty(ITrackItem trackItem)

@@ -21,31 +21,31 @@ namespace FMB.Configurator.Menu
             set { SetProperty(ref _onItemClickCommand, value); }
         }
 
-        SelectedMenuEventHandler SelectedMenuItemChangedMethod = delegate { };
+        SelectedMenuEventHandler _selectedMenuItemChanged = delegate { };
 
         public MenuViewModel()
         {
             GeneratedMenuItems = new ObservableCollection<MenuItem>();
             ConstantMenuItems = new ObservableCollection<MenuItem>();
-            OnItemClickCommand = new RelayCommand<string>(ItemClickCommand);
+            OnItemClickCommand = new RelayCommand<string>(SelectItem);
         }
 
-        private void ItemClickCommand(string parameter)
+        private void SelectItem(string caption)
         {
             ConstantMenuItems.ToList().ForEach(item => item.IsSelected = false);
             GeneratedMenuItems.ToList().ForEach(item => item.IsSelected = false);
-            var selectedConstantItem = ConstantMenuItems.FirstOrDefault(x => x.Caption == parameter);
+            var selectedConstantItem = ConstantMenuItems.FirstOrDefault(x => x.Caption == caption);
             if (selectedConstantItem != null)
             {
                 selectedConstantItem.IsSelected = true;
-                SelectedMenuItemChangedMethod(this, new SelectedMenuEventArgs(selectedConstantItem, MenuType.Constant));
+                _selectedMenuItemChanged(this, new SelectedMenuEventArgs(selectedConstantItem, MenuType.Constant));
             }
 
-            selectedConstantItem = GeneratedMenuItems.FirstOrDefault(x => x.Caption == parameter);
-            if (selectedConstantItem != null)
+            var selectedGeneratedItem = GeneratedMenuItems.FirstOrDefault(x => x.Caption == caption);
+            if (selectedGeneratedItem != null)
             {
-                selectedConstantItem.IsSelected = true;
-                SelectedMenuItemChangedMethod(this, new SelectedMenuEventArgs(selectedConstantItem, MenuType.Generated));
+                selectedGeneratedItem.IsSelected = true;
+                _selectedMenuItemChanged(this, new SelectedMenuEventArgs(selectedGeneratedItem, MenuType.Generated));
             }
         }
 
@@ -81,8 +81,8 @@ namespace FMB.Configurator.Menu
 
         public event SelectedMenuEventHandler SelectedMenuItemChanged
         {
-            add { SelectedMenuItemChangedMethod += value; }
-            remove { SelectedMenuItemChangedMethod -= value; }
+            add { _selectedMenuItemChanged += value; }
+            remove { _selectedMenuItemChanged -= value; }
         }
 
         public void AddMenuItem(string name, string localizationKey, ViewModel viewModel, MenuType menuType, bool visible = true, DependOn dependOn = DependOn.Configuration)
@@ -118,7 +118,7 @@ namespace FMB.Configurator.Menu
         {
             var firstVisibleItem = GeneratedMenuItems.FirstOrDefault(x => x.Visible);
             if (firstVisibleItem != null)
-                ItemClickCommand(firstVisibleItem.Caption);
+                SelectItem(firstVisibleItem.Caption);
         }
 
         public void ResetGeneratedMenu()

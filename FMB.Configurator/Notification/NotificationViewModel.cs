@@ -71,12 +71,12 @@ namespace FMB.Configurator.Notification
                     NotificationModel.NegativeCallback = args.NegativeCallback;
                     break;
                 case NotificationType.Coordinates:
-                    var pp = new MapPushpin();
-                    var gp = GeoPoint.Parse(args.Message);
-                    pp.Location = gp;
+                    var pushpin = new MapPushpin();
+                    var location = GeoPoint.Parse(args.Message);
+                    pushpin.Location = location;
 
-                    pp.MarkerTemplate = (DataTemplate)Application.Current.FindResource("DrivePushpinMarker");
-                    NotificationModel.MapItems.Add(pp);
+                    pushpin.MarkerTemplate = (DataTemplate)Application.Current.FindResource("DrivePushpinMarker");
+                    NotificationModel.MapItems.Add(pushpin);
                     break;
             }
         }

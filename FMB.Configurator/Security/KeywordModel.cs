@@ -247,12 +247,12 @@ namespace FMB.Configurator.Security
 
         public string Error { get; private set; }
 
-        private Result CheckInput(string columnValue)
+        private Result CheckInput(string keyword)
         {
-            if(!columnValue.All(char.IsLetterOrDigit))
+            if(!keyword.All(char.IsLetterOrDigit))
                 return Result.Fail("Keyword can be letters and digits only");
 
-            if (columnValue.Length < 4)
+            if (keyword.Length < 4)
             {
                 return Result.Fail("Keyword too short");
             }

@@ -248,10 +248,10 @@ namespace FMB.Configurator.Security
 
             for (int i = 0; i < 150; i++)
             {
-                await System.Threading.Tasks.TaskEx.Delay(100, token);
+                await TaskEx.Delay(100, token);
 
-                Result<DeviceInfo> res = await CommandExecutor.OnGetDeviceInfo(token);
-                if (res.IsFailure)
+                Result<DeviceInfo> deviceInfo = await CommandExecutor.OnGetDeviceInfo(token);
+                if (deviceInfo.IsFailure)
                 {
                     continue;
                 }
@@ -260,16 +260,16 @@ namespace FMB.Configurator.Security
 
                 if (sim == "1")
                 {
-                    status = (SimStatus)res.Value.Sim1Status;
+                    status = (SimStatus)deviceInfo.Value.Sim1Status;
                 }
                 else
                 {
-                    status = (SimStatus)res.Value.Sim2Status;
+                    status = (SimStatus)deviceInfo.Value.Sim2Status;
                 }
 
                 model.SimStatus = status;
-                model.SimLockEnabled = res.Value.ActiveSimLockEnabled;
-                model.RetryLeft = res.Value.ActiveSimRetryLeft;
+                model.SimLockEnabled = deviceInfo.Value.ActiveSimLockEnabled;
+                model.RetryLeft = deviceInfo.Value.ActiveSimRetryLeft;
                 if (status != SimStatus.Entering && status != SimStatus.Init)
                 {
                     break;
@@ -391,7 +391,7 @@ namespace FMB.Configurator.Security
 
             if (_cancellationTokenSource == null || (_cancellationTokenSource != null && _cancellationTokenSource.IsCancellationRequested))
             {
-                _cancellationTokenSource = new System.Threading.CancellationTokenSource();
+                _cancellationTokenSource = new CancellationTokenSource();
                 InfiniteScan(_cancellationTokenSource.Token);
             }
         }
@@ -410,7 +410,7 @@ namespace FMB.Configurator.Security
                 {
                     try
                     {
-                        await System.Threading.Tasks.TaskEx.Delay(30 * 1000, cancellationToken);
+                        await TaskEx.Delay(30 * 1000, cancellationToken);
                     }
                     catch (Exception ex)
                     {
@@ -444,7 +444,7 @@ namespace FMB.Configurator.Security
 
                 try
                 {
-                    await System.Threading.Tasks.TaskEx.Delay(5 * 1000, cancellationToken);
+                    await TaskEx.Delay(5 * 1000, cancellationToken);
                 }
                 catch (Exception ex)
                 {

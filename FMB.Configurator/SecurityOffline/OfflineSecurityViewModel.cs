@@ -18,7 +18,7 @@ namespace FMB.Configurator.SecurityOffline
         {
             Model.KeywordTrackItem = new KeywordTrackItem
             {
-                Keyword = new StringDynamicProperty("", 160) {Id = configuration.ParameterId}
+                Keyword = new StringDynamicProperty("", UiControl.DefaultTextMaxLength) {Id = configuration.ParameterId}
             };
 
             return Result.Ok();

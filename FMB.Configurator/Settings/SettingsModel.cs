@@ -7,7 +7,7 @@ namespace FMB.Configurator.Settings
     public class SettingsModel : Model
     {
         private ObservableCollection<CultureInfo> _cultureInfos;
-        private int _cultureNum;
+        private int _selectedCulture;
         private int _loadDefaultConfigurationState;
 
         public SettingsModel()
@@ -23,8 +23,8 @@ namespace FMB.Configurator.Settings
 
         public int SelectedCulture
         {
-            get { return _cultureNum; }
-            set { SetProperty(ref _cultureNum, value); }
+            get { return _selectedCulture; }
+            set { SetProperty(ref _selectedCulture, value); }
         }
 
         public int LoadDefaultConfigurationState

@@ -33,7 +33,7 @@ namespace FMB.Configurator.Settings
             try
             {
                 Configurator.Properties.Settings.Default.Reload();
-                var configFile = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.PerUserRoamingAndLocal);
+                ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.PerUserRoamingAndLocal);
                 userCulture = Configurator.Properties.Settings.Default.Locale;
             }
             catch (ConfigurationErrorsException ex)

@@ -10,10 +10,10 @@ namespace FMB.Configurator.ConfiguratorWizard.Views
 
         public override DataTemplate SelectTemplate(object item, DependencyObject container)
         {
-            var configuration = item as OfflineConfigurationGroup;
-            if (configuration == null) return base.SelectTemplate(item, container);
+            var group = item as OfflineConfigurationGroup;
+            if (group == null) return base.SelectTemplate(item, container);
 
-            return configuration.Type == null || configuration.Type.ToLower() != "home" ? ConfigDatatemplate : HomeDatatemplate;
+            return group.Type == null || group.Type.ToLower() != "home" ? ConfigDatatemplate : HomeDatatemplate;
         }
     }
 }

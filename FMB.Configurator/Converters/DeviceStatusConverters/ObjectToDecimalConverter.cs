@@ -26,7 +26,7 @@ namespace FMB.Configurator.Converters.DeviceStatusConverters
 
             if (string.Equals(parameter.ToString(), "uint16", StringComparison.InvariantCultureIgnoreCase))
             {
-                var convertedValue = (ushort)0;
+                ushort convertedValue = 0;
                 if (!ushort.TryParse(internalStatus.Value.ToString(), out convertedValue))
                     return DependencyProperty.UnsetValue;
                 bytes = BitConverter.GetBytes(convertedValue);
@@ -36,7 +36,7 @@ namespace FMB.Configurator.Converters.DeviceStatusConverters
 
             if (string.Equals(parameter.ToString(), "uint32", StringComparison.InvariantCultureIgnoreCase))
             {
-                var convertedValue = (uint)0;
+                uint convertedValue = 0;
                 if (!uint.TryParse(internalStatus.Value.ToString(), out convertedValue))
                     return DependencyProperty.UnsetValue;
                 bytes = BitConverter.GetBytes(convertedValue);

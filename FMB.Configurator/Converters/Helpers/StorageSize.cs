@@ -5,14 +5,14 @@ namespace FMB.Configurator.Converters.Helpers
     internal class StorageSize
     {
         public ulong Bytes { get; private set; }
-        public const double BitsInMegaByte = 1048576;
+        public const double BytesInMegaByte = 1048576;
 
         private StorageSize(ulong value)
         {
             Bytes = value;
         }
 
-        public double MegaBytes => Bytes / BitsInMegaByte;
+        public double MegaBytes => Bytes / BytesInMegaByte;
 
         public static StorageSize FromBytes(ulong value)
         {
@@ -24,10 +24,10 @@ namespace FMB.Configurator.Converters.Helpers
             return GetHighestUnitValue(false);
         }
 
-        public string GetHighestUnitValue(bool expendMegaBytes)
+        public string GetHighestUnitValue(bool expandMegaBytes)
         {
             string[] units = { "B", "KB", "MB", "GB", "TB" };
-            var widestToShow = expendMegaBytes
+            var widestToShow = expandMegaBytes
                                   ? 2
                                   : 3;
             for (var i = 0; i < units.Length; i++)
@@ -46,7 +46,7 @@ namespace FMB.Configurator.Converters.Helpers
                 }
             }
 
-            return $"{0}B";
+            return "0B";
         }
     }
 }

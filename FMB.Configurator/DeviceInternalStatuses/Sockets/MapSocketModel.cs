@@ -123,9 +123,9 @@ namespace FMB.Configurator.DeviceInternalStatuses.Sockets
 
         public string ParseIp(InternalStatus ip)
         {
-            if (ip.Value != null && uint.TryParse(ip.Value.ToString(), out uint ipAdress))
+            if (ip.Value != null && uint.TryParse(ip.Value.ToString(), out uint ipAddress))
             {
-                var address = new IPAddress(ipAdress);
+                var address = new IPAddress(ipAddress);
 
                 return address.ToString();
             }
@@ -178,9 +178,9 @@ namespace FMB.Configurator.DeviceInternalStatuses.Sockets
 
         private static bool IsStatusClosed(InternalStatus status)
         {
-            Enum.TryParse(status.Value.ToString(), out Status isStatusClosed);
+            Enum.TryParse(status.Value.ToString(), out Status parsedStatus);
 
-            return isStatusClosed == Status.Closed;
+            return parsedStatus == Status.Closed;
         }
     }
 }

@@ -7,7 +7,7 @@ namespace FMB.Configurator.DeviceInternalStatuses.Sockets
 {
     public partial class SocketsView : UserControl
     {
-        public static DependencyProperty SocketModelProperty = DependencyProperty.Register(nameof(Sockets), typeof(ObservableCollection<SocketsModelBase>), typeof(SocketsView));
+        public static DependencyProperty SocketsProperty = DependencyProperty.Register(nameof(Sockets), typeof(ObservableCollection<SocketsModelBase>), typeof(SocketsView));
 
         public SocketsView()
         {
@@ -16,8 +16,8 @@ namespace FMB.Configurator.DeviceInternalStatuses.Sockets
 
         public ObservableCollection<SocketsModelBase> Sockets
         {
-            get => (ObservableCollection<SocketsModelBase>)GetValue(SocketModelProperty);
-            set => SetValue(SocketModelProperty, value);
+            get => (ObservableCollection<SocketsModelBase>)GetValue(SocketsProperty);
+            set => SetValue(SocketsProperty, value);
         }
     }
 }

@@ -34,8 +34,8 @@ namespace FMB.Configurator.IO.Converters
                     continue;
                 }
                 
-                object checkIsAvaliableProperty = itemTypeProperty.GetValue(itemSource, null);
-                if (checkIsAvaliableProperty != null)
+                object propertyValue = itemTypeProperty.GetValue(itemSource, null);
+                if (propertyValue != null)
                 {
                     return Visibility.Visible;
                 }
