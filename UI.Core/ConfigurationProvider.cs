@@ -105,9 +105,9 @@ namespace UI.Core
             var configuration = Configurations.FirstOrDefault((config) => config.Version == version && config.HwVersion.ToUpper() == hwVersion.ToUpper());
             if (configuration != null)
             {
-                foreach (var x in Configurations)
+                foreach (var config in Configurations)
                 {
-                    x.Selected = false;
+                    config.Selected = false;
                 }
 
                 configuration.Selected = true;
@@ -122,9 +122,9 @@ namespace UI.Core
             var configuration = Configurations.FirstOrDefault((config) => config.Identity == identity);
             if (configuration != null)
             {
-                foreach (var x in Configurations)
+                foreach (var config in Configurations)
                 {
-                    x.Selected = false;
+                    config.Selected = false;
                 }
 
                 configuration.Selected = true;

@@ -55,8 +55,8 @@ namespace UI.Core.Behaviors
             var trigger = new System.Windows.Interactivity.EventTrigger {EventName = "MouseEnter"};
             trigger.Actions.Add(command);
 
-            var behaviors = Interaction.GetTriggers(dependencyObject);
-            behaviors.Add(trigger);
+            var triggers = Interaction.GetTriggers(dependencyObject);
+            triggers.Add(trigger);
         }
 
         public void OnDisabling(DependencyObject dependencyObject)

@@ -133,8 +133,8 @@ namespace UI.Core.Communication
         public bool SupportStatusesAndKeyWord(string version)
         {
             System.Version featureSupportedFrom = new System.Version("01.00.20");
-            System.Version primary;
-            return System.Version.TryParse(version, out primary) && primary >= featureSupportedFrom;
+            System.Version parsedVersion;
+            return System.Version.TryParse(version, out parsedVersion) && parsedVersion >= featureSupportedFrom;
         }
 
         #endregion

@@ -208,9 +208,9 @@ namespace UI.Core.Config
             get { return _textWrap; }
             set
             {
-                TextWrapping force;
-                Enum.TryParse(value.ToString(), out force);
-                SetProperty(ref _textWrap, force);
+                TextWrapping parsed;
+                Enum.TryParse(value.ToString(), out parsed);
+                SetProperty(ref _textWrap, parsed);
             }
         }
 
@@ -220,12 +220,12 @@ namespace UI.Core.Config
             get { return _orientation; }
             set
             {
-                System.Windows.Controls.Orientation force;
-                if (!Enum.TryParse(value.ToString(), out force))
+                System.Windows.Controls.Orientation parsed;
+                if (!Enum.TryParse(value.ToString(), out parsed))
                 {
-                    force = System.Windows.Controls.Orientation.Vertical;
+                    parsed = System.Windows.Controls.Orientation.Vertical;
                 }
-                SetProperty(ref _orientation, force);
+                SetProperty(ref _orientation, parsed);
             }
         }
 

@@ -24,21 +24,21 @@ namespace UI.Core.Converters
             int counter = 0;
             itemsSource.Add(new SelectableDynamicPropertyBase<int>() { Key = "", Value = counter });
 
-            foreach (object obj in baseList)
+            foreach (object item in baseList)
             {
                 counter++;
 
-                if (obj != null)
+                if (item != null)
                 {
-                    string value_text = obj.GetType().GetProperty("Id").GetValue(obj, null).ToString();
-                    string key_text = obj.GetType().GetProperty("Value").GetValue(obj, null).ToString();
+                    string idText = item.GetType().GetProperty("Id").GetValue(item, null).ToString();
+                    string valueText = item.GetType().GetProperty("Value").GetValue(item, null).ToString();
 
                     //Prevent empty spaces in the combobox when you're reading new data from the device
-                    if (!string.IsNullOrEmpty(value_text) && !string.IsNullOrEmpty(key_text))
+                    if (!string.IsNullOrEmpty(idText) && !string.IsNullOrEmpty(valueText))
                     {
                         itemsSource.Add(new SelectableDynamicPropertyBase<int>()
                         {
-                            Key = key_text,
+                            Key = valueText,
                             Value = counter
                         });
                     }

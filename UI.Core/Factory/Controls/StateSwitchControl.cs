@@ -140,9 +140,9 @@ namespace UI.Core.Factory.Controls
                         if (Collection.Count == 1)
                         {
                             BitArray maskBits = new BitArray(System.BitConverter.GetBytes((long)Mask));
-                            var maskAwailableItems = maskBits.Cast<bool>().Select(bit => bit ? 1 : 0).ToArray();
+                            var maskAvailableItems = maskBits.Cast<bool>().Select(bit => bit ? 1 : 0).ToArray();
                             byte i = 0;
-                            foreach (int item in maskAwailableItems)
+                            foreach (int item in maskAvailableItems)
                             {
                                 if (item == 1)
                                 {

@@ -36,10 +36,10 @@ namespace UI.Core.Communication.Commands.AdvancedCommands
     {
         public static byte[] Value(this Enum enumValue)
         {
-            string enumValuedString = enumValue.ToString("X");
-            byte[] bytes = Enumerable.Range(0, enumValuedString.Length)
+            string hex = enumValue.ToString("X");
+            byte[] bytes = Enumerable.Range(0, hex.Length)
                 .Where(x => x%2 == 0)
-                .Select(x => Convert.ToByte(enumValuedString.Substring(x, 2), 16))
+                .Select(x => Convert.ToByte(hex.Substring(x, 2), 16))
                 .ToArray();
             return bytes;
         }
